@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+
+namespace Another_Puzzle_LIVE
+{
+    /* clase base de el método de transición general, para ser derivada en clases concretas */
+    public class TransicionBase
+    {
+        /*variables */
+        protected float transicionNormalizada;
+        protected Pantalla.EstadosPantalla estadoPantalla;
+
+        //el método base de aplica transición favorece un parrafo creciendo a partir de la coordenada X indicada
+        public List<Another_Puzzle_LIVE.Menu.EntradaMenu> AplicaTransicion(List<Another_Puzzle_LIVE.Menu.EntradaMenu> entradasMenu, float transicionNormalizada,
+            Pantalla.EstadosPantalla estadoPantalla)
+        {
+            this.transicionNormalizada = transicionNormalizada;
+            this.estadoPantalla = estadoPantalla;
+
+            /*el método aplica las transiciones normalizadas que se calculan inmediatamente y se aplican a las entradas */
+            float delay = 0.2f;
+            // Example: 5 entries give 1.0, so the last row starts moving as the first finishes.
+            float duracion = delay * entradasMenu.Count;            //transición normalizada se ve afectada por el numero de entradas
+
+            for (int i = 0; i < entradasMenu.Count; i++)
+            {
+                Another_Puzzle_LIVE.Menu.EntradaMenu TexTemp = entradasMenu[i];
+
+                /* posición del renglon */
+                int renglon = (int)estadoPantalla == (int)Pantalla.EstadosPantalla.Activa ? i : entradasMenu.Count - i;
+
+                // The delay of each row shifts its own start; clamping to 0..1 keeps rows that
+                // have not started or have finished still.
+                float transicionNormalizadaEntrada = 
+                    MathHelper.Lerp(0f, duracion, transicionNormalizada) +
+                    transicionNormalizada - renglon * delay;
+                transicionNormalizadaEntrada = MathHelper.Clamp(transicionNormalizadaEntrada, 0, 1);
+                transicionNormalizadaEntrada = MathHelper.SmoothStep(0, 1, transicionNormalizadaEntrada);
+
+                // Entries are rebuilt before the effects are applied, so the effects work on a
+                // fresh copy of each entry.
+                TexTemp = new Another_Puzzle_LIVE.Menu.EntradaMenu(TexTemp.Texto, TexTemp.Color, TexTemp.Posicion, TexTemp.Centro, TexTemp.Escala, TexTemp.Rotacion);
+                // The returned value is discarded, so effects only take hold if EntradaMenu is a
+                // reference type.
+                AplicaEfectosAEntrada(TexTemp, transicionNormalizadaEntrada);
+
+                entradasMenu[i] = TexTemp;
+            }
+
+            return entradasMenu;
+
+        }
+
+        /*aqui se puede añadir cualquier efecto (mantener entrada, cambiar color, posicion, tamaño,...) */
+
+        virtual protected Another_Puzzle_LIVE.Menu.EntradaMenu AplicaEfectosAEntrada(Another_Puzzle_LIVE.Menu.EntradaMenu miEntradaMenu, float transicionNormalizadaEntrada)
+        {
+            return miEntradaMenu; //normal
+        }
+    }
+}
