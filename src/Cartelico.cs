@@ -87,13 +87,13 @@ namespace Another_Puzzle_LIVE
             // In the last quarter of life the opacity drops linearly to 0, e.g. factor 0.875 gives
             // 127.
             if (factor > .75f) { opacidad = (byte)((1 - factor) * 4 * 255); }
-            spriteBatch.Draw(textura, posicion, null, new Color(255, 255, 255, opacidad), 0, centro, escala, SpriteEffects.None, 0);
+            spriteBatch.Draw(textura, posicion, null, new Color(255, 255, 255, (int)opacidad), 0, centro, escala, SpriteEffects.None, 0);
             // The text reaches full opacity sooner than the texture: 4x, capped at 255 from 64
             // upward.
             opacidad = (byte)((opacidad<64)?opacidad*4:255);
             // Black copy one pixel up and left as a shadow, drawn before the white text.
-            spriteBatch.DrawString(Game1.fuenteCartelicos, texto, new Vector2(posicion.X-1, posicion.Y-1), new Color(0, 0, 0, opacidad), 0, origenTexto, escalaDelTexto, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Game1.fuenteCartelicos, texto, posicion,                new Color(255, 255, 255, opacidad), 0, origenTexto, escalaDelTexto, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Game1.fuenteCartelicos, texto, new Vector2(posicion.X-1, posicion.Y-1), new Color(0, 0, 0, (int)opacidad), 0, origenTexto, escalaDelTexto, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Game1.fuenteCartelicos, texto, posicion,                new Color(255, 255, 255, (int)opacidad), 0, origenTexto, escalaDelTexto, SpriteEffects.None, 0);
         }
     }
 }

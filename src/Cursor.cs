@@ -325,7 +325,7 @@ namespace Another_Puzzle_LIVE
                 case tiposDeCursor.UnBloque:
                     sb.Draw(Game1.auraCursorUnBloque, coordenadaGraficaRetrasada, auraColor);
                     sb.Draw(Game1.cursorUnBloque, coordenadaGraficaRetrasada, Color.White);
-                    if (piezaEnCursor.tipoPieza != Pieza.tiposDePieza.pVacia)
+                    if (piezaEnCursor.tipoPieza != Pieza.tiposDePieza.Vacio)
                     {
                         // The carried piece is drawn at an offset of +72 px in X and +24 px in Y
                         // from its eased position. A second single-block frame goes at +24 px in X

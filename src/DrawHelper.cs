@@ -116,7 +116,7 @@ namespace Another_Puzzle_LIVE
                 // gives 200, which wraps to 20.
                 nuevoOrigen.Y *= 5;nuevoOrigen.Y %= 180; //aumentamos la velocidad de desplazamiento
 
-                spriteBatch.Draw(Game1.texturaFondoMenuPrincipal, dimensiones, nuevoOrigen, new Color(255, 0, 0, (byte)(cercaniaALaMuerteNormalizada * 255)));
+                spriteBatch.Draw(Game1.texturaFondoMenuPrincipal, dimensiones, nuevoOrigen, new Color(255, 0, 0, (int)(byte)(cercaniaALaMuerteNormalizada * 255)));
                 
                 
                 spriteBatch.End();
@@ -125,7 +125,7 @@ namespace Another_Puzzle_LIVE
             public void DibujaLogo(float opacidad) {
                 SpriteBatch spriteBatch = Game1.spriteBatch; //necesario por código
 
-                Color color = new Color(255, 255, 255,(byte)(opacidad*255));
+                Color color = new Color(255, 255, 255,(int)(byte)(opacidad*255));
                 Vector2 origen = CentroDeTextura(Game1.texturaLogoPresentacion);
 
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
@@ -136,7 +136,7 @@ namespace Another_Puzzle_LIVE
             public void DibujaLogo(float opacidad, float escala) {
                 SpriteBatch spriteBatch = Game1.spriteBatch; //necesario por código
 
-                Color color = new Color(255, 255, 255, (byte)(opacidad * 255));
+                Color color = new Color(255, 255, 255, (int)(byte)(opacidad * 255));
                 Vector2 origen = CentroDeTextura(Game1.texturaLogoPresentacion);
 
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
@@ -147,7 +147,7 @@ namespace Another_Puzzle_LIVE
             public void DibujaLogo(float opacidad, float escala, Vector2 posicion) {
                 SpriteBatch spriteBatch = Game1.spriteBatch; //necesario por código
 
-                Color color = new Color(255, 255, 255, (byte)(opacidad * 255));
+                Color color = new Color(255, 255, 255, (int)(byte)(opacidad * 255));
                 Vector2 origen = CentroDeTextura(Game1.texturaLogoPresentacion);
 
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
@@ -663,7 +663,7 @@ namespace Another_Puzzle_LIVE
                 for (int i = 0; i < panel.columnas; i++) {
                     for (int j = 0; j < panel.filas; j++) {
 
-                        if (panel.casillas[i, j].tipoPieza != Pieza.tiposDePieza.Vacio && panel.casillas[i, j].estadoPieza == Pieza.estadosDePieza.Normal) {
+                        if (panel.casillas[i, j].tipoPieza != Pieza.tiposDePieza.Vacio && panel.casillas[i, j].estadoPieza == Pieza.estadosDePieza.Reposo) {
 
                             Vector2 coordenada = new Vector2(Game1.ANCHO_CASILLA * i, Game1.ANCHO_CASILLA * j - panel.escrolVertical);
                             coordenada = this.ModificaCoordenadasPieza(coordenada, panel.casillas[i, j]);

@@ -229,7 +229,7 @@ namespace Another_Puzzle_LIVE
         public bool PulsadoUnaVez(Buttons boton, PlayerIndex jugador)
         {
             // Any press detected this way also resets that player's idle timer.
-            if (MandosHelper(estadoMandos[(int)jugador], estadoMandosAnterior[(int)jugador], boton, jugador))
+            if (MandosHelper(estadoMandos[(int)jugador], estadoMandosAnterior[(int)jugador], boton, jugador) || TecladoDesdeMandos(boton, jugador))
             {
                 ReseteaInactividad(jugador);
                 return true;

@@ -30,6 +30,11 @@ namespace Another_Puzzle_LIVE
         /// trailing Custom entry gets no encapsulated, timed or statistics texture.
         /// </summary>
         private const int personajesTotal = 6;
+        /// <summary>
+        /// Side of a cell in pixels: a 6x12 panel is 288x576.
+        /// </summary>
+        public const int ANCHO_CASILLA = 48;
+        public const int RETARDO_DESAPARICION_DE_PIEZAS = Pieza.tiempoFaseDesaparecimiento;
         public const float numMuestrasMotionBlur = 5f;
         public const float visibilidadMuestra = 0.4f;
 

@@ -3,6 +3,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Another_Puzzle_LIVE.Utils;
+using Another_Puzzle_LIVE.Pantallas;
 
 #endregion
 
@@ -51,7 +52,7 @@ namespace Another_Puzzle_LIVE
                     Game1.reproductorMusica.Stop();
                     panel.bloquesQueRecibireDeMiEnemigo = 0;
                     panel.tiempoDescuentoEscrolVertical = 0;
-                    if (panel.tipoJugador == PanelDePiezas.TipoJugador.Player ||
+                    if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local ||
                         panel.tipoJugador == PanelDePiezas.TipoJugador.NetworkLocal) 
                         Game1.vozRobot.ReproduceFrase(VozRobot.FrasesRobot.youLose);
                     panel.cercaniaALaMuerte = 0;
@@ -85,7 +86,7 @@ namespace Another_Puzzle_LIVE
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            if (panel.tipoJugador == PanelDePiezas.TipoJugador.Player)
+            if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local)
             {
                 // The paragraph manages its own batch, so the caller's batch is closed and then
                 // reopened with default parameters, which may differ from how the caller began it.

@@ -80,7 +80,7 @@ namespace Another_Puzzle_LIVE
              spriteBatch.Draw(texturaDelNumero,
                     CentroGlobal,
                     null,
-                    new Color(255, 255, 255, alfa),
+                    new Color(255, 255, 255, (int)alfa),
                     0f,//Angulo
                     CentroDelSprite,
                     1f,//Escala

@@ -1,7 +1,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Menu;
+using static Another_Puzzle_LIVE.Menu;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE
 {
@@ -207,7 +208,7 @@ namespace Another_Puzzle_LIVE
         /// Same handling as above for the text menu used for speed, which moves with SubeSeleccion
         /// and BajaSeleccion instead.
         /// </summary>
-        private void EntradaHelper(Menu.Menu menu, PlayerIndex playerIndex)
+        private void EntradaHelper(Menu menu, PlayerIndex playerIndex)
         {
             if (entrada.Arriba(playerIndex))
             {

@@ -352,14 +352,14 @@ namespace Another_Puzzle_LIVE
 
                         this.sistemaDeSonido.ReproduceSonido(SistemaSonido.sonidos.cursorActua);
 
-                        if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                        if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                         {
                             this.EscribeEstadoPieza(x, y, this.casillas, Pieza.estadosDePieza.MoviendoDerecha);
                             this.casillas[x, y].candidataACadena = false;
                         }
                         else this.GravedadActua(x + 1, y, Pieza.estadosDePieza.MoviendoAbajo);
 
-                        if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                        if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                         {
                             this.EscribeEstadoPieza(x + 1, y, this.casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                             this.casillas[x + 1, y].candidataACadena = false;
@@ -388,26 +388,26 @@ namespace Another_Puzzle_LIVE
                         {
                             case Cursor.direccionesDeGiro.AbajoHorarioA: // Abajo - horario / A
 
-                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x, y, this.casillas, Pieza.estadosDePieza.MoviendoDerecha);
                                     this.casillas[x, y].candidataACadena = false;
                                 }
                                 else this.GravedadActua(x + 1, y, Pieza.estadosDePieza.MoviendoAbajo);
 
-                                if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + 1, y, this.casillas, Pieza.estadosDePieza.MoviendoAbajo);
                                     this.casillas[x + 1, y].candidataACadena = false;
                                 }
 
-                                if (this.casillas[x + 1, y + 1].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + 1, y + 1].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + 1, y + 1, this.casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                                     this.casillas[x + 1, y + 1].candidataACadena = false;
                                 }
 
-                                if (this.casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x, y + 1, this.casillas, Pieza.estadosDePieza.MoviendoseArriba);
                                     this.casillas[x, y + 1].candidataACadena = false;
@@ -416,25 +416,25 @@ namespace Another_Puzzle_LIVE
                                 break;
                             case Cursor.direccionesDeGiro.DerechaAntihorarioB: // Derecha - antihorario - B
 
-                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x, y, this.casillas, Pieza.estadosDePieza.MoviendoAbajo);
                                     this.casillas[x, y].candidataACadena = false;
                                 }
 
-                                if (this.casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x, y + 1, this.casillas, Pieza.estadosDePieza.MoviendoDerecha);
                                     this.casillas[x, y + 1].candidataACadena = false;
                                 }
 
-                                if (this.casillas[x + 1, y + 1].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + 1, y + 1].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + 1, y + 1, this.casillas, Pieza.estadosDePieza.MoviendoseArriba);
                                     this.casillas[x + 1, y + 1].candidataACadena = false;
                                 }
 
-                                if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + 1, y, this.casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                                     this.casillas[x + 1, y].candidataACadena = false;
@@ -471,7 +471,7 @@ namespace Another_Puzzle_LIVE
 
                             for (int i = 0; i < this.columnas; i++)
                             {
-                                if (this.casillas[x + i, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + i, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + i, y, this.casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                                 }
@@ -482,7 +482,7 @@ namespace Another_Puzzle_LIVE
 
                             for (int i = 0; i < this.columnas; i++)
                             {
-                                if (this.casillas[x + i, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + i, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + i, y, this.casillas, Pieza.estadosDePieza.MoviendoDerecha);
                                 }
@@ -534,13 +534,13 @@ namespace Another_Puzzle_LIVE
                             {
                                 this.sistemaDeSonido.ReproduceSonido(SistemaSonido.sonidos.cursorActua);
 
-                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x, y, this.casillas, Pieza.estadosDePieza.MoviendoDerecha);
                                 }
                                 else this.GravedadActua(x + 1, y, Pieza.estadosDePieza.MoviendoAbajo);
 
-                                if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x + 1, y, this.casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                                 }
@@ -556,13 +556,13 @@ namespace Another_Puzzle_LIVE
                             {
                                 this.sistemaDeSonido.ReproduceSonido(SistemaSonido.sonidos.cursorActua);
 
-                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x, y, this.casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                                 }
                                 else this.GravedadActua(x - 1, y, Pieza.estadosDePieza.MoviendoAbajo);
 
-                                if (this.casillas[x - 1, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                                if (this.casillas[x - 1, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                 {
                                     this.EscribeEstadoPieza(x - 1, y, this.casillas, Pieza.estadosDePieza.MoviendoDerecha);
                                 }
@@ -592,7 +592,7 @@ namespace Another_Puzzle_LIVE
             switch (estado)
             {
                 case Pieza.estadosDePieza.CaidaLibre:
-                    if (Pieza.CasillaBloqueada(x, y + 1, this.casillas, this) || this.casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.VACIO || this.casillas[x, y].tipoPieza == Pieza.tiposDePieza.VACIO)
+                    if (Pieza.CasillaBloqueada(x, y + 1, this.casillas, this) || this.casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.Vacio || this.casillas[x, y].tipoPieza == Pieza.tiposDePieza.Vacio)
                         return false;
                     break;
                 case Pieza.estadosDePieza.MoviendoAbajo:
@@ -789,7 +789,7 @@ namespace Another_Puzzle_LIVE
             {
                 for (int y = 0; y < this.filas; y++)
                 {
-                    if (casillas[x, y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                    if (casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio)
                     {
                         // The selection is saved before each flood fill and restored if the group
                         // is smaller than numBloques. As a result only groups that meet the
@@ -1170,7 +1170,7 @@ namespace Another_Puzzle_LIVE
             // empty column is enough to avoid rising danger.
             bool piezasTocandoTecho = true;
             for (int i = 0; i < columnas; i++)
-                if (casillas[i, 0].tipoPieza == Pieza.tiposDePieza.VACIO)
+                if (casillas[i, 0].tipoPieza == Pieza.tiposDePieza.Vacio)
                     piezasTocandoTecho = false;
 
             // Sólo si hay piezas tocando el techo hay posibilidad de morir
@@ -1219,7 +1219,7 @@ namespace Another_Puzzle_LIVE
         {
             for (int x = 0; x < columnas; x++)
             {
-                if (casillas[x, 0].tipoPieza != Pieza.tiposDePieza.VACIO && casillas[x, 0].estadoPieza == Pieza.estadosDePieza.Reposo)
+                if (casillas[x, 0].tipoPieza != Pieza.tiposDePieza.Vacio && casillas[x, 0].estadoPieza == Pieza.estadosDePieza.Reposo)
                 {
                     this.sistemaDeEfectosDeCasillas.creaEfecto(x, -1, SistemaDeEfectosDeCasillas.TiposDeEfectosDeCasillas.Tembleque, 1, 30);
                 }
@@ -1658,7 +1658,7 @@ namespace Another_Puzzle_LIVE
 
             if (this.DentroLimitesPanel(x - 1, y) && !Pieza.CasillaBloqueada(x - 1, y, casillas, this))
             {
-                if (casillas[x - 1, y].tipoPieza != Pieza.tiposDePieza.VACIO && casillas[x - 1, y].tipoPieza != tipoDiamante)
+                if (casillas[x - 1, y].tipoPieza != Pieza.tiposDePieza.Vacio && casillas[x - 1, y].tipoPieza != tipoDiamante)
                 {
                     this.EscribeEstadoPieza(x - 1, y, casillas, Pieza.estadosDePieza.Desapareciendo);
                     diamantesDetectados = true;
@@ -1666,7 +1666,7 @@ namespace Another_Puzzle_LIVE
             }
             if (this.DentroLimitesPanel(x + 1, y) && !Pieza.CasillaBloqueada(x + 1, y, casillas, this))
             {
-                if (casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.VACIO && casillas[x + 1, y].tipoPieza != tipoDiamante)
+                if (casillas[x + 1, y].tipoPieza != Pieza.tiposDePieza.Vacio && casillas[x + 1, y].tipoPieza != tipoDiamante)
                 {
                     this.EscribeEstadoPieza(x + 1, y, casillas, Pieza.estadosDePieza.Desapareciendo);
                     diamantesDetectados = true;
@@ -1674,7 +1674,7 @@ namespace Another_Puzzle_LIVE
             }
             if (this.DentroLimitesPanel(x, y - 1) && !Pieza.CasillaBloqueada(x, y - 1, casillas, this))
             {
-                if (casillas[x, y - 1].tipoPieza != Pieza.tiposDePieza.VACIO && casillas[x, y - 1].tipoPieza != tipoDiamante)
+                if (casillas[x, y - 1].tipoPieza != Pieza.tiposDePieza.Vacio && casillas[x, y - 1].tipoPieza != tipoDiamante)
                 {
                     this.EscribeEstadoPieza(x, y - 1, casillas, Pieza.estadosDePieza.Desapareciendo);
                     diamantesDetectados = true;
@@ -1682,7 +1682,7 @@ namespace Another_Puzzle_LIVE
             }
             if (this.DentroLimitesPanel(x, y + 1) && !Pieza.CasillaBloqueada(x, y + 1, casillas, this))
             {
-                if (casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.VACIO && casillas[x, y + 1].tipoPieza != tipoDiamante)
+                if (casillas[x, y + 1].tipoPieza != Pieza.tiposDePieza.Vacio && casillas[x, y + 1].tipoPieza != tipoDiamante)
                 {
                     this.EscribeEstadoPieza(x, y + 1, casillas, Pieza.estadosDePieza.Desapareciendo);
                     diamantesDetectados = true;
@@ -1815,13 +1815,13 @@ namespace Another_Puzzle_LIVE
             int fila = 0;
             for (int x = 0; x < columnas; x++)
             {
-                if (this.casillas[x, fila].tipoPieza != Pieza.tiposDePieza.VACIO && this.casillas[x, fila].estadoPieza == Pieza.estadosDePieza.Reposo)
+                if (this.casillas[x, fila].tipoPieza != Pieza.tiposDePieza.Vacio && this.casillas[x, fila].estadoPieza == Pieza.estadosDePieza.Reposo)
                 {
-                    if (x < columnas - 1 && this.casillas[x + 1, fila].tipoPieza == Pieza.tiposDePieza.VACIO && !Pieza.CasillaBloqueada(x + 1, fila, this.casillas, this))
+                    if (x < columnas - 1 && this.casillas[x + 1, fila].tipoPieza == Pieza.tiposDePieza.Vacio && !Pieza.CasillaBloqueada(x + 1, fila, this.casillas, this))
                     {
                         EscribeEstadoPieza(x, fila, casillas, Pieza.estadosDePieza.MoviendoDerecha);
                     }
-                    else if (x > 0 && this.casillas[x - 1, fila].tipoPieza == Pieza.tiposDePieza.VACIO && !Pieza.CasillaBloqueada(x - 1, fila, this.casillas, this))
+                    else if (x > 0 && this.casillas[x - 1, fila].tipoPieza == Pieza.tiposDePieza.Vacio && !Pieza.CasillaBloqueada(x - 1, fila, this.casillas, this))
                     {
                         EscribeEstadoPieza(x, fila, casillas, Pieza.estadosDePieza.MoviendoIzquierda);
                     }
@@ -1840,7 +1840,7 @@ namespace Another_Puzzle_LIVE
             for (int x = 0; x < columnas; x++)
             {
                 // Si detecta una pieza en la casilla
-                if (this.casillasDeArriba[x, fila].tipoPieza != Pieza.tiposDePieza.VACIO)
+                if (this.casillasDeArriba[x, fila].tipoPieza != Pieza.tiposDePieza.Vacio)
                 {
                     // This searches the lower half of the rows for a cell that is empty both in
                     // the panel and above it, and swaps the top piece into that cell.
@@ -1849,7 +1849,7 @@ namespace Another_Puzzle_LIVE
                         for (int j = 0; j < columnas; j++)
                         {
                             // Lo mira todo mirando que si el panel a ordenar de arriba tiene un vacio y está lleno, hacemos el cambio de valores
-                            if (this.casillas[j, i].tipoPieza == Pieza.tiposDePieza.VACIO && this.casillasDeArriba[j, i].tipoPieza == Pieza.tiposDePieza.VACIO)
+                            if (this.casillas[j, i].tipoPieza == Pieza.tiposDePieza.Vacio && this.casillasDeArriba[j, i].tipoPieza == Pieza.tiposDePieza.Vacio)
                             {
                                 Pieza supAux = new Pieza(this.casillasDeArriba[x, fila]);
                                 this.casillasDeArriba[x, fila] = this.casillasDeArriba[j, i];
@@ -1873,8 +1873,8 @@ namespace Another_Puzzle_LIVE
             for (int x = 0; x < columnas; x++)
             {
                 //Algoritmo para evitar la caida de casillas dobles cuando hace un movimiento con el cursor dos bloques simultaneos
-                if (this.casillas[x, fila].tipoPieza == Pieza.tiposDePieza.VACIO && !Pieza.CasillaBloqueada(x, fila, this.casillas, this) &&
-                    this.casillasDeArriba[x, sup].tipoPieza != Pieza.tiposDePieza.VACIO)
+                if (this.casillas[x, fila].tipoPieza == Pieza.tiposDePieza.Vacio && !Pieza.CasillaBloqueada(x, fila, this.casillas, this) &&
+                    this.casillasDeArriba[x, sup].tipoPieza != Pieza.tiposDePieza.Vacio)
                 {
                     this.casillas[x, fila].Vacia();
                     this.casillas[x, fila].tipoPieza = this.casillasDeArriba[x, sup].tipoPieza;
@@ -1884,7 +1884,7 @@ namespace Another_Puzzle_LIVE
                     this.casillasDeArriba[x, sup].Vacia();
                     // A piece that enters over an empty cell starts falling at once instead of
                     // resting in row 0.
-                    if (casillas[x, fila + 1].tipoPieza == Pieza.tiposDePieza.VACIO && !Pieza.CasillaBloqueada(x, fila + 1, casillas, this))
+                    if (casillas[x, fila + 1].tipoPieza == Pieza.tiposDePieza.Vacio && !Pieza.CasillaBloqueada(x, fila + 1, casillas, this))
                         EscribeEstadoPieza(x, fila, casillas, Pieza.estadosDePieza.CaidaLibre);
 
                     // If the piece below is already falling, the new piece copies its speed and
@@ -1916,7 +1916,7 @@ namespace Another_Puzzle_LIVE
                 {
                     for (int y = filasCasillasDeArriba - 2; y >= 0; y--)
                     {
-                        if (this.casillasDeArriba[x, y].tipoPieza != Pieza.tiposDePieza.VACIO && this.casillasDeArriba[x, y + 1].tipoPieza == Pieza.tiposDePieza.VACIO)
+                        if (this.casillasDeArriba[x, y].tipoPieza != Pieza.tiposDePieza.Vacio && this.casillasDeArriba[x, y + 1].tipoPieza == Pieza.tiposDePieza.Vacio)
                         {
                             this.casillasDeArriba[x, y + 1].Copia(this.casillasDeArriba[x, y]);
                             this.casillasDeArriba[x, y].Vacia();
@@ -1940,7 +1940,7 @@ namespace Another_Puzzle_LIVE
                 if (Pieza.CasillaBloqueada(x, i, casillas, this))
                     break;
 
-                if (casillas[x, i].tipoPieza != Pieza.tiposDePieza.VACIO)
+                if (casillas[x, i].tipoPieza != Pieza.tiposDePieza.Vacio)
                 {
                     EscribeEstadoPieza(x, i, casillas, estado);
                     casillas[x, i].velocidadDeCaida = casillas[x, y].velocidadDeCaida;
@@ -2397,7 +2397,7 @@ namespace Another_Puzzle_LIVE
                     // Other bombs in the blast area are not touched.
                     if (this.DentroLimitesPanel(i, j) && !Pieza.CasillaBloqueada(i, j, this.casillas, this) && casillas[i, j].tipoPieza != Pieza.tiposDePieza.RelojBomba)
                     {
-                        if (casillas[i, j].tipoPieza != Pieza.tiposDePieza.VACIO)
+                        if (casillas[i, j].tipoPieza != Pieza.tiposDePieza.Vacio)
                         {
                             this.drawHelper.LanzaPiezaFueraDelPanel(i, j, this);
                         }
@@ -2451,7 +2451,7 @@ namespace Another_Puzzle_LIVE
             {
                 for (int y = 0; y < filas; y++)
                 {
-                    if (casillas[x, y].tipoPieza == Pieza.tiposDePieza.VACIO &&
+                    if (casillas[x, y].tipoPieza == Pieza.tiposDePieza.Vacio &&
                         casillas[x, y].estadoPiezaAnterior == Pieza.estadosDePieza.Desapareciendo &&
 						casillas[x,y].estadoPieza == Pieza.estadosDePieza.Reposo)
                     {
@@ -2462,7 +2462,7 @@ namespace Another_Puzzle_LIVE
                         {
                             if (
                                 Pieza.CasillaBloqueada(x, aux, casillas, this) ||
-                                casillas[x, aux].tipoPieza == Pieza.tiposDePieza.VACIO
+                                casillas[x, aux].tipoPieza == Pieza.tiposDePieza.Vacio
                                )
                                 break;
 
@@ -2815,7 +2815,7 @@ namespace Another_Puzzle_LIVE
                         coordenadasPieza = sistemaDeEfectosDeCasillas.aplicaEfectos(x, y, coordenadasPieza, SistemaDeEfectosDeCasillas.TiposDeEfectosDeCasillas.Tembleque);
 
                         // Dibujado de piezas
-                        if (casillas[CoordenadaEnvuelta(x), y].tipoPieza != Pieza.tiposDePieza.VACIO)
+                        if (casillas[CoordenadaEnvuelta(x), y].tipoPieza != Pieza.tiposDePieza.Vacio)
                             this.drawHelper.DibujaPieza(coordenadasPieza, casilla, Color.White);
                     }
                 }
@@ -2940,7 +2940,7 @@ namespace Another_Puzzle_LIVE
             {
                 for (int x = 0; x < columnas; x++)
                 {
-                    if (this.casillas[x, y].tipoPieza == Pieza.tiposDePieza.VACIO)
+                    if (this.casillas[x, y].tipoPieza == Pieza.tiposDePieza.Vacio)
                         cantidadEspacioLibre++;
                 }
             }

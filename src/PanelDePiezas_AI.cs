@@ -836,7 +836,7 @@ namespace Another_Puzzle_LIVE {
 
             for (int i = 0; i < columnas; i++) {
                 for (int j = 0; j < filas; j++) {
-                    if (casillas[i, j].tipoPieza != Pieza.tiposDePieza.VaciaNada) {
+                    if (casillas[i, j].tipoPieza != Pieza.tiposDePieza.Vacio) {
                         return j;
                     }
 
@@ -1314,8 +1314,8 @@ namespace Another_Puzzle_LIVE {
                 seMovioAlguna = false;
                 for (int i = 0; i < columnas; i++) {
                     for (int j = filas - 2; j >= 0; j--) {
-                        if (casillas[i, j].tipoPieza != Pieza.tiposDePieza.VaciaNada
-                                && casillas[i, j + 1].tipoPieza == Pieza.tiposDePieza.VaciaNada) {
+                        if (casillas[i, j].tipoPieza != Pieza.tiposDePieza.Vacio
+                                && casillas[i, j + 1].tipoPieza == Pieza.tiposDePieza.Vacio) {
                             casillas[i, j].estadoPieza = Pieza.estadosDePieza.Reposo;
                             casillas[i, j + 1].Copia(casillas[i, j]);
                             casillas[i, j].Vacia();

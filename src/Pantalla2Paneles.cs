@@ -2,6 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE
 {

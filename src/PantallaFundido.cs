@@ -9,8 +9,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
-using GestorDatosDePersonajes;
-using pezDobleSitio;
+using static Another_Puzzle_LIVE.GestorDatosDePersonajes;
+using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Utils;
 
 #endregion

@@ -16,8 +16,8 @@ namespace Another_Puzzle_LIVE
         {
             // Only the enemy data is set; the two local values are read but never used.
             datosEnemigo = gestorArcade.DatosPersonajeActual();
-            GestorDatosDePersonajes.Personajes tuPersonaje = datosTuPersonaje.personaje;
-            GestorDatosDePersonajes.Personajes personajeVersus = datosEnemigo.personaje;
+            Game1.Personajes tuPersonaje = datosTuPersonaje.personaje;
+            Game1.Personajes personajeVersus = datosEnemigo.personaje;
 
         }
 

@@ -11,8 +11,9 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Another_Puzzle_LIVE.Utils;
-using GestorDatosDePersonajes;
-using GestorPartidaArcade;
+using static Another_Puzzle_LIVE.GestorDatosDePersonajes;
+using static Another_Puzzle_LIVE.GestorPartidaArcade;
+using Another_Puzzle_LIVE.Pantallas;
 
 #endregion
 
@@ -96,13 +97,13 @@ namespace Another_Puzzle_LIVE
             personalidadAI = new PersonalidadAI(PersonalidadAI.NumeroJugador.Tres, PersonalidadAI.Dificultad.Dificil);
             // Personajes aleatorios
             Random r = new Random();
-            datosIzquierda = (new GestorDatosDePersonajes.GestorDatosDePersonajes()
+            datosIzquierda = (new GestorDatosDePersonajes()
                 ).DatosSegunPersonaje((Game1.Personajes)r.Next(6));
             // Reseeding from the first generator avoids a second time-seeded Random created in the
             // same tick repeating the first sequence. Each side still draws one of the first six
             // characters, and both may get the same one.
             r = new Random(r.Next());
-            datosDerecha = (new GestorDatosDePersonajes.GestorDatosDePersonajes()
+            datosDerecha = (new GestorDatosDePersonajes()
                 ).DatosSegunPersonaje((Game1.Personajes)r.Next(6));
 
             // Inicializo el resto de datos.
@@ -137,7 +138,7 @@ namespace Another_Puzzle_LIVE
 
             // Applies the difficulty tuning to both panels before they are added to the list;
             // PantallaActiva depends on the list holding exactly two entries.
-            GestorPartidaArcade.GestorPartidaArcade g = new GestorPartidaArcade.GestorPartidaArcade(personalidadAI.DificultadAI);
+            GestorPartidaArcade g = new GestorPartidaArcade(personalidadAI.DificultadAI);
             g.ModificaPanelSegunDificultad(panelIquierda);
             g.ModificaPanelSegunDificultad(panelDerecha);
             paneles.Add(panelIquierda);
@@ -294,8 +295,8 @@ namespace Another_Puzzle_LIVE
                 {
                     // Positions are assigned every frame before drawing, and only while the screen
                     // is Activo, so nothing is drawn during a transition.
-                    marcador[i].CoordenadaGrafica = i == 0 ? PantallaJuegoDemo.OrigenMarcadores0 : PantallaJuegoDemo.OrigenMarcadores1;
-                    paneles[i].coordenadaGraficaDelPanel = i == 0 ? PantallaJuegoDemo.OrigenPanel0 : PantallaJuegoDemo.OrigenPanel1;
+                    marcador[i].CoordenadaGrafica = i == 0 ? OrigenMarcadores0 : OrigenMarcadores1;
+                    paneles[i].coordenadaGraficaDelPanel = i == 0 ? OrigenPanel0 : OrigenPanel1;
                     marcador[i].Draw(origenMarcadores[i], TransicionNormalizada);
                     barraDeVida[i].Draw(origenBarra[i]);
                     paneles[i].Draw(origenPanel[i]);

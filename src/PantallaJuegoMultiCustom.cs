@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases;
 using Another_Puzzle_LIVE.Utils;
-using GestorDatosDePersonajes;
+using static Another_Puzzle_LIVE.GestorDatosDePersonajes;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases;
-using Another_Puzzle_LIVE.PropiedadesGarvatec;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace Another_Puzzle_LIVE

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Another_Puzzle_LIVE.Utils;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE
 {

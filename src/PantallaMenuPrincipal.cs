@@ -5,6 +5,7 @@ using Another_Puzzle_LIVE.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
+using Another_Puzzle_LIVE.Pantallas;
 #endregion
 
 namespace Another_Puzzle_LIVE

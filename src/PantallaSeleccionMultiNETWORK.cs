@@ -1,11 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
-using Another_Puzzle_LIVE.GestionMusica;
 using Another_Puzzle_LIVE.Network;
 using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje;
-using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.Network;
 using Another_Puzzle_LIVE.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

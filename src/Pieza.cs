@@ -41,6 +41,10 @@ namespace Another_Puzzle_LIVE
         public float velocidadDeCaida;  // se utiliza en CaidaLibre
         public int contadorRelojBomba;  //Escala de 0 a tiempoRelojBomba
         public int tiempoRelojBomba;    //Corresponde a los segundos que quedan para explotar
+        /// <summary>
+        /// Frames of the Desapareciendo phase; PanelDePiezas ends it on reaching this count.
+        /// </summary>
+        public const int tiempoFaseDesaparecimiento = 64;
         public const int tiempoParaAvanzarReloj = 38;   //Corresponde a los segundos reales de explosión (38)
         public int contadorPiezaGris;   // se utiliza para la animación de la pieza gris
 

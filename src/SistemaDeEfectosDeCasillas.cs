@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
+using Another_Puzzle_LIVE.Juego;
 
 namespace Another_Puzzle_LIVE
 {

@@ -167,7 +167,7 @@ namespace Another_Puzzle_LIVE
                         else { }
                     }
                     if (casilla.estadoPiezaAnterior == Pieza.estadosDePieza.CaidaLibre 
-                        && casilla.estadoPieza == Pieza.estadosDePieza.Estatica)
+                        && casilla.estadoPieza == Pieza.estadosDePieza.Reposo)
                     {
                         ReproduceSonido(sonidos.colisionDiamante);
                     }
@@ -194,7 +194,7 @@ namespace Another_Puzzle_LIVE
                         else { }
                     }
                     if (casilla.estadoPiezaAnterior == Pieza.estadosDePieza.CaidaLibre
-                        && casilla.estadoPieza == Pieza.estadosDePieza.Estatica)
+                        && casilla.estadoPieza == Pieza.estadosDePieza.Reposo)
                     {
                         ReproduceSonido(sonidos.colisionDura);
                     }
@@ -214,7 +214,7 @@ namespace Another_Puzzle_LIVE
                         else { }
                     }
                     if (casilla.estadoPiezaAnterior == Pieza.estadosDePieza.CaidaLibre
-                        && casilla.estadoPieza == Pieza.estadosDePieza.Estatica)
+                        && casilla.estadoPieza == Pieza.estadosDePieza.Reposo)
                     {
                         ReproduceSonido(sonidos.colisionHielo);
                     }
@@ -237,7 +237,7 @@ namespace Another_Puzzle_LIVE
                         else { }
                     }
                     if (casilla.estadoPiezaAnterior == Pieza.estadosDePieza.CaidaLibre
-                        && casilla.estadoPieza == Pieza.estadosDePieza.Estatica)
+                        && casilla.estadoPieza == Pieza.estadosDePieza.Reposo)
                     {
                         ReproduceSonido(sonidos.colisionDura);
                     }
@@ -264,8 +264,8 @@ namespace Another_Puzzle_LIVE
                         else { }
                     }
                     if (casilla.estadoPiezaAnterior == Pieza.estadosDePieza.CaidaLibre
-                       && casilla.estadoPieza == Pieza.estadosDePieza.Estatica
-                       && casilla.tipoPieza != Pieza.tiposDePieza.Nula)
+                       && casilla.estadoPieza == Pieza.estadosDePieza.Reposo
+                       && casilla.tipoPieza != Pieza.tiposDePieza.Vacio)
                     {
                         ReproduceSonido(sonidos.colisionDura);
                     }
@@ -275,7 +275,7 @@ namespace Another_Puzzle_LIVE
                 default:
                 {//pieza nula
                     if (casilla.estadoPiezaAnterior == Pieza.estadosDePieza.CaidaLibre
-                       && casilla.estadoPieza == Pieza.estadosDePieza.Estatica)
+                       && casilla.estadoPieza == Pieza.estadosDePieza.Reposo)
                     {
                         ReproduceSonido(sonidos.colisionPiezas);
                     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE
 {
@@ -27,7 +28,7 @@ namespace Another_Puzzle_LIVE
                 Another_Puzzle_LIVE.Menu.EntradaMenu TexTemp = entradasMenu[i];
 
                 /* posición del renglon */
-                int renglon = (int)estadoPantalla == (int)Pantalla.EstadosPantalla.Activa ? i : entradasMenu.Count - i;
+                int renglon = (int)estadoPantalla == (int)Pantalla.EstadosPantalla.Activo ? i : entradasMenu.Count - i;
 
                 // The delay of each row shifts its own start; clamping to 0..1 keeps rows that
                 // have not started or have finished still.

@@ -16,7 +16,7 @@ namespace Another_Puzzle_LIVE
             // At t=0.5 the entry is drawn at half size and shifted 100 px to the right when
             // entering, or 25 px to the left when leaving. At t=1 there is no offset.
             miEntradaMenu.Escala = transicionNormalizadaEntrada;
-            miEntradaMenu.Posicion = new Vector2(miEntradaMenu.Posicion.X + ((estadoPantalla == Pantalla.EstadosPantalla.Saliente) ? -50f * (1 - transicionNormalizadaEntrada) : 200f* (1 - transicionNormalizadaEntrada)), 
+            miEntradaMenu.Posicion = new Vector2(miEntradaMenu.Posicion.X + ((estadoPantalla == Pantalla.EstadosPantalla.TransicionOFF) ? -50f * (1 - transicionNormalizadaEntrada) : 200f* (1 - transicionNormalizadaEntrada)), 
                 miEntradaMenu.Posicion.Y);
             return base.AplicaEfectosAEntrada(miEntradaMenu, transicionNormalizadaEntrada);
         }

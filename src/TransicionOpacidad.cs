@@ -8,7 +8,7 @@ namespace Another_Puzzle_LIVE
         {
             // Replaces the entry's alpha with the current transition progress mapped to 0..255,
             // keeping its RGB. This uses the class-wide value, not the per-entry parameter.
-            miEntradaMenu.Color = new Microsoft.Xna.Framework.Graphics.Color(
+            miEntradaMenu.Color = new Microsoft.Xna.Framework.Color(
                 miEntradaMenu.Color.R,
                 miEntradaMenu.Color.G,
                 miEntradaMenu.Color.B,

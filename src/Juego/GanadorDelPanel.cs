@@ -71,7 +71,7 @@ namespace Another_Puzzle_LIVE.Juego
 
                     // Only a human or local network player hears the win phrase; CPU and remote
                     // panels stay quiet.
-                    if (panel.tipoJugador == PanelDePiezas.TipoJugador.HumanoNormal || panel.tipoJugador == PanelDePiezas.TipoJugador.NetworkLocal)
+                    if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local || panel.tipoJugador == PanelDePiezas.TipoJugador.NetworkLocal)
                         Game1.vozRobot.ReproduceFrase(VozRobot.FrasesRobot.youWon);
 
                     #region modificar los tiempos y estadísticas del panel
@@ -118,7 +118,7 @@ namespace Another_Puzzle_LIVE.Juego
    
                                  //No hago nada si está vacía, claro
                             
-                                if (panel.casillas[x,y].tipoPieza != Casilla.TipoPieza.Vacia)
+                                if (panel.casillas[x,y].tipoPieza != Pieza.tiposDePieza.Vacio)
                                     panel.sistemaDeParticulas.creaParticulas(coordenadasPart, anguloOriginal,
                                             distanciaOriginal, velocidadAnguloOriginal, (int)tiempoVidaOriginal,
                                     delayEnviar, pesoOriginal, escalaOriginal, gravedad, 
@@ -157,7 +157,7 @@ namespace Another_Puzzle_LIVE.Juego
             #region parrafo de unirse y fuegos artificiales, sólo para jugadores humanos
             // The SpriteBatch has to be ended before the viewport changes and begun again
             // afterwards; the caller expects it open on return.
-            if (panel.tipoJugador == PanelDePiezas.TipoJugador.HumanoNormal || panel.tipoJugador == PanelDePiezas.TipoJugador.NetworkLocal) {
+            if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local || panel.tipoJugador == PanelDePiezas.TipoJugador.NetworkLocal) {
                 spriteBatch.End();
                 drawHelper.CambiaTamañoViewport((int)panel.coordenadaGraficaDelPanel.X, (int)panel.coordenadaGraficaDelPanel.Y, 288, 576);
                 spriteBatch.Begin();
@@ -169,7 +169,7 @@ namespace Another_Puzzle_LIVE.Juego
                 // to manage its own drawing.
                 drawHelper.RestauraTamañoViewport();
 
-                if (panel.tipoJugador == PanelDePiezas.TipoJugador.HumanoNormal) 
+                if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local) 
                 pulsaA.Draw(new Vector2(panel.coordenadaGraficaDelPanel.X + 144, panel.coordenadaGraficaDelPanel.Y + 528), opacidadParrafo, Pantalla.EstadosPantalla.Activo);
 
                 spriteBatch.Begin();

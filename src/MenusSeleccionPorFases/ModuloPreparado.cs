@@ -31,7 +31,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             #region Creación parrafo
             foreach (string texto in textosPreparado)
             {
-                parrafo.AñadeEntrada(Game1.fuenteCartelicos, texto, Microsoft.Xna.Framework.Graphics.Color.Bisque);
+                parrafo.AñadeEntrada(Game1.fuenteCartelicos, texto, Microsoft.Xna.Framework.Color.Bisque);
             }
             #endregion
         }

@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System.Collections.Generic;
+using Another_Puzzle_LIVE.Pantallas;
 
 #endregion
 

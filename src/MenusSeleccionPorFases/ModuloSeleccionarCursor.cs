@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Another_Puzzle_LIVE.Utils;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
 {
@@ -47,7 +48,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             #region Creación parrafo
             foreach (string texto in textosSeleccionarCursor)
             {
-                parrafo.AñadeEntrada(Game1.fuenteCartelicos, texto, Microsoft.Xna.Framework.Graphics.Color.Bisque);
+                parrafo.AñadeEntrada(Game1.fuenteCartelicos, texto, Microsoft.Xna.Framework.Color.Bisque);
             }
             #endregion
 

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
 {

@@ -1,5 +1,6 @@
 using Another_Puzzle_LIVE.Utils;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje;
+using Another_Puzzle_LIVE.Pantallas;
 
 namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
 {
@@ -27,7 +28,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
                 textos.Add(Strings.elegir02_tu);
                 textos.Add(Strings.elegir03_personaje);
 
-                foreach (string texto in textos) { parrafo.AñadeEntrada(Game1.fuenteCartelicos, texto, Microsoft.Xna.Framework.Graphics.Color.Bisque); }
+                foreach (string texto in textos) { parrafo.AñadeEntrada(Game1.fuenteCartelicos, texto, Microsoft.Xna.Framework.Color.Bisque); }
 
             }
 

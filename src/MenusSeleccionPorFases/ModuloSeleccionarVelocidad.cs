@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics; 
 using Microsoft.Xna.Framework.Input; 
 using Another_Puzzle_LIVE.Utils;
+using Another_Puzzle_LIVE.Pantallas;
 #endregion
 
 namespace Another_Puzzle_LIVE.MenusSeleccionPorFases

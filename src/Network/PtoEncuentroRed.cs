@@ -11,6 +11,14 @@ using Another_Puzzle_LIVE;
 namespace Another_Puzzle_LIVE.Network
 {
     /// <summary>
+    /// Type byte of the lobby packets; it stays clear of SistemaPaquetesRed.TiposDeMensaje (1..21).
+    /// </summary>
+    public enum EnviaPacketTypes : byte
+    {
+        punteroEncuentroRed = 100
+    }
+
+    /// <summary>
     /// El punto de encuentro de red es una clase que representa a cada jugador de red.
     /// Cada jugador envía 4 valores a través de red: número de seed, fase de selección, menuSeleccionPersonaje.Seleccion y menuSeleccionVelocidad.SeleccionMenu
     /// Este último dato corresponde al multiplicador de velocidad que el jugador ha elegido.

@@ -1,5 +1,5 @@
 using System;
-using Another_Puzzle_LIVE.PropiedadesGarvatec;
+using Another_Puzzle_LIVE.Pantallas;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -20,7 +20,7 @@ namespace Another_Puzzle_LIVE.Pantallas
         private Parrafo parrafoIzquierda;
         private Parrafo parrafoDerecha;
         private MarcoTiles marco;
-        public PanelEstadisticasBasico(PantallaEstadisticasUnJugador.TipoEstadistica tipoEstadistica, Texture2D texturaJugador, Another_Puzzle_LIVE.PropiedadesGarvatec.Estadisticas estadisticas,
+        public PanelEstadisticasBasico(PantallaEstadisticasUnJugador.TipoEstadistica tipoEstadistica, Texture2D texturaJugador, Estadisticas estadisticas,
             Rectangle dimensionesPanel, GestorPantallas gestorPantallas)
             : base(false, false, gestorPantallas)
         {

@@ -162,7 +162,7 @@ namespace Another_Puzzle_LIVE.Pantallas
         /// </summary>
         private void JugadorGameOver()
         {
-            EntradaGlobal entradaGlobal = Game1.entrada;
+            EntradaHelper entradaGlobal = Game1.entrada;
             contadorFotogramas++;
             if (contadorFotogramas > tiempoEspera)
             {

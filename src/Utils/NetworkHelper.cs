@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using Another_Puzzle_LIVE.Network;
 using Another_Puzzle_LIVE.Pantallas;
-using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.Network;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;

@@ -11,7 +11,7 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System.IO;
 using System.Xml.Serialization;
-using pezDobleSitio;
+using Another_Puzzle_LIVE.Pantallas;
 
 #endregion
 

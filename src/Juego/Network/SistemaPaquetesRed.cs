@@ -543,7 +543,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
             panel.casillas[x, y].tiempoRelojBomba = ArithmeticDecode(ref encoded, 10);
             panel.casillas[x, y].numeroDePiezaTemporizada = ArithmeticDecode(ref encoded, 10);
             panel.casillas[x, y].contadorPiezaGris = ArithmeticDecode(ref encoded, 2);
-            if (panel.casillas[x, y].tipoPieza == Pieza.tiposDePieza.Vacia)
+            if (panel.casillas[x, y].tipoPieza == Pieza.tiposDePieza.Vacio)
             {
                 panel.casillas[x, y].Vacia();
             }
@@ -601,7 +601,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
                     panel.casillas[iColumnas, iFilas].tiempoRelojBomba = ArithmeticDecode(ref encoded, 10);
                     panel.casillas[iColumnas, iFilas].numeroDePiezaTemporizada = ArithmeticDecode(ref encoded, 10);
                     panel.casillas[iColumnas, iFilas].contadorPiezaGris = ArithmeticDecode(ref encoded, 2);
-                    if (panel.casillas[iColumnas, iFilas].tipoPieza == Pieza.tiposDePieza.Vacia)
+                    if (panel.casillas[iColumnas, iFilas].tipoPieza == Pieza.tiposDePieza.Vacio)
                     {
                         panel.casillas[iColumnas, iFilas].Vacia();
                     }

@@ -1,5 +1,3 @@
-using Another_Puzzle_LIVE.Juego.Piezas;
-using Another_Puzzle_LIVE.Juego.ataques.cuadrados;
 using Another_Puzzle_LIVE.MenusSeleccionPorFases;
 using Another_Puzzle_LIVE.Utils;
 using Microsoft.Xna.Framework;

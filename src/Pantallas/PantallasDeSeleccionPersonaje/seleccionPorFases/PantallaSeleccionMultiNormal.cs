@@ -5,7 +5,6 @@ using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje;
 using Another_Puzzle_LIVE.MenusSeleccionPorFases;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases;
-using Another_Puzzle_LIVE.MenusSeleccionPorFases.ModulosPares;
 
 namespace Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases
 {

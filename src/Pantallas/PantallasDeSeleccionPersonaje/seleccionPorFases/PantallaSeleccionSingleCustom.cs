@@ -35,7 +35,7 @@ namespace Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionP
                 PantallaJuegoArcadeNORMAL pantallaJuego = new PantallaJuegoArcadeNORMAL(this.datosSeleccionIzquierda.jugador.gamer, gestorArcade, gestorPantallas, this.datosSeleccionIzquierda.datosPersonaje);
                 // The game screen is created now but handed to the versus intro, which is expected
                 // to open it afterwards.
-                gestorPantallas.CambiaPantalla(new Another_Puzzle_LIVE.Pantallas.PantallaPresentacionVersus(this.gestorPantallas, this.datosSeleccionIzquierda.jugador.GamerPicture, 
+                gestorPantallas.CambiaPantalla(new PantallaPresentacionVersus(this.gestorPantallas, this.datosSeleccionIzquierda.jugador.GamerPicture, 
                     Game1.drawHelper.TexturaSegunPersonaje(this.gestorArcade.DatosPersonajeActual().personaje), pantallaJuego), this);
             }
 

@@ -1,0 +1,34 @@
+// Stand-in for XNA's Microsoft.Xna.Framework.Storage: the one local storage device, whose
+// containers are folders under a data folder (the PUZZLE_DATA_DIR setting, or the user's
+// application data).
+using System;
+using System.IO;
+
+namespace Microsoft.Xna.Framework.Storage
+{
+    public class StorageDevice
+    {
+        internal static readonly StorageDevice Local = new StorageDevice();
+
+        public bool IsConnected { get { return true; } }
+
+        public StorageContainer OpenContainer(string titleName)
+        {
+            string carpeta = Environment.GetEnvironmentVariable("PUZZLE_DATA_DIR");
+            if (string.IsNullOrEmpty(carpeta))
+                carpeta = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Another_Puzzle_LIVE");
+            return new StorageContainer(Directory.CreateDirectory(Path.Combine(carpeta, titleName)).FullName);
+        }
+    }
+
+    public class StorageContainer : IDisposable
+    {
+        internal StorageContainer(string path) { Path = path; }
+
+        public string Path { get; private set; }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using Another_Puzzle_LIVE.Pantallas;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Another_Puzzle_LIVE.Tests
+{
+    /// <summary>
+    /// Runs the real Game1 on a thread of its own, one for the whole test run, and lets a test
+    /// act on it between its frames.
+    /// </summary>
+    public sealed class Juego : IDisposable
+    {
+        readonly Thread hilo;
+        readonly ConcurrentQueue<Action> pendientes = new ConcurrentQueue<Action>();
+        readonly ManualResetEventSlim arrancado = new ManualResetEventSlim();
+        Exception fallo;
+
+        public Game1 Game { get; private set; }
+
+        /// <summary>The screens in the list on the first frame drawn.</summary>
+        public Type[] PrimerasPantallas { get; private set; }
+
+        /// <summary>The brightest back-buffer centre seen while the splash was drawn.</summary>
+        public int BrilloSplash { get; private set; }
+
+        public Juego()
+        {
+            Environment.SetEnvironmentVariable("PUZZLE_DATA_DIR", Directory.CreateTempSubdirectory("puzzle").FullName);
+            hilo = new Thread(() =>
+            {
+                try
+                {
+                    using (Game1 game = new Game1())
+                    {
+                        Game = game;
+                        game.Components.Add(new Sonda(game, this));
+                        game.Run();
+                    }
+                }
+                catch (Exception e)
+                {
+                    fallo = e;
+                    arrancado.Set();
+                }
+            });
+            hilo.Start();
+            Assert.True(arrancado.Wait(TimeSpan.FromSeconds(60)), "the game did not start");
+            Assert.Null(fallo);
+        }
+
+        /// <summary>Runs the function on the game thread, between two frames.</summary>
+        public T EnJuego<T>(Func<T> funcion)
+        {
+            T resultado = default(T);
+            Exception error = null;
+            using (ManualResetEventSlim hecho = new ManualResetEventSlim())
+            {
+                pendientes.Enqueue(() =>
+                {
+                    try { resultado = funcion(); }
+                    catch (Exception e) { error = e; }
+                    hecho.Set();
+                });
+                if (!hecho.Wait(TimeSpan.FromSeconds(30)))
+                    throw new TimeoutException("the game stopped running frames" + (fallo != null ? ": " + fallo : ""));
+            }
+            if (error != null) throw new Exception("on the game thread", error);
+            return resultado;
+        }
+
+        public void Fotogramas(int cuantos)
+        {
+            for (int i = 0; i < cuantos; i++) EnJuego(() => 0);
+        }
+
+        /// <summary>Waits, frame by frame, until the condition holds on the game thread.</summary>
+        public void Espera(Func<bool> condicion, string que, int segundos = 30)
+        {
+            DateTime limite = DateTime.UtcNow.AddSeconds(segundos);
+            while (!EnJuego(condicion))
+            {
+                if (DateTime.UtcNow > limite) throw new TimeoutException("waited for " + que);
+            }
+        }
+
+        public Pantalla Arriba
+        {
+            get { return EnJuego(() => Game1.gestorPantallas.ListaPantallas.Count > 0 ? Game1.gestorPantallas.ListaPantallas[Game1.gestorPantallas.ListaPantallas.Count - 1] : null); }
+        }
+
+        /// <summary>Presses a button of a virtual pad for a few frames and lets it go.</summary>
+        public void Pulsa(PlayerIndex mando, Buttons boton)
+        {
+            EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, true); return 0; });
+            Fotogramas(3);
+            EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, false); return 0; });
+            Fotogramas(3);
+        }
+
+        public void Dispose()
+        {
+            if (Game != null && hilo.IsAlive)
+            {
+                pendientes.Enqueue(() => Game.Exit());
+                hilo.Join(TimeSpan.FromSeconds(30));
+            }
+        }
+
+        sealed class Sonda : DrawableGameComponent
+        {
+            readonly Juego juego;
+
+            public Sonda(Game game, Juego juego) : base(game)
+            {
+                this.juego = juego;
+                DrawOrder = int.MaxValue;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                Action accion;
+                while (juego.pendientes.TryDequeue(out accion)) accion();
+            }
+
+            public override void Draw(GameTime gameTime)
+            {
+                if (juego.PrimerasPantallas == null)
+                    juego.PrimerasPantallas = Game1.gestorPantallas.ListaPantallas.ConvertAll(p => p.GetType()).ToArray();
+                if (Game1.gestorPantallas.ListaPantallas.Count == 1 && Game1.gestorPantallas.ListaPantallas[0] is PantallaCalralia)
+                {
+                    Color[] centro = new Color[1];
+                    GraphicsDevice.GetBackBufferData(new Rectangle(640, 360, 1, 1), centro, 0, 1);
+                    juego.BrilloSplash = Math.Max(juego.BrilloSplash, centro[0].R + centro[0].G + centro[0].B);
+                }
+                juego.arrancado.Set();
+            }
+        }
+    }
+
+    [CollectionDefinition("Juego")]
+    public class ColeccionJuego : ICollectionFixture<Juego>
+    {
+    }
+}
