@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Another_Puzzle_LIVE.Pantallas;
 using Microsoft.Xna.Framework;
@@ -8,6 +11,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 namespace Another_Puzzle_LIVE.Tests
 {
@@ -90,9 +95,36 @@ namespace Another_Puzzle_LIVE.Tests
             }
         }
 
-        public Pantalla Arriba
+        /// <summary>Waits until a screen of that type has finished its transition in.</summary>
+        public T Activa<T>(int segundos = 30) where T : Pantalla
         {
-            get { return EnJuego(() => Game1.gestorPantallas.ListaPantallas.Count > 0 ? Game1.gestorPantallas.ListaPantallas[Game1.gestorPantallas.ListaPantallas.Count - 1] : null); }
+            T pantalla = null;
+            Espera(() => (pantalla = Game1.gestorPantallas.ListaPantallas.OfType<T>().FirstOrDefault(
+                p => p.estadoPantalla == Pantalla.EstadosPantalla.Activo)) != null, typeof(T).Name, segundos);
+            return pantalla;
+        }
+
+        /// <summary>Signs pad One in from the login screen, or puts the main menu back.</summary>
+        public void AlMenuPrincipal()
+        {
+            Espera(() => Game1.profileManager != null, "the loading");
+            if (EnJuego(() => Game1.profileManager.GetProfile(PlayerIndex.One) == null))
+            {
+                Activa<PantallaLogin>();
+                Pulsa(PlayerIndex.One, Buttons.Start);
+            }
+            else if (!EnJuego(() => Game1.gestorPantallas.ListaPantallas.Exists(p => p is PantallaMenuPrincipal)))
+            {
+                EnJuego(() => { Game1.gestorPantallas.AñadeEnExclusiva(new PantallaMenuPrincipal(Game1.gestorPantallas)); return 0; });
+            }
+            Activa<PantallaMenuPrincipal>();
+        }
+
+        /// <summary>Goes down the menu of the screen that is active and presses A.</summary>
+        public void Elige(int bajando, PlayerIndex mando = PlayerIndex.One)
+        {
+            for (int i = 0; i < bajando; i++) Pulsa(mando, Buttons.DPadDown);
+            Pulsa(mando, Buttons.A);
         }
 
         /// <summary>Presses a button of a virtual pad for a few frames and lets it go.</summary>
@@ -102,6 +134,18 @@ namespace Another_Puzzle_LIVE.Tests
             Fotogramas(3);
             EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, false); return 0; });
             Fotogramas(3);
+        }
+
+        /// <summary>A private field of one of the game's objects.</summary>
+        public static T Campo<T>(object objeto, string nombre)
+        {
+            return (T)objeto.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objeto);
+        }
+
+        /// <summary>Whether the game's run loop ends by itself within a few seconds.</summary>
+        public bool Termina()
+        {
+            return hilo.Join(TimeSpan.FromSeconds(20));
         }
 
         public void Dispose()
@@ -147,5 +191,18 @@ namespace Another_Puzzle_LIVE.Tests
     [CollectionDefinition("Juego")]
     public class ColeccionJuego : ICollectionFixture<Juego>
     {
+    }
+
+    /// <summary>
+    /// Runs the tests of a class by name, those marked Orden=Primero (start-up) first and those
+    /// marked Orden=Ultimo (quitting) last.
+    /// </summary>
+    public class OrdenTests : ITestCaseOrderer
+    {
+        public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
+        {
+            return testCases.OrderBy(t => !t.Traits.ContainsKey("Orden") ? 1 : t.Traits["Orden"].Contains("Primero") ? 0 : 2)
+                .ThenBy(t => t.TestMethod.Method.Name);
+        }
     }
 }

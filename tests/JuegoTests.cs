@@ -1,4 +1,3 @@
-using System.Reflection;
 using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Utils;
 using Microsoft.Xna.Framework.Audio;
@@ -6,17 +5,22 @@ using Xunit;
 
 namespace Another_Puzzle_LIVE.Tests
 {
+    /// <summary>
+    /// The jobs, driven through one running game; a partial class, so that the quit test runs last.
+    /// </summary>
     [Collection("Juego")]
-    public class ArranqueTests
+    [TestCaseOrderer("Another_Puzzle_LIVE.Tests.OrdenTests", "Another_Puzzle_LIVE.Tests")]
+    public partial class JuegoTests
     {
         readonly Juego juego;
 
-        public ArranqueTests(Juego juego)
+        public JuegoTests(Juego juego)
         {
             this.juego = juego;
         }
 
         [Fact]
+        [Trait("Orden", "Primero")]
         public void ElPrimerFotogramaEsLaPantallaDePresentacion()
         {
             Assert.Equal(new[] { typeof(PantallaCalralia) }, juego.PrimerasPantallas);
@@ -25,6 +29,7 @@ namespace Another_Puzzle_LIVE.Tests
         }
 
         [Fact]
+        [Trait("Orden", "Primero")]
         public void TrasLaCargaLlegaAlLoginConContenidoYMusica()
         {
             juego.Espera(() => Game1.gestorPantallas.ListaPantallas.Exists(p => p is PantallaLogin), "the login screen");
@@ -33,7 +38,7 @@ namespace Another_Puzzle_LIVE.Tests
                 Assert.NotNull(Game1.fuenteCartelicos);
                 Assert.NotNull(Game1.texturaPiezas[5]);
                 Assert.NotNull(Game1.aceleraFrenaRapida);
-                Cue musica = (Cue)typeof(ReproductorMusica).GetField("cueActual", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game1.reproductorMusica);
+                Cue musica = Juego.Campo<Cue>(Game1.reproductorMusica, "cueActual");
                 Assert.Equal("musicaMenus", musica.Name);
                 Assert.True(musica.IsPlaying);
                 Assert.DoesNotContain(Game1.gestorPantallas.ListaPantallas, p => p is PantallaMensaje);
