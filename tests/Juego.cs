@@ -91,7 +91,8 @@ namespace Another_Puzzle_LIVE.Tests
             DateTime limite = DateTime.UtcNow.AddSeconds(segundos);
             while (!EnJuego(condicion))
             {
-                if (DateTime.UtcNow > limite) throw new TimeoutException("waited for " + que);
+                if (DateTime.UtcNow > limite) throw new TimeoutException("waited for " + que + "; screens: " + EnJuego(() =>
+                    string.Join(", ", Game1.gestorPantallas.ListaPantallas.Select(p => p.GetType().Name + " " + p.estadoPantalla))));
             }
         }
 
@@ -127,19 +128,22 @@ namespace Another_Puzzle_LIVE.Tests
             Pulsa(mando, Buttons.A);
         }
 
-        /// <summary>Presses a button of a virtual pad for a few frames and lets it go.</summary>
+        /// <summary>Presses a button of a virtual pad and lets it go.</summary>
         public void Pulsa(PlayerIndex mando, Buttons boton)
         {
+            // The pad is read once a tick: each change is waited for until a frame has read it.
             EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, true); return 0; });
-            Fotogramas(3);
+            Espera(() => GamePad.GetState(mando).IsButtonDown(boton), boton + " down");
             EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, false); return 0; });
-            Fotogramas(3);
+            Espera(() => GamePad.GetState(mando).IsButtonUp(boton), boton + " up");
         }
 
         /// <summary>A private field of one of the game's objects.</summary>
         public static T Campo<T>(object objeto, string nombre)
         {
-            return (T)objeto.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objeto);
+            Type tipo = objeto.GetType();
+            while (tipo.GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance) == null) tipo = tipo.BaseType;
+            return (T)tipo.GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(objeto);
         }
 
         /// <summary>Whether the game's run loop ends by itself within a few seconds.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Pantallas.pantallasAyuda;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeMenu;
@@ -47,7 +48,7 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Espera(() => Game1.profileManager.ProfileMenus.inicializado, "the profile's storage");
             Assert.True(File.Exists(Fichero));
 
-            File.WriteAllText(Fichero, File.ReadAllText(Fichero).Replace("<record>0</record>", "<record>4321</record>"));
+            File.WriteAllText(Fichero, Regex.Replace(File.ReadAllText(Fichero), "<record>[0-9]+</record>", "<record>4321</record>"));
             AAyudaYOpciones();
             juego.Elige(almacenamiento);
             juego.Espera(() => Game1.profileManager.ProfileMenus.Estadisticas.record == 4321, "the statistics loaded again");
