@@ -72,7 +72,6 @@ namespace Another_Puzzle_LIVE
         /// <summary>
         /// Default number of colours for a game type. The fewer pieces a match needs, the more
         /// colours are used, for example 6 for two or three connected and 3 for six in a line.
-        /// Types not listed, such as CincoEnLinea, TresEnLinea's neighbour, throw.
         /// </summary>
         public static int NumColoresPorDefecto(Game1.tiposDeJuego tipoJuego)
         {
@@ -86,6 +85,7 @@ namespace Another_Puzzle_LIVE
                 case Game1.tiposDeJuego.CuatroConectadas:
                 case Game1.tiposDeJuego.DosPorDos:
                     return 4;
+                case Game1.tiposDeJuego.CincoEnLinea:
                 case Game1.tiposDeJuego.SeisEnLinea:
                 case Game1.tiposDeJuego.CincoConectadas:
                     return 3;

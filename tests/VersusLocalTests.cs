@@ -1,0 +1,104 @@
+using Another_Puzzle_LIVE.MenusSeleccionPorFases;
+using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Another_Puzzle_LIVE.Tests
+{
+    public partial class JuegoTests
+    {
+        // Entries of the local multiplayer menu.
+        const int versusNormal = 0, versusKaos = 1, versusPersonalizado = 2;
+
+        PantallaSeleccionMultiBASE AlVersusLocal(int modo)
+        {
+            juego.AlMenuPrincipal();
+            juego.Elige(1);
+            juego.Activa<PantallaMenuMultiPlayer>();
+            juego.Elige(0);
+            juego.Activa<PantallaMenuMultiPlayerLocal>();
+            juego.Elige(modo);
+            return juego.Activa<PantallaSeleccionMultiBASE>();
+        }
+
+        /// <summary>Presses A on the pad until its half of the selection moves to the next phase.</summary>
+        void SiguienteFase(DatosSeleccion datos, PlayerIndex mando)
+        {
+            int fase = juego.EnJuego(() => datos.FaseActual);
+            for (int intento = 0; intento < 5 && juego.EnJuego(() => datos.FaseActual) == fase && !datos.hemosTerminado; intento++)
+            {
+                // Messages on screen are pop-ups, and the phases take no input under a pop-up.
+                juego.Espera(() => !Game1.gestorPantallas.HayUnPopUp(), "the messages to go");
+                juego.Pulsa(mando, Buttons.A);
+                juego.Fotogramas(20);
+            }
+            Assert.True(juego.EnJuego(() => datos.FaseActual != fase || datos.hemosTerminado), "phase " + fase + " did not move on");
+        }
+
+        /// <summary>Both pads go through their phases to the game; the left one loses it.</summary>
+        void JuegaHastaElFinal(PantallaSeleccionMultiBASE seleccion, System.Action<DatosSeleccion> faseDelJuego = null)
+        {
+            DatosSeleccion izquierda = Juego.Campo<DatosSeleccion>(seleccion, "datosSeleccionIzquierda");
+            DatosSeleccion derecha = Juego.Campo<DatosSeleccion>(seleccion, "datosSeleccionDerecha");
+            SiguienteFase(izquierda, PlayerIndex.One);
+            SiguienteFase(derecha, PlayerIndex.Two);
+            Assert.Equal(PlayerIndex.Two, juego.EnJuego(() => derecha.jugador.gamer.PlayerIndex));
+            while (!juego.EnJuego(() => izquierda.hemosTerminado && derecha.hemosTerminado))
+            {
+                if (faseDelJuego != null) faseDelJuego(izquierda);
+                if (!juego.EnJuego(() => izquierda.hemosTerminado)) SiguienteFase(izquierda, PlayerIndex.One);
+                if (!juego.EnJuego(() => derecha.hemosTerminado)) SiguienteFase(derecha, PlayerIndex.Two);
+            }
+            juego.Espera(() => Game1.gestorPantallas.ListaPantallas.Exists(p => p is PantallaPresentacionVersus), "the versus intro");
+            PantallaJuegoMultiBASE partida = juego.Activa<PantallaJuegoMultiBASE>(60);
+            PanelDePiezas[] paneles = Juego.Campo<PanelDePiezas[]>(partida, "panel");
+            Assert.Equal(PanelDePiezas.TipoJugador.Local, paneles[0].tipoJugador);
+            Assert.Equal(PanelDePiezas.TipoJugador.Local, paneles[1].tipoJugador);
+            juego.Espera(() => paneles[0].estadoDelPanel == PanelDePiezas.EstadosDelPanel.JuegoEnCurso, "the game under way");
+
+            int partidasDerecha = juego.EnJuego(() => Game1.profileManager.GetProfile(PlayerIndex.Two).Estadisticas.juegosEmpezados);
+            juego.EnJuego(() => paneles[0].cercaniaALaMuerte = 361);
+            juego.Espera(() => paneles[1].estadoDelPanel == PanelDePiezas.EstadosDelPanel.Ganador, "the right side to win");
+            juego.Fotogramas(130);
+            juego.Pulsa(PlayerIndex.One, Buttons.A);
+            juego.Activa<PantallaEstadisticasDosJugadores>();
+            Assert.True(juego.EnJuego(() => Game1.profileManager.GetProfile(PlayerIndex.Two).Estadisticas.juegosEmpezados) > partidasDerecha);
+            juego.Pulsa(PlayerIndex.Two, Buttons.A);
+            Assert.Equal(seleccion.GetType(), juego.Activa<PantallaSeleccionMultiBASE>().GetType());
+        }
+
+        [Fact]
+        public void VersusLocalNormalEntreDosMandosVuelveALaSeleccion()
+        {
+            JuegaHastaElFinal(AlVersusLocal(versusNormal));
+        }
+
+        [Fact]
+        public void VersusLocalKaosEntreDosMandosVuelveALaSeleccion()
+        {
+            JuegaHastaElFinal(AlVersusLocal(versusKaos));
+        }
+
+        [Fact]
+        public void VersusLocalPersonalizadoConCincoEnLinea()
+        {
+            bool elegido = false;
+            JuegaHastaElFinal(AlVersusLocal(versusPersonalizado), izquierda =>
+            {
+                // The game-type phase: down to FIVE ON A LINE.
+                if (elegido || juego.EnJuego(() => izquierda.FaseActual) != 2) return;
+                // The icons take no input while they fade in or slide, so each step is checked.
+                for (int i = 0; i < 12 && juego.EnJuego(() => izquierda.datosPersonaje.tipoJuego) != Game1.tiposDeJuego.CincoEnLinea; i++)
+                {
+                    juego.Espera(() => !Game1.gestorPantallas.HayUnPopUp(), "the messages to go");
+                    juego.Pulsa(PlayerIndex.One, Buttons.DPadDown);
+                    juego.Fotogramas(12);
+                }
+                Assert.Equal(Game1.tiposDeJuego.CincoEnLinea, juego.EnJuego(() => izquierda.datosPersonaje.tipoJuego));
+                elegido = true;
+            });
+            Assert.True(elegido);
+        }
+    }
+}
