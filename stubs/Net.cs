@@ -1,9 +1,15 @@
-// Stand-in for XNA's Microsoft.Xna.Framework.Net: network sessions between running copies of the
-// game, packets and the gamers in a session.
+// Stand-in for XNA's Microsoft.Xna.Framework.Net: a session hosted by one running copy of the game
+// and joined by another, over TCP. Host and port come from the PUZZLE_NET_HOST and PUZZLE_NET_PORT
+// settings, by default this machine (127.0.0.1) and 31415. SystemLink and PlayerMatch sessions
+// both go this way. Everything the other side does is applied inside NetworkSession.Update().
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace Microsoft.Xna.Framework.Net
@@ -16,32 +22,87 @@ namespace Microsoft.Xna.Framework.Net
 
     public class NetworkGamer : Gamer
     {
-        public bool IsLocal { get; protected set; }
+        internal NetworkGamer(string gamertag, bool isLocal, bool isHost)
+        {
+            Gamertag = gamertag;
+            IsLocal = isLocal;
+            IsHost = isHost;
+        }
 
-        public bool IsHost { get; protected set; }
+        public bool IsLocal { get; private set; }
+
+        public bool IsHost { get; private set; }
 
         public virtual bool IsReady { get; set; }
+
+        internal void Libera()
+        {
+            IsDisposed = true;
+        }
     }
 
     public class LocalNetworkGamer : NetworkGamer
     {
-        public SignedInGamer SignedInGamer { get; private set; }
+        readonly NetworkSession session;
+        internal readonly Queue<KeyValuePair<NetworkGamer, byte[]>> recibidos = new Queue<KeyValuePair<NetworkGamer, byte[]>>();
+        bool preparado;
 
-        public bool IsDataAvailable { get { throw new NotSupportedException(); } }
-
-        public void SendData(PacketWriter data, SendDataOptions options)
+        internal LocalNetworkGamer(NetworkSession session, SignedInGamer gamer, bool isHost)
+            : base(gamer.Gamertag, true, isHost)
         {
-            throw new NotSupportedException();
+            this.session = session;
+            SignedInGamer = gamer;
         }
 
+        public SignedInGamer SignedInGamer { get; private set; }
+
+        /// <summary>A change reaches the other side.</summary>
+        public override bool IsReady
+        {
+            get { return preparado; }
+            set
+            {
+                if (preparado == value) return;
+                preparado = value;
+                session.Envia(NetworkSession.Conexion.Preparado, new[] { (byte)(value ? 1 : 0) });
+            }
+        }
+
+        internal void Desprepara()
+        {
+            preparado = false;
+        }
+
+        public bool IsDataAvailable { get { return recibidos.Count > 0; } }
+
+        /// <summary>Sends the packet to the other side and empties the writer.</summary>
+        public void SendData(PacketWriter data, SendDataOptions options)
+        {
+            session.Envia(NetworkSession.Conexion.Datos, data.Vacia());
+        }
+
+        /// <summary>Loads the next packet into the reader, at position 0.</summary>
         public int ReceiveData(PacketReader data, out NetworkGamer sender)
         {
-            throw new NotSupportedException();
+            KeyValuePair<NetworkGamer, byte[]> paquete = recibidos.Dequeue();
+            sender = paquete.Key;
+            data.Carga(paquete.Value);
+            return paquete.Value.Length;
         }
     }
 
     public class AvailableNetworkSession
     {
+        internal AvailableNetworkSession(IPEndPoint direccion, SignedInGamer gamer)
+        {
+            Direccion = direccion;
+            Gamer = gamer;
+        }
+
+        internal IPEndPoint Direccion { get; private set; }
+
+        /// <summary>The local gamer who searched, and so joins.</summary>
+        internal SignedInGamer Gamer { get; private set; }
     }
 
     public class AvailableNetworkSessionCollection : ReadOnlyCollection<AvailableNetworkSession>, IDisposable
@@ -55,13 +116,45 @@ namespace Microsoft.Xna.Framework.Net
 
     public class NetworkSession : IDisposable
     {
+        // InviteAccepted exists for the game to listen to; the stand-in never raises it.
+#pragma warning disable 67
         public static event EventHandler<InviteAcceptedEventArgs> InviteAccepted;
+#pragma warning restore 67
 
-        public event EventHandler<GamerJoinedEventArgs> GamerJoined;
+        EventHandler<GamerJoinedEventArgs> gamerJoined;
         public event EventHandler<GamerLeftEventArgs> GamerLeft;
         public event EventHandler<GameStartedEventArgs> GameStarted;
         public event EventHandler<GameEndedEventArgs> GameEnded;
         public event EventHandler<NetworkSessionEndedEventArgs> SessionEnded;
+
+        readonly List<NetworkGamer> gamers = new List<NetworkGamer>();
+        readonly LocalNetworkGamer local;
+        NetworkGamer remoto;
+        TcpListener escucha;
+        Conexion conexion;
+        readonly Queue<Action> avisos = new Queue<Action>();
+        bool liberada;
+
+        /// <summary>
+        /// Raised at once for every gamer already in the session when a handler is attached, and
+        /// later for the gamer who joins.
+        /// </summary>
+        public event EventHandler<GamerJoinedEventArgs> GamerJoined
+        {
+            add
+            {
+                gamerJoined += value;
+                foreach (NetworkGamer gamer in gamers.ToArray()) value(this, new GamerJoinedEventArgs(gamer));
+            }
+            remove { gamerJoined -= value; }
+        }
+
+        NetworkSession(SignedInGamer gamer, bool isHost)
+        {
+            IsHost = isHost;
+            local = new LocalNetworkGamer(this, gamer, isHost);
+            gamers.Add(local);
+        }
 
         public bool AllowHostMigration { get; set; }
         public bool AllowJoinInProgress { get; set; }
@@ -70,49 +163,262 @@ namespace Microsoft.Xna.Framework.Net
 
         public NetworkSessionState SessionState { get; private set; }
 
-        public ReadOnlyCollection<NetworkGamer> AllGamers { get { throw new NotSupportedException(); } }
+        public ReadOnlyCollection<NetworkGamer> AllGamers { get { return gamers.AsReadOnly(); } }
 
-        public ReadOnlyCollection<LocalNetworkGamer> LocalGamers { get { throw new NotSupportedException(); } }
+        public ReadOnlyCollection<LocalNetworkGamer> LocalGamers { get { return new List<LocalNetworkGamer> { local }.AsReadOnly(); } }
 
-        public bool IsEveryoneReady { get { throw new NotSupportedException(); } }
+        public bool IsEveryoneReady { get { return gamers.TrueForAll(g => g.IsReady); } }
 
-        public static NetworkSession Create(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, int maxGamers, int privateGamerSlots, object sessionProperties)
+        static IPEndPoint Direccion()
         {
-            throw new NotSupportedException();
+            string host = Environment.GetEnvironmentVariable("PUZZLE_NET_HOST");
+            string puerto = Environment.GetEnvironmentVariable("PUZZLE_NET_PORT");
+            return new IPEndPoint(IPAddress.Parse(string.IsNullOrEmpty(host) ? "127.0.0.1" : host),
+                string.IsNullOrEmpty(puerto) ? 31415 : int.Parse(puerto));
         }
 
+        static SignedInGamer Unico(IEnumerable<SignedInGamer> localGamers)
+        {
+            foreach (SignedInGamer gamer in localGamers) return gamer;
+            throw new ArgumentException("no local gamer");
+        }
+
+        /// <summary>Hosts a session in the lobby, waiting for the other copy of the game.</summary>
+        public static NetworkSession Create(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, int maxGamers, int privateGamerSlots, object sessionProperties)
+        {
+            NetworkSession session = new NetworkSession(Unico(localGamers), true);
+            session.escucha = new TcpListener(Direccion());
+            session.escucha.Start();
+            return session;
+        }
+
+        /// <summary>The session at the setting's address, if a host answers there with room in its lobby.</summary>
         public static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, object searchProperties)
         {
-            throw new NotSupportedException();
+            List<AvailableNetworkSession> sesiones = new List<AvailableNetworkSession>();
+            IPEndPoint direccion = Direccion();
+            try
+            {
+                using (Conexion pregunta = Conexion.Conecta(direccion))
+                {
+                    pregunta.Escribe(Conexion.Busqueda, new byte[0]);
+                    if (pregunta.LeeAhora().Key == Conexion.Bienvenida) sesiones.Add(new AvailableNetworkSession(direccion, Unico(localGamers)));
+                }
+            }
+            catch (IOException) { }
+            catch (SocketException) { }
+            return new AvailableNetworkSessionCollection(sesiones);
         }
 
         public static NetworkSession Join(AvailableNetworkSession availableSession)
         {
-            throw new NotSupportedException();
+            Conexion conexion = Conexion.Conecta(availableSession.Direccion);
+            NetworkSession session = new NetworkSession(availableSession.Gamer, false);
+            conexion.Escribe(Conexion.Union, Conexion.Texto(session.local.SignedInGamer.Gamertag));
+            KeyValuePair<byte, byte[]> respuesta = conexion.LeeAhora();
+            if (respuesta.Key != Conexion.Bienvenida)
+            {
+                conexion.Dispose();
+                throw new InvalidOperationException("the session is full or playing");
+            }
+            session.remoto = new NetworkGamer(Conexion.Texto(respuesta.Value), false, true);
+            session.gamers.Insert(0, session.remoto);
+            session.conexion = conexion;
+            conexion.EmpiezaALeer();
+            return session;
         }
 
+        /// <summary>No invitation is ever accepted here (InviteAccepted is never raised).</summary>
         public static NetworkSession JoinInvited(int maxLocalGamers)
         {
-            throw new NotSupportedException();
+            throw new NotSupportedException("no invitation to join");
+        }
+
+        internal void Envia(byte tipo, byte[] datos)
+        {
+            if (conexion != null) conexion.Escribe(tipo, datos);
         }
 
         public void StartGame()
         {
-            throw new NotSupportedException();
+            SessionState = NetworkSessionState.Playing;
+            Envia(Conexion.Empieza, new byte[0]);
+            avisos.Enqueue(() => { if (GameStarted != null) GameStarted(this, new GameStartedEventArgs()); });
         }
 
         public void EndGame()
         {
-            throw new NotSupportedException();
+            Envia(Conexion.Termina, new byte[0]);
+            avisos.Enqueue(Terminado);
         }
 
+        void Terminado()
+        {
+            SessionState = NetworkSessionState.Lobby;
+            local.Desprepara();
+            if (remoto != null) remoto.IsReady = false;
+            if (GameEnded != null) GameEnded(this, new GameEndedEventArgs());
+        }
+
+        /// <summary>
+        /// Applies what the other side did: joins, leaves, ready flags, state changes and packets.
+        /// A handler may dispose the session; nothing more is done then.
+        /// </summary>
         public void Update()
         {
-            throw new NotSupportedException();
+            if (IsHost && !liberada) Atiende();
+            while (!liberada && avisos.Count > 0) avisos.Dequeue()();
+
+            KeyValuePair<byte, byte[]> mensaje;
+            while (!liberada && conexion != null && conexion.recibidos.TryDequeue(out mensaje))
+            {
+                switch (mensaje.Key)
+                {
+                    case Conexion.Preparado:
+                        remoto.IsReady = mensaje.Value[0] == 1;
+                        break;
+                    case Conexion.Datos:
+                        local.recibidos.Enqueue(new KeyValuePair<NetworkGamer, byte[]>(remoto, mensaje.Value));
+                        break;
+                    case Conexion.Empieza:
+                        SessionState = NetworkSessionState.Playing;
+                        if (GameStarted != null) GameStarted(this, new GameStartedEventArgs());
+                        break;
+                    case Conexion.Termina:
+                        Terminado();
+                        break;
+                    case Conexion.Cerrada:
+                        Sale();
+                        break;
+                }
+            }
+        }
+
+        /// <summary>The host takes a waiting connection: a search is answered, a join let in.</summary>
+        void Atiende()
+        {
+            if (!escucha.Pending()) return;
+            Conexion entrante = new Conexion(escucha.AcceptTcpClient());
+            KeyValuePair<byte, byte[]> pregunta;
+            try { pregunta = entrante.LeeAhora(); }
+            catch (IOException) { entrante.Dispose(); return; }
+            bool sitio = remoto == null && SessionState == NetworkSessionState.Lobby;
+            entrante.Escribe(sitio ? Conexion.Bienvenida : Conexion.Llena, Conexion.Texto(local.Gamertag));
+            if (pregunta.Key != Conexion.Union || !sitio)
+            {
+                entrante.Dispose();
+                return;
+            }
+            conexion = entrante;
+            remoto = new NetworkGamer(Conexion.Texto(pregunta.Value), false, false);
+            gamers.Add(remoto);
+            if (local.IsReady) Envia(Conexion.Preparado, new byte[] { 1 });
+            conexion.EmpiezaALeer();
+            if (gamerJoined != null) gamerJoined(this, new GamerJoinedEventArgs(remoto));
+        }
+
+        /// <summary>The other side has gone: the host waits for another, a client's session ends.</summary>
+        void Sale()
+        {
+            NetworkGamer ido = remoto;
+            gamers.Remove(ido);
+            remoto = null;
+            conexion.Dispose();
+            conexion = null;
+            ido.Libera();
+            if (GamerLeft != null) GamerLeft(this, new GamerLeftEventArgs(ido));
+            if (!IsHost && !liberada && SessionEnded != null) SessionEnded(this, new NetworkSessionEndedEventArgs());
         }
 
         public void Dispose()
         {
+            if (liberada) return;
+            liberada = true;
+            if (escucha != null) escucha.Stop();
+            if (conexion != null) conexion.Dispose();
+            foreach (NetworkGamer gamer in gamers) gamer.Libera();
+        }
+
+        /// <summary>
+        /// One TCP connection: frames of a length, a type byte and the bytes, read on a thread of
+        /// their own into a queue that Update empties.
+        /// </summary>
+        internal sealed class Conexion : IDisposable
+        {
+            internal const byte Busqueda = 1, Union = 2, Bienvenida = 3, Llena = 4, Preparado = 5, Datos = 6, Empieza = 7, Termina = 8, Cerrada = 9;
+
+            readonly TcpClient cliente;
+            readonly BinaryReader lector;
+            readonly BinaryWriter escritor;
+            internal readonly ConcurrentQueue<KeyValuePair<byte, byte[]>> recibidos = new ConcurrentQueue<KeyValuePair<byte, byte[]>>();
+
+            internal Conexion(TcpClient cliente)
+            {
+                this.cliente = cliente;
+                cliente.NoDelay = true;
+                cliente.ReceiveTimeout = 2000;
+                lector = new BinaryReader(cliente.GetStream());
+                escritor = new BinaryWriter(cliente.GetStream());
+            }
+
+            internal static Conexion Conecta(IPEndPoint direccion)
+            {
+                TcpClient cliente = new TcpClient();
+                if (!cliente.ConnectAsync(direccion.Address, direccion.Port).Wait(2000))
+                {
+                    cliente.Dispose();
+                    throw new IOException("no host answered");
+                }
+                return new Conexion(cliente);
+            }
+
+            internal static byte[] Texto(string texto) { return System.Text.Encoding.UTF8.GetBytes(texto); }
+
+            internal static string Texto(byte[] datos) { return System.Text.Encoding.UTF8.GetString(datos); }
+
+            internal void Escribe(byte tipo, byte[] datos)
+            {
+                try
+                {
+                    escritor.Write(datos.Length);
+                    escritor.Write(tipo);
+                    escritor.Write(datos);
+                    escritor.Flush();
+                }
+                catch (IOException) { }
+                catch (ObjectDisposedException) { }
+            }
+
+            /// <summary>Reads the next frame now, waiting at most the receive timeout.</summary>
+            internal KeyValuePair<byte, byte[]> LeeAhora()
+            {
+                int longitud = lector.ReadInt32();
+                byte tipo = lector.ReadByte();
+                return new KeyValuePair<byte, byte[]>(tipo, lector.ReadBytes(longitud));
+            }
+
+            internal void EmpiezaALeer()
+            {
+                cliente.ReceiveTimeout = 0;
+                Thread hilo = new Thread(() =>
+                {
+                    try
+                    {
+                        while (true) recibidos.Enqueue(LeeAhora());
+                    }
+                    catch (Exception)
+                    {
+                        recibidos.Enqueue(new KeyValuePair<byte, byte[]>(Cerrada, null));
+                    }
+                });
+                hilo.IsBackground = true;
+                hilo.Start();
+            }
+
+            public void Dispose()
+            {
+                cliente.Close();
+            }
         }
     }
 
@@ -141,6 +447,16 @@ namespace Microsoft.Xna.Framework.Net
         public PacketWriter() : base(new MemoryStream()) { }
 
         public int Length { get { return (int)BaseStream.Length; } }
+
+        /// <summary>The bytes written, leaving the writer empty.</summary>
+        internal byte[] Vacia()
+        {
+            Flush();
+            MemoryStream datos = (MemoryStream)BaseStream;
+            byte[] bytes = datos.ToArray();
+            datos.SetLength(0);
+            return bytes;
+        }
     }
 
     public class PacketReader : BinaryReader
@@ -148,6 +464,14 @@ namespace Microsoft.Xna.Framework.Net
         public PacketReader() : base(new MemoryStream()) { }
 
         public int Length { get { return (int)BaseStream.Length; } }
+
+        internal void Carga(byte[] bytes)
+        {
+            MemoryStream datos = (MemoryStream)BaseStream;
+            datos.SetLength(0);
+            datos.Write(bytes, 0, bytes.Length);
+            datos.Position = 0;
+        }
 
         /// <summary>The next raw byte, or -1 at the end of the packet.</summary>
         public override int PeekChar()
