@@ -61,7 +61,7 @@ namespace Another_Puzzle_LIVE.Tests
         {
             AlArcade(normal);
             juego.Activa<PantallaSeleccionJuegoNORMAL>();
-            juego.Pulsa(PlayerIndex.One, Buttons.A);
+            juego.Elige(0);
             PantallaJuegoArcade partida = Partida();
             Assert.IsType<PanelDePiezas_AI>(Panel(partida, "panelEnemigo"));
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
@@ -81,7 +81,7 @@ namespace Another_Puzzle_LIVE.Tests
         {
             AlArcade(normal);
             juego.Activa<PantallaSeleccionJuegoNORMAL>();
-            juego.Pulsa(PlayerIndex.One, Buttons.A);
+            juego.Elige(0);
             PantallaJuegoArcade partida = Partida();
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             juego.EnJuego(() => { arcade.ActualizaPuntos(500); return 0; });
@@ -102,7 +102,7 @@ namespace Another_Puzzle_LIVE.Tests
         {
             AlArcade(kaos);
             juego.Activa<PantallaSeleccionJuegoKAOS>();
-            juego.Pulsa(PlayerIndex.One, Buttons.A);
+            juego.Elige(0);
             PantallaJuegoArcade partida = Partida();
             Assert.IsType<PantallaJuegoArcadeKAOS>(partida);
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
@@ -124,7 +124,7 @@ namespace Another_Puzzle_LIVE.Tests
         {
             AlArcade(normal);
             juego.Activa<PantallaSeleccionJuegoNORMAL>();
-            juego.Pulsa(PlayerIndex.One, Buttons.A);
+            juego.Elige(0);
             PantallaJuegoArcade partida = Partida();
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             juego.EnJuego(() => Enumerable.Range(0, 5).All(i => arcade.AvanzaAlPersonajeSiguiente()));

@@ -121,9 +121,16 @@ namespace Another_Puzzle_LIVE.Tests
             Activa<PantallaMenuPrincipal>();
         }
 
+        /// <summary>Messages on screen are pop-ups, and much of the game takes no input under one.</summary>
+        public void SinMensajes()
+        {
+            Espera(() => !Game1.gestorPantallas.HayUnPopUp(), "the messages to go");
+        }
+
         /// <summary>Goes down the menu of the screen that is active and presses A.</summary>
         public void Elige(int bajando, PlayerIndex mando = PlayerIndex.One)
         {
+            SinMensajes();
             for (int i = 0; i < bajando; i++) Pulsa(mando, Buttons.DPadDown);
             Pulsa(mando, Buttons.A);
         }

@@ -28,8 +28,7 @@ namespace Another_Puzzle_LIVE.Tests
             int fase = juego.EnJuego(() => datos.FaseActual);
             for (int intento = 0; intento < 5 && juego.EnJuego(() => datos.FaseActual) == fase && !datos.hemosTerminado; intento++)
             {
-                // Messages on screen are pop-ups, and the phases take no input under a pop-up.
-                juego.Espera(() => !Game1.gestorPantallas.HayUnPopUp(), "the messages to go");
+                juego.SinMensajes();
                 juego.Pulsa(mando, Buttons.A);
                 juego.Fotogramas(20);
             }
@@ -91,7 +90,7 @@ namespace Another_Puzzle_LIVE.Tests
                 // The icons take no input while they fade in or slide, so each step is checked.
                 for (int i = 0; i < 12 && juego.EnJuego(() => izquierda.datosPersonaje.tipoJuego) != Game1.tiposDeJuego.CincoEnLinea; i++)
                 {
-                    juego.Espera(() => !Game1.gestorPantallas.HayUnPopUp(), "the messages to go");
+                    juego.SinMensajes();
                     juego.Pulsa(PlayerIndex.One, Buttons.DPadDown);
                     juego.Fotogramas(12);
                 }

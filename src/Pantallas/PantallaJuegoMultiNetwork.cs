@@ -91,7 +91,7 @@ namespace Another_Puzzle_LIVE.Pantallas
                         juegoEnRedEnemigo.Dispose();
                     Game1.networkHelper.session.GameEnded -= FinDelJuego;
                     session.Dispose();
-                    session = null;
+                    Game1.networkHelper.session = null;
                 }
                 Game1.gestorPantallas.CambiaPantalla(new PantallaMenuPrincipal(Game1.gestorPantallas), this);
                 return;
