@@ -33,7 +33,10 @@ namespace Microsoft.Xna.Framework.GamerServices
         static readonly SignedInGamer[] porMando = new SignedInGamer[4];
 
         public static event EventHandler<SignedInEventArgs> SignedIn;
+        // For the game to listen to; no one signs out here.
+#pragma warning disable 67
         public static event EventHandler<SignedOutEventArgs> SignedOut;
+#pragma warning restore 67
 
         public PlayerIndex PlayerIndex { get; private set; }
 

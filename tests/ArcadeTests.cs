@@ -171,5 +171,14 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Pulsa(PlayerIndex.One, Buttons.A);
             juego.Activa<PantallaMenuAyudaOpciones>();
         }
+
+        [Fact]
+        public void TreintaSegundosSinTocarElMenuPrincipalEmpiezaLaDemostracion()
+        {
+            juego.AlMenuPrincipal();
+            juego.Activa<PantallaJuegoDemo>(60);
+            juego.Pulsa(PlayerIndex.One, Buttons.B);
+            juego.Activa<PantallaMenuPrincipal>();
+        }
     }
 }
