@@ -129,6 +129,7 @@ namespace Microsoft.Xna.Framework.Net
 
         readonly List<NetworkGamer> gamers = new List<NetworkGamer>();
         readonly LocalNetworkGamer local;
+        readonly ReadOnlyCollection<LocalNetworkGamer> locales;
         NetworkGamer remoto;
         TcpListener escucha;
         Conexion conexion;
@@ -153,6 +154,7 @@ namespace Microsoft.Xna.Framework.Net
         {
             IsHost = isHost;
             local = new LocalNetworkGamer(this, gamer, isHost);
+            locales = new List<LocalNetworkGamer> { local }.AsReadOnly();
             gamers.Add(local);
         }
 
@@ -165,7 +167,7 @@ namespace Microsoft.Xna.Framework.Net
 
         public ReadOnlyCollection<NetworkGamer> AllGamers { get { return gamers.AsReadOnly(); } }
 
-        public ReadOnlyCollection<LocalNetworkGamer> LocalGamers { get { return new List<LocalNetworkGamer> { local }.AsReadOnly(); } }
+        public ReadOnlyCollection<LocalNetworkGamer> LocalGamers { get { return locales; } }
 
         public bool IsEveryoneReady { get { return gamers.TrueForAll(g => g.IsReady); } }
 

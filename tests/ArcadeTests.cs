@@ -34,6 +34,15 @@ namespace Another_Puzzle_LIVE.Tests
             return partida;
         }
 
+        /// <summary>The arcade modes with a character select: the first character, then the game.</summary>
+        PantallaJuegoArcade PartidaEligiendoPersonaje<TSeleccion>(int modo) where TSeleccion : Pantalla
+        {
+            AlArcade(modo);
+            juego.Activa<TSeleccion>();
+            juego.Elige(0);
+            return Partida();
+        }
+
         static PanelDePiezas Panel(PantallaJuegoArcade partida, string cual)
         {
             return Juego.Campo<PanelDePiezas>(partida, cual);
@@ -59,10 +68,7 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void ArcadeNormalGanadoMuestraEstadisticasYPasaAlSiguienteRival()
         {
-            AlArcade(normal);
-            juego.Activa<PantallaSeleccionJuegoNORMAL>();
-            juego.Elige(0);
-            PantallaJuegoArcade partida = Partida();
+            PantallaJuegoArcade partida = PartidaEligiendoPersonaje<PantallaSeleccionJuegoNORMAL>(normal);
             Assert.IsType<PanelDePiezas_AI>(Panel(partida, "panelEnemigo"));
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             Assert.Equal(1, arcade.NumeroEnemigoActual());
@@ -79,10 +85,7 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void ArcadePerdidoOfreceReintentarLaMismaFaseConLosPuntosAZero()
         {
-            AlArcade(normal);
-            juego.Activa<PantallaSeleccionJuegoNORMAL>();
-            juego.Elige(0);
-            PantallaJuegoArcade partida = Partida();
+            PantallaJuegoArcade partida = PartidaEligiendoPersonaje<PantallaSeleccionJuegoNORMAL>(normal);
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             juego.EnJuego(() => { arcade.ActualizaPuntos(500); return 0; });
 
@@ -100,10 +103,7 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void ArcadeKaosEnfrentaAlPersonajeDeLaEscalera()
         {
-            AlArcade(kaos);
-            juego.Activa<PantallaSeleccionJuegoKAOS>();
-            juego.Elige(0);
-            PantallaJuegoArcade partida = Partida();
+            PantallaJuegoArcade partida = PartidaEligiendoPersonaje<PantallaSeleccionJuegoKAOS>(kaos);
             Assert.IsType<PantallaJuegoArcadeKAOS>(partida);
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             Assert.Same(arcade.DatosPersonajeActual(), Juego.Campo<GestorDatosDePersonajes.DatosDePersonaje>(partida, "datosEnemigo"));
@@ -122,10 +122,7 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void TrasLaSextaVictoriaVienenLosCreditosConMusica()
         {
-            AlArcade(normal);
-            juego.Activa<PantallaSeleccionJuegoNORMAL>();
-            juego.Elige(0);
-            PantallaJuegoArcade partida = Partida();
+            PantallaJuegoArcade partida = PartidaEligiendoPersonaje<PantallaSeleccionJuegoNORMAL>(normal);
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             juego.EnJuego(() => Enumerable.Range(0, 5).All(i => arcade.AvanzaAlPersonajeSiguiente()));
             Assert.Equal(6, arcade.NumeroEnemigoActual());

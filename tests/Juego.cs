@@ -148,9 +148,10 @@ namespace Another_Puzzle_LIVE.Tests
         /// <summary>A private field of one of the game's objects.</summary>
         public static T Campo<T>(object objeto, string nombre)
         {
-            Type tipo = objeto.GetType();
-            while (tipo.GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance) == null) tipo = tipo.BaseType;
-            return (T)tipo.GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(objeto);
+            FieldInfo campo = null;
+            for (Type tipo = objeto.GetType(); campo == null; tipo = tipo.BaseType)
+                campo = tipo.GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            return (T)campo.GetValue(objeto);
         }
 
         /// <summary>Whether the game's run loop ends by itself within a few seconds.</summary>
