@@ -84,7 +84,7 @@ namespace Another_Puzzle_LIVE
 
                 SpriteBatch spriteBatch = Game1.spriteBatch; //necesario por código
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 spriteBatch.Draw(Game1.texturaFondoMenuPrincipal, destino, origen, new Color(r, g, b, (byte)(transicionNormalizada*255)));
                 spriteBatch.Draw(Game1.fondoNegroTransparente, Vector2.Zero, new Color(Color.White, transicionNormalizada * 0.75f));
                 spriteBatch.End();
@@ -107,7 +107,7 @@ namespace Another_Puzzle_LIVE
 
 
                 SpriteBatch spriteBatch = Game1.spriteBatch;
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
                 Rectangle nuevoOrigen = origen;
                 // The stored source Y is always below 180 and a multiple of 2, so multiplying by 5

@@ -71,7 +71,7 @@ namespace Another_Puzzle_LIVE
         /// <param name="gameTime">GameTime, tiempo que ha pasado del juego</param>
         public override void Draw(GameTime gameTime)
         {
-            Game1.spriteBatch.Begin();
+            Game1.spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             // The "000" format pads to three digits, so 60 shows as "FPS: 060".
             Game1.spriteBatch.DrawString(Game1.fuenteCartelicos, this.fotogramasAMostrar.ToString("FPS: 000"), new Vector2(640, 0), Color.White);
             Game1.spriteBatch.End();

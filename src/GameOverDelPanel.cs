@@ -93,7 +93,7 @@ namespace Another_Puzzle_LIVE
                 spriteBatch.End();
                 pulsaA.Draw(new Vector2(panel.coordenadaGraficaDelPanel.X + 144, panel.coordenadaGraficaDelPanel.Y + 528),
                     opacidadParrafo, Pantalla.EstadosPantalla.Activo);
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             }
             Vector2 centroDelSprite = drawHelper.centroDelPanel(panel);
 

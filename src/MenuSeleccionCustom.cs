@@ -273,7 +273,7 @@ namespace Another_Puzzle_LIVE
             menuSeleccionAtaque.Draw(spriteBatch, coordenada, visibilidadNormalizadaGlobal * visibilidadNormalizada[2]);
             spriteBatch.End();
             menuSeleccionVelocidad.Draw(coordenada, visibilidadNormalizadaGlobal * visibilidadNormalizada[3], estadoPantalla);
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
         }
     
         /// <summary>

@@ -26,6 +26,7 @@ namespace Another_Puzzle_LIVE.Tests
         readonly ConcurrentQueue<Action> pendientes = new ConcurrentQueue<Action>();
         readonly ManualResetEventSlim arrancado = new ManualResetEventSlim();
         Exception fallo;
+        Action captura;
 
         public Game1 Game { get; private set; }
 
@@ -83,6 +84,18 @@ namespace Another_Puzzle_LIVE.Tests
         public void Fotogramas(int cuantos)
         {
             for (int i = 0; i < cuantos; i++) EnJuego(() => 0);
+        }
+
+        /// <summary>The back buffer in that rectangle, read after the next frame's drawing.</summary>
+        public Color[] Captura(Rectangle zona)
+        {
+            Color[] pixeles = new Color[zona.Width * zona.Height];
+            using (ManualResetEventSlim leida = new ManualResetEventSlim())
+            {
+                captura = () => { Game.GraphicsDevice.GetBackBufferData(zona, pixeles, 0, pixeles.Length); leida.Set(); };
+                Assert.True(leida.Wait(TimeSpan.FromSeconds(30)), "no frame was drawn");
+            }
+            return pixeles;
         }
 
         /// <summary>Waits, frame by frame, until the condition holds on the game thread.</summary>
@@ -195,6 +208,8 @@ namespace Another_Puzzle_LIVE.Tests
                     GraphicsDevice.GetBackBufferData(new Rectangle(640, 360, 1, 1), centro, 0, 1);
                     juego.BrilloSplash = Math.Max(juego.BrilloSplash, centro[0].R + centro[0].G + centro[0].B);
                 }
+                Action accion = Interlocked.Exchange(ref juego.captura, null);
+                if (accion != null) accion();
                 juego.arrancado.Set();
             }
         }

@@ -1,5 +1,7 @@
+using System.Linq;
 using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Utils;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Xunit;
 
@@ -44,6 +46,30 @@ namespace Another_Puzzle_LIVE.Tests
                 Assert.DoesNotContain(Game1.gestorPantallas.ListaPantallas, p => p is PantallaMensaje);
                 return 0;
             });
+        }
+
+        [Fact]
+        public void UnMensajeEnPantallaDejaVerElFondoEntreSusLetras()
+        {
+            juego.AlMenuPrincipal();
+            juego.SinMensajes();
+            PantallaMensaje mensaje = juego.EnJuego(() =>
+            {
+                Game1.MensajeEnPantalla("OOOOOOOOOO", Color.White, 300);
+                return Game1.gestorPantallas.ListaPantallas.OfType<PantallaMensaje>().Single();
+            });
+            juego.Espera(() => mensaje.estadoPantalla == Pantalla.EstadosPantalla.Activo, "the message");
+            juego.Fotogramas(60);
+            Rectangle zona = juego.EnJuego(() =>
+            {
+                Vector2 origen = Juego.Campo<Vector2>(mensaje, "coordenada");
+                Vector2 tamaño = Game1.fuenteCartelicos.MeasureString(mensaje.mensaje) * Juego.Campo<Vector2>(mensaje, "escala");
+                return new Rectangle((int)origen.X, (int)origen.Y, (int)tamaño.X, (int)tamaño.Y);
+            });
+            // The letters light part of the text's box; glyphs blended as premultiplied light all of it.
+            Color[] pixeles = juego.Captura(zona);
+            int claros = pixeles.Count(c => c.R > 200 && c.G > 200 && c.B > 200);
+            Assert.InRange(claros, 1, pixeles.Length / 3);
         }
     }
 }

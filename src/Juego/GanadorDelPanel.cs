@@ -160,7 +160,7 @@ namespace Another_Puzzle_LIVE.Juego
             if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local || panel.tipoJugador == PanelDePiezas.TipoJugador.NetworkLocal) {
                 spriteBatch.End();
                 drawHelper.CambiaTamañoViewport((int)panel.coordenadaGraficaDelPanel.X, (int)panel.coordenadaGraficaDelPanel.Y, 288, 576);
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
                 fuegosArtificiales.Draw(spriteBatch);
 
@@ -172,7 +172,7 @@ namespace Another_Puzzle_LIVE.Juego
                 if (panel.tipoJugador == PanelDePiezas.TipoJugador.Local) 
                 pulsaA.Draw(new Vector2(panel.coordenadaGraficaDelPanel.X + 144, panel.coordenadaGraficaDelPanel.Y + 528), opacidadParrafo, Pantalla.EstadosPantalla.Activo);
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             }
             #endregion
             Vector2 centroPanel = drawHelper.centroDelPanel(panel);

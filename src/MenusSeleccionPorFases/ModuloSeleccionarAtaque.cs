@@ -130,7 +130,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
         {
             base.Draw(visibilidadPantalla, estadoPantalla);
             SpriteBatch spriteBatch = Game1.spriteBatch;
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             // Dibujo el menú
             menuAtaque.Draw(spriteBatch, Vector2.Add(datosSeleccion.coordenadaOrigenPanel, 
                 new Vector2(32 * 4.5f, 32 * 12)), visibilidadNormalizada);

@@ -132,7 +132,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             base.Draw(visibilidadPantalla, estadoPantalla);
 
             SpriteBatch spriteBatch = Game1.spriteBatch;
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             // The menu is placed 3 cells right and 8 cells down from the panel origin, on a
             // 48-pixel grid, which gives an offset of (144, 384).
             menuCursor.Draw(spriteBatch, Vector2.Add(datosSeleccion.coordenadaOrigenPanel, new Vector2(48 * 3, 48 * 8)), visibilidadNormalizada);

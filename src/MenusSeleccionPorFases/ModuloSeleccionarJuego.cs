@@ -91,7 +91,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
         {
             base.Draw(visibilidadPantalla, estadoPantalla);
             SpriteBatch spriteBatch = Game1.spriteBatch;
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             menuJuego.Draw(spriteBatch, datosSeleccion.coordenadaOrigenPanel + new Vector2(144f, 384f), visibilidadNormalizada);
             spriteBatch.End();
             String miNombreSegunCat;

@@ -1,6 +1,7 @@
 using Another_Puzzle_LIVE.Utils;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje;
 using Another_Puzzle_LIVE.Pantallas;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
 {
@@ -106,7 +107,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             {
                 // The character menu is drawn inside its own Begin/End pair, so spriteBatch must
                 // not already be in a Begin when Draw is called.
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
                 menuPersonaje.Draw(spriteBatch,
                     Microsoft.Xna.Framework.Vector2.Add(datosSeleccion.coordenadaOrigenPanel, new Microsoft.Xna.Framework.Vector2(144, 384)),

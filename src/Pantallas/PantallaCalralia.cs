@@ -266,7 +266,7 @@ namespace Another_Puzzle_LIVE.Pantallas
                 SpriteBatch spriteBatch = Game1.spriteBatch;
 
                 base.Draw();
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 spriteBatch.Draw(texturaCalralia, dimensionesPantalla,
                     new Color(Color.White, TransicionNormalizada));
                 spriteBatch.End();

@@ -99,7 +99,7 @@ namespace Another_Puzzle_LIVE.Pantallas
 			coordenadaGrafica.Y += num2 / velocidad;
 			base.Draw();
 			SpriteBatch spriteBatch = Game1.spriteBatch;
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 			drawHelper.imprimeTextoConSombra(fuente, mensaje, Vector2.Lerp(coordenadaFuera, coordenadaGrafica, TransicionNormalizada), new Color(color, TransicionNormalizada), escala);
 			spriteBatch.End();
 		}

@@ -108,7 +108,7 @@ namespace Another_Puzzle_LIVE.Pantallas.PantallasDeMenu
 
             // The particle system ends and restarts this batch itself, so it must be called
             // between Begin and End.
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             fuegosArtificiales.Draw(spriteBatch);
             spriteBatch.End();
 

@@ -67,7 +67,7 @@ namespace Another_Puzzle_LIVE.Pantallas.pantallasAyuda
         {
             base.Draw();
             SpriteBatch spriteBatch = Game1.spriteBatch;
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             // While the transition runs, the width shrinks from 2560 to 1280, stretching the page
             // horizontally until it settles.
             spriteBatch.Draw(textura,
