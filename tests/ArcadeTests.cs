@@ -25,6 +25,21 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Elige(0);
         }
 
+        [Fact]
+        public void ElMenuSoloExplicaCadaModoConSuNombreEntreComillas()
+        {
+            juego.AlMenuPrincipal();
+            juego.Elige(0);
+            PantallaMenuSinglePlayer menu = juego.Activa<PantallaMenuSinglePlayer>();
+            string[] parrafos = juego.EnJuego(() => Juego.Campo<Parrafo[]>(menu, "parrafoSinglePlayer")
+                .Select(p => Juego.Campo<System.Collections.Generic.List<Menu.EntradaMenu>>(p, "listadoMenu")[0].Texto).ToArray());
+            Assert.StartsWith("\"Kaos\" mode:", parrafos[kaos]);
+            Assert.StartsWith("\"Mixed\" mode:", parrafos[mixto]);
+            Assert.StartsWith("\"Normal\" mode:", parrafos[normal]);
+            juego.Pulsa(PlayerIndex.One, Buttons.B);
+            juego.Activa<PantallaMenuPrincipal>();
+        }
+
         /// <summary>Waits for the arcade game, past the versus intro, with its panels playing.</summary>
         PantallaJuegoArcade Partida()
         {
