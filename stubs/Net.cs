@@ -209,6 +209,7 @@ namespace Microsoft.Xna.Framework.Net
             }
             catch (IOException) { }
             catch (SocketException) { }
+            catch (AggregateException) { }
             return new AvailableNetworkSessionCollection(sesiones);
         }
 

@@ -16,7 +16,7 @@ namespace Another_Puzzle_LIVE.Tests
     public partial class JuegoTests
     {
         // Entries of the multiplayer menu and of the LIVE menu.
-        const int systemLink = 1, live = 2, invitar = 2;
+        const int systemLink = 1, live = 2, unirse = 1, invitar = 2;
 
         /// <summary>The game hosts a session from a multiplayer menu and waits in its lobby.</summary>
         PantallaSeleccionMultiNETWORK Hospeda(int red, int entrada)
@@ -112,6 +112,21 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Activa<PantallaMenuPopUP>();
             juego.Pulsa(PlayerIndex.One, Buttons.A);
             juego.Activa<PantallaMenuPrincipal>();
+            Assert.Null(juego.EnJuego(() => Game1.networkHelper.session));
+        }
+
+        [Fact]
+        public void UnirseSinSesionAbiertaDiceQueNoHaySesionesYDejaElMenu()
+        {
+            juego.AlMenuPrincipal();
+            juego.Elige(1);
+            juego.Activa<PantallaMenuMultiPlayer>();
+            juego.Elige(systemLink);
+            juego.Activa<PantallaMenuMultiPlayerSystemLink>();
+            juego.Elige(unirse);
+            juego.Espera(() => Game1.gestorPantallas.ListaPantallas.OfType<PantallaMensaje>().Any(m => m.mensaje == Strings.sesionesNoEncontradas), "the message");
+            juego.SinMensajes();
+            juego.Activa<PantallaMenuMultiPlayerSystemLink>();
             Assert.Null(juego.EnJuego(() => Game1.networkHelper.session));
         }
 
