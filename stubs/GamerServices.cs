@@ -1,10 +1,13 @@
 // Stand-in for XNA's Microsoft.Xna.Framework.GamerServices (the console's sign-in, profiles, Guide
 // and store). Nothing here reaches a service: a local gamer is signed in on the next free pad, the
 // store always answers trial (unpaid) and buys nothing, and the storage selector hands back the
-// one local device.
+// one local device. The Guide's invitations go by the network stand-in (Net.cs): the friend's copy
+// asks the host's address for one and accepts it by itself.
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Microsoft.Xna.Framework.GamerServices
@@ -65,6 +68,12 @@ namespace Microsoft.Xna.Framework.GamerServices
             }
             return false;
         }
+
+        /// <summary>The gamer on the first pad that has one, or null.</summary>
+        internal static SignedInGamer Primero
+        {
+            get { return Array.Find(porMando, g => g != null); }
+        }
     }
 
     public class SignedInEventArgs : EventArgs
@@ -116,6 +125,12 @@ namespace Microsoft.Xna.Framework.GamerServices
             MandosVirtuales.Conecta();
             base.Initialize();
         }
+
+        public override void Update(GameTime gameTime)
+        {
+            Guide.BuscaInvitacion();
+            base.Update(gameTime);
+        }
     }
 
     public class GamerPrivilegeException : Exception
@@ -128,6 +143,9 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// The store answers unpaid; only a test may set this.
         /// </summary>
         internal static bool comprado;
+
+        static Task<bool> preguntaInvitacion;
+        static DateTime proximaPregunta;
 
         public static bool IsVisible { get { return false; } }
 
@@ -145,8 +163,31 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
         }
 
+        /// <summary>The session this copy hosts invites: its address answers that an invitation is pending.</summary>
         public static void ShowGameInvite(PlayerIndex player, IEnumerable<Gamer> recipients)
         {
+            NetworkSession.Invita();
+        }
+
+        /// <summary>
+        /// Every two seconds, while a gamer is signed in and this copy is in no session, asks the
+        /// network setting's address, on a thread of its own, for a pending invitation; one found
+        /// is accepted for the first signed-in gamer. A copy in a session, its own host's
+        /// included, accepts none.
+        /// </summary>
+        internal static void BuscaInvitacion()
+        {
+            if (preguntaInvitacion != null && preguntaInvitacion.IsCompleted)
+            {
+                bool hay = preguntaInvitacion.Result;
+                preguntaInvitacion = null;
+                if (hay && SignedInGamer.Primero != null && !NetworkSession.EnSesion) NetworkSession.AceptaInvitacion(SignedInGamer.Primero);
+            }
+            if (preguntaInvitacion == null && DateTime.UtcNow >= proximaPregunta && SignedInGamer.Primero != null && !NetworkSession.EnSesion)
+            {
+                proximaPregunta = DateTime.UtcNow.AddSeconds(2);
+                preguntaInvitacion = Task.Run(() => NetworkSession.HayInvitacion());
+            }
         }
 
         public static IAsyncResult BeginShowStorageDeviceSelector(PlayerIndex player, AsyncCallback callback, object state)

@@ -2,6 +2,9 @@
 // and joined by another, over TCP. Host and port come from the PUZZLE_NET_HOST and PUZZLE_NET_PORT
 // settings, by default this machine (127.0.0.1) and 31415. SystemLink and PlayerMatch sessions
 // both go this way. Everything the other side does is applied inside NetworkSession.Update().
+// An invitation travels the same way: Guide.ShowGameInvite marks the hosted session as inviting,
+// and another copy that is signed in and in no session asks that address every two seconds and,
+// when an invitation is pending, accepts it by itself (NetworkSession.InviteAccepted).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -116,10 +119,11 @@ namespace Microsoft.Xna.Framework.Net
 
     public class NetworkSession : IDisposable
     {
-        // InviteAccepted exists for the game to listen to; the stand-in never raises it.
-#pragma warning disable 67
+        /// <summary>Raised when this copy accepts another's invitation (see Guide.BuscaInvitacion).</summary>
         public static event EventHandler<InviteAcceptedEventArgs> InviteAccepted;
-#pragma warning restore 67
+
+        static readonly List<NetworkSession> abiertas = new List<NetworkSession>();
+        static SignedInGamer invitado;
 
         EventHandler<GamerJoinedEventArgs> gamerJoined;
         public event EventHandler<GamerLeftEventArgs> GamerLeft;
@@ -135,6 +139,10 @@ namespace Microsoft.Xna.Framework.Net
         Conexion conexion;
         readonly Queue<Action> avisos = new Queue<Action>();
         bool liberada;
+        bool invitando;
+
+        /// <summary>For the tests: a session of the test process that is not this copy's own.</summary>
+        internal bool ajena;
 
         /// <summary>
         /// Raised at once for every gamer already in the session when a handler is attached, and
@@ -156,6 +164,7 @@ namespace Microsoft.Xna.Framework.Net
             local = new LocalNetworkGamer(this, gamer, isHost);
             locales = new List<LocalNetworkGamer> { local }.AsReadOnly();
             gamers.Add(local);
+            lock (abiertas) abiertas.Add(this);
         }
 
         public bool AllowHostMigration { get; set; }
@@ -194,23 +203,54 @@ namespace Microsoft.Xna.Framework.Net
             return session;
         }
 
-        /// <summary>The session at the setting's address, if a host answers there with room in its lobby.</summary>
-        public static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, object searchProperties)
+        /// <summary>Whether a host answers the question at the setting's address with a welcome.</summary>
+        static bool Pregunta(byte tipo)
         {
-            List<AvailableNetworkSession> sesiones = new List<AvailableNetworkSession>();
-            IPEndPoint direccion = Direccion();
             try
             {
-                using (Conexion pregunta = Conexion.Conecta(direccion))
+                using (Conexion pregunta = Conexion.Conecta(Direccion()))
                 {
-                    pregunta.Escribe(Conexion.Busqueda, new byte[0]);
-                    if (pregunta.LeeAhora().Key == Conexion.Bienvenida) sesiones.Add(new AvailableNetworkSession(direccion, Unico(localGamers)));
+                    pregunta.Escribe(tipo, new byte[0]);
+                    return pregunta.LeeAhora().Key == Conexion.Bienvenida;
                 }
             }
             catch (IOException) { }
             catch (SocketException) { }
             catch (AggregateException) { }
+            return false;
+        }
+
+        /// <summary>The session at the setting's address, if a host answers there with room in its lobby.</summary>
+        public static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, IEnumerable<SignedInGamer> localGamers, object searchProperties)
+        {
+            List<AvailableNetworkSession> sesiones = new List<AvailableNetworkSession>();
+            if (Pregunta(Conexion.Busqueda)) sesiones.Add(new AvailableNetworkSession(Direccion(), Unico(localGamers)));
             return new AvailableNetworkSessionCollection(sesiones);
+        }
+
+        /// <summary>Whether this copy hosts or has joined a session (one the tests mark as not its own aside).</summary>
+        internal static bool EnSesion
+        {
+            get { lock (abiertas) return abiertas.Exists(s => !s.ajena); }
+        }
+
+        /// <summary>Guide.ShowGameInvite: the session this copy hosts invites until a gamer joins it.</summary>
+        internal static void Invita()
+        {
+            lock (abiertas) foreach (NetworkSession session in abiertas) if (session.IsHost) session.invitando = true;
+        }
+
+        /// <summary>Whether the host at the setting's address has an invitation pending and room for it.</summary>
+        internal static bool HayInvitacion()
+        {
+            return Pregunta(Conexion.Invitacion);
+        }
+
+        /// <summary>The gamer accepts the pending invitation, as the console's Guide did for the invited player.</summary>
+        internal static void AceptaInvitacion(SignedInGamer gamer)
+        {
+            invitado = gamer;
+            if (InviteAccepted != null) InviteAccepted(null, new InviteAcceptedEventArgs());
         }
 
         public static NetworkSession Join(AvailableNetworkSession availableSession)
@@ -231,10 +271,13 @@ namespace Microsoft.Xna.Framework.Net
             return session;
         }
 
-        /// <summary>No invitation is ever accepted here (InviteAccepted is never raised).</summary>
+        /// <summary>Joins the inviting session, as Join does, for the gamer who accepted; an invitation is used once.</summary>
         public static NetworkSession JoinInvited(int maxLocalGamers)
         {
-            throw new NotSupportedException("no invitation to join");
+            SignedInGamer gamer = invitado;
+            invitado = null;
+            if (gamer == null) throw new InvalidOperationException("no invitation to join");
+            return Join(new AvailableNetworkSession(Direccion(), gamer));
         }
 
         internal void Envia(byte tipo, byte[] datos)
@@ -297,7 +340,7 @@ namespace Microsoft.Xna.Framework.Net
             }
         }
 
-        /// <summary>The host takes a waiting connection: a search is answered, a join let in.</summary>
+        /// <summary>The host takes a waiting connection: a search or an invitation is answered, a join let in.</summary>
         void Atiende()
         {
             if (!escucha.Pending()) return;
@@ -305,7 +348,7 @@ namespace Microsoft.Xna.Framework.Net
             KeyValuePair<byte, byte[]> pregunta;
             try { pregunta = entrante.LeeAhora(); }
             catch (IOException) { entrante.Dispose(); return; }
-            bool sitio = remoto == null && SessionState == NetworkSessionState.Lobby;
+            bool sitio = remoto == null && SessionState == NetworkSessionState.Lobby && (pregunta.Key != Conexion.Invitacion || invitando);
             entrante.Escribe(sitio ? Conexion.Bienvenida : Conexion.Llena, Conexion.Texto(local.Gamertag));
             if (pregunta.Key != Conexion.Union || !sitio)
             {
@@ -313,6 +356,7 @@ namespace Microsoft.Xna.Framework.Net
                 return;
             }
             conexion = entrante;
+            invitando = false;
             remoto = new NetworkGamer(Conexion.Texto(pregunta.Value), false, false);
             gamers.Add(remoto);
             if (local.IsReady) Envia(Conexion.Preparado, new byte[] { 1 });
@@ -337,6 +381,7 @@ namespace Microsoft.Xna.Framework.Net
         {
             if (liberada) return;
             liberada = true;
+            lock (abiertas) abiertas.Remove(this);
             if (escucha != null) escucha.Stop();
             if (conexion != null) conexion.Dispose();
             foreach (NetworkGamer gamer in gamers) gamer.Libera();
@@ -348,7 +393,7 @@ namespace Microsoft.Xna.Framework.Net
         /// </summary>
         internal sealed class Conexion : IDisposable
         {
-            internal const byte Busqueda = 1, Union = 2, Bienvenida = 3, Llena = 4, Preparado = 5, Datos = 6, Empieza = 7, Termina = 8, Cerrada = 9;
+            internal const byte Busqueda = 1, Union = 2, Bienvenida = 3, Llena = 4, Preparado = 5, Datos = 6, Empieza = 7, Termina = 8, Cerrada = 9, Invitacion = 10;
 
             readonly TcpClient cliente;
             readonly BinaryReader lector;

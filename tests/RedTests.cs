@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Another_Puzzle_LIVE.Juego.Network;
 using Another_Puzzle_LIVE.Pantallas;
 using Microsoft.Xna.Framework;
@@ -113,6 +114,30 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Pulsa(PlayerIndex.One, Buttons.A);
             juego.Activa<PantallaMenuPrincipal>();
             Assert.Null(juego.EnJuego(() => Game1.networkHelper.session));
+        }
+
+        [Fact]
+        public void LaInvitacionDeOtraCopiaSeAceptaSolaYLlevaAlLobbyDelAnfitrion()
+        {
+            juego.AlMenuPrincipal();
+            NetworkSession anfitrion = NetworkSession.Create(NetworkSessionType.PlayerMatch, new[] { Invitado() }, 2, 0, null);
+            try
+            {
+                anfitrion.ajena = true;
+                Guide.ShowGameInvite(PlayerIndex.Two, null);
+                for (int i = 0; i < 500 && anfitrion.AllGamers.Count < 2; i++)
+                {
+                    anfitrion.Update();
+                    Thread.Sleep(20);
+                }
+                juego.Activa<PantallaSeleccionMultiNETWORK>();
+                Assert.Contains(anfitrion.LocalGamers[0].Gamertag, juego.EnJuego(() => Game1.networkHelper.session.AllGamers.Select(g => g.Gamertag).ToArray()));
+            }
+            finally
+            {
+                anfitrion.Dispose();
+            }
+            juego.Activa<PantallaMenuPrincipal>();
         }
 
         [Fact]
