@@ -177,13 +177,14 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         internal static void BuscaInvitacion()
         {
+            SignedInGamer gamer = NetworkSession.EnSesion ? null : SignedInGamer.Primero;
             if (preguntaInvitacion != null && preguntaInvitacion.IsCompleted)
             {
                 bool hay = preguntaInvitacion.Result;
                 preguntaInvitacion = null;
-                if (hay && SignedInGamer.Primero != null && !NetworkSession.EnSesion) NetworkSession.AceptaInvitacion(SignedInGamer.Primero);
+                if (hay && gamer != null) NetworkSession.AceptaInvitacion(gamer);
             }
-            if (preguntaInvitacion == null && DateTime.UtcNow >= proximaPregunta && SignedInGamer.Primero != null && !NetworkSession.EnSesion)
+            else if (preguntaInvitacion == null && gamer != null && DateTime.UtcNow >= proximaPregunta)
             {
                 proximaPregunta = DateTime.UtcNow.AddSeconds(2);
                 preguntaInvitacion = Task.Run(() => NetworkSession.HayInvitacion());

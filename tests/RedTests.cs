@@ -19,8 +19,8 @@ namespace Another_Puzzle_LIVE.Tests
         // Entries of the multiplayer menu and of the LIVE menu.
         const int systemLink = 1, live = 2, unirse = 1, invitar = 2;
 
-        /// <summary>The game hosts a session from a multiplayer menu and waits in its lobby.</summary>
-        PantallaSeleccionMultiNETWORK Hospeda(int red, int entrada)
+        /// <summary>Main menu -> Multiplayer -> the network's menu (System Link or LIVE), active.</summary>
+        void AlMenuDeRed(int red)
         {
             juego.AlMenuPrincipal();
             juego.Elige(1);
@@ -28,6 +28,12 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Elige(red);
             juego.Espera(() => Game1.gestorPantallas.ListaPantallas.Exists(p => (p is PantallaMenuMultiPlayerSystemLink || p is PantallaMenuMultiPlayerXboxLive)
                 && p.estadoPantalla == Pantalla.EstadosPantalla.Activo), "the network menu");
+        }
+
+        /// <summary>The game hosts a session from a multiplayer menu and waits in its lobby.</summary>
+        PantallaSeleccionMultiNETWORK Hospeda(int red, int entrada)
+        {
+            AlMenuDeRed(red);
             juego.Elige(entrada);
             return juego.Activa<PantallaSeleccionMultiNETWORK>();
         }
@@ -143,11 +149,7 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void UnirseSinSesionAbiertaDiceQueNoHaySesionesYDejaElMenu()
         {
-            juego.AlMenuPrincipal();
-            juego.Elige(1);
-            juego.Activa<PantallaMenuMultiPlayer>();
-            juego.Elige(systemLink);
-            juego.Activa<PantallaMenuMultiPlayerSystemLink>();
+            AlMenuDeRed(systemLink);
             juego.Elige(unirse);
             juego.Espera(() => Game1.gestorPantallas.ListaPantallas.OfType<PantallaMensaje>().Any(m => m.mensaje == Strings.sesionesNoEncontradas), "the message");
             juego.SinMensajes();
