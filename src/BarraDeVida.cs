@@ -48,9 +48,9 @@ namespace Another_Puzzle_LIVE
 
             SpriteBatch spriteBatch = Game1.spriteBatch;
 
-            // Percent mapped to pixels of the 576-high bar, e.g. 25% gives 144; that many rows are
-            // cut from the top.
-            int verticalMask = (int)((float)posicionBarraDeVida / 100f * (float)alto);
+            // The missing percent mapped to pixels of the 576-high bar, e.g. 75% left gives 144;
+            // that many rows are cut from the top.
+            int verticalMask = (int)((100f - posicionBarraDeVida) / 100f * (float)alto);
 
             Rectangle srcBarraEnergia = new Rectangle(0, verticalMask, ancho, alto - verticalMask);
 
@@ -58,7 +58,7 @@ namespace Another_Puzzle_LIVE
             
             // The drawn strip is moved down by the same 144 px, so the bar shrinks from the top
             // while its bottom stays in place.
-            spriteBatch.Draw(Game1.barraEnergia, new Vector2(coordenadaGrafica.X, coordenadaGrafica.Y + (float)posicionBarraDeVida / 100f * (float)alto), srcBarraEnergia, Color.White);
+            spriteBatch.Draw(Game1.barraEnergia, new Vector2(coordenadaGrafica.X, coordenadaGrafica.Y + verticalMask), srcBarraEnergia, Color.White);
             
             spriteBatch.End();
         }

@@ -253,7 +253,7 @@ namespace Another_Puzzle_LIVE
                 coordenadaCronometro.X -= 146;
             }
 
-            drawHelper.imprimeTextoConSombra(Game1.fuenteCartelicos, segundosDescuento.ToString("00.0"), coordenadaCronometro, new Color(64, 255, 64,visibilidadNormalizada) , 1.5f);
+            drawHelper.imprimeTextoConSombra(Game1.fuenteCartelicos, segundosDescuento.ToString("00.0"), coordenadaCronometro, new Color(new Color(64, 255, 64), visibilidadNormalizada) , 1.5f);
         }
 
         void DrawTipoJuego(SpriteBatch spriteBatch)

@@ -1894,7 +1894,7 @@ namespace Another_Puzzle_LIVE
                         EscribeEstadoPieza(x, fila, casillas, Pieza.estadosDePieza.CaidaLibre);
                         casillas[x, fila].velocidadDeCaida = casillas[x, fila + 1].velocidadDeCaida;
                         casillas[x, fila].contadorEstadoDePieza = casillas[x, fila + 1].contadorEstadoDePieza;
-                        casillas[x, fila].candidataACadena = casillasDeArriba[x, fila + 1].candidataACadena;
+                        casillas[x, fila].candidataACadena = casillas[x, fila + 1].candidataACadena;
                     }
                 }
             }
@@ -2743,6 +2743,7 @@ namespace Another_Puzzle_LIVE
                     while (casillas[x, 11].tipoPieza == nextCasillas[x].tipoPieza)
                     {
                         nextCasillas[x].tipoPieza = (Pieza.tiposDePieza)(this.randomDePiezas.Next(totalColores) + 1);
+                        regeneraciones++;
                         if (regeneraciones == 10) break;
                     }
                 }

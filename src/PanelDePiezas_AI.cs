@@ -118,6 +118,7 @@ namespace Another_Puzzle_LIVE {
 
         internal bool reiniciarAI ;
         AI_Helper aiHelper;
+        Pieza piezaEnCursorDelNodo = new Pieza();
 
         Thread buscaOrdenesMultiproceso;
 
@@ -299,6 +300,8 @@ namespace Another_Puzzle_LIVE {
 
         private void BuscandoOrdenes() {
 
+            // Each search gets its own time limit, counted from zero.
+            numCiclos = 0;
             estadoAI = EstadosAI.BuscandoOrdenesMultiproceso;
             buscaOrdenesMultiproceso = new Thread(BuscandoOrdenesMultinivelMultiproceso);
             buscaOrdenesMultiproceso.IsBackground = true;
@@ -549,6 +552,12 @@ namespace Another_Puzzle_LIVE {
 
                         miMochileo = BuscaNodo( EstadosDeNodo.Abierto, profundidad_AI - 1 );
                         if ( miMochileo != null ) {
+                            // The shared board holds the last node scored, so a node below the
+                            // root is replayed first: its own board and the piece it carries.
+                            if ( miMochileo.generacion > 0 ) {
+                                PuntuaNodo( miMochileo, 0 );
+                                piezaSeleccionada.Copia( piezaEnCursorDelNodo );
+                            }
                             ExpandeNodo( miMochileo, piezaSeleccionada );
                         } else {
                             // If no node at this depth can be expanded the depth still grows, so
@@ -735,11 +744,12 @@ namespace Another_Puzzle_LIVE {
         /// Rebuilds the board for a node from the saved start copy by replaying every move on its
         /// path, scoring after each step so clears from earlier moves affect later ones. The node
         /// is marked Abierto so it can be expanded later. The board is shared, so the last node
-        /// scored leaves its state in aiHelper.casillasAI, which ExpandeNodo then uses.
+        /// scored leaves its state in aiHelper.casillasAI, and the piece carried at its end in
+        /// piezaEnCursorDelNodo; ExpandeNodo uses both.
         /// </summary>
         private void PuntuaNodo(Nodo miNodo, int rebajadorObjetivo) {
 
-            Pieza piezaEnCursor = new Pieza();
+            Pieza piezaEnCursor = piezaEnCursorDelNodo;
 
             miNodo.estado = EstadosDeNodo.Abierto;
 
@@ -1346,10 +1356,9 @@ namespace Another_Puzzle_LIVE {
                     compruebaConectadas(numBloquesJuego, casillas, backupSeleccion);
                     break;
                 case Game1.tiposDeJuego.DosPorDos:
-                    // The square's side is the square root of the target. Example: a target of 4
-                    // gives a 2x2 search; if the target has been lowered to 3, the side is
-                    // truncated to 1.
-                    BuscaBloques((int)Math.Sqrt((double)numBloquesJuego), (int)Math.Sqrt((double)numBloquesJuego), casillas);
+                    // The square's side is the square root of the target, rounded up. Example: a
+                    // target of 4 gives a 2x2 search, and so does a target lowered to 3 or 2.
+                    BuscaBloques((int)Math.Ceiling(Math.Sqrt((double)numBloquesJuego)), (int)Math.Ceiling(Math.Sqrt((double)numBloquesJuego)), casillas);
                     break;
             }
         }

@@ -39,12 +39,11 @@ namespace Another_Puzzle_LIVE
             //limpiamos la lista de ataquesEnPreparacion
             for (int i = 0; i < ataquesEnPreparacion.Count; i++)
             {
-                // After a removal the scan restarts at 0 and then i++ runs, so index 0 is not
-                // checked again.
+                // After a removal the scan restarts: i++ then runs, so index 0 is checked again.
                 if (ataquesEnPreparacion[i].deQuien == panel.gamerID)
                 {
                     ataquesEnPreparacion.RemoveAt(i);
-                    i = 0;
+                    i = -1;
                 }
             }
             // The panel's pending attack is registered so other players' CuentaBloquesEntrantes

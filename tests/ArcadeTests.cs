@@ -132,6 +132,11 @@ namespace Another_Puzzle_LIVE.Tests
             Assert.IsType<PantallaJuegoArcadeMIX>(partida);
             GestorPartidaArcade arcade = Juego.Campo<GestorPartidaArcade>(partida, "gestorArcade");
             Assert.Equal(arcade.DatosPersonajeActual().personaje, Juego.Campo<GestorDatosDePersonajes.DatosDePersonaje>(partida, "datosTuPersonaje").personaje);
+
+            // A full life bar is drawn whole, red from top to bottom.
+            juego.EnJuego(() => { Juego.PonCampo(Juego.Campo<BarraDeVida[]>(partida, "barraDeVida")[0], "posicionBarraDeVida", 100); return 0; });
+            Color[] barra = juego.Captura(new Rectangle((int)partida.origenBarra[0].X + 8, (int)partida.origenBarra[0].Y, 1, 576));
+            Assert.InRange(barra.Count(c => c.R > 200 && c.G < 80), 540, 576);
         }
 
         [Fact]

@@ -161,10 +161,21 @@ namespace Another_Puzzle_LIVE.Tests
         /// <summary>A private field of one of the game's objects.</summary>
         public static T Campo<T>(object objeto, string nombre)
         {
+            return (T)BuscaCampo(objeto, nombre).GetValue(objeto);
+        }
+
+        /// <summary>Sets a private field of one of the game's objects.</summary>
+        public static void PonCampo(object objeto, string nombre, object valor)
+        {
+            BuscaCampo(objeto, nombre).SetValue(objeto, valor);
+        }
+
+        static FieldInfo BuscaCampo(object objeto, string nombre)
+        {
             FieldInfo campo = null;
             for (Type tipo = objeto.GetType(); campo == null; tipo = tipo.BaseType)
                 campo = tipo.GetField(nombre, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-            return (T)campo.GetValue(objeto);
+            return campo;
         }
 
         /// <summary>Whether the game's run loop ends by itself within a few seconds.</summary>

@@ -138,6 +138,68 @@ namespace Another_Puzzle_LIVE.Tests
         }
 
         [Fact]
+        public void UnaFilaNuevaDeUnSoloColorSeGeneraSinQuedarseEnBucle()
+        {
+            PanelDePiezas panel = PanelVacio(Game1.tiposDeJuego.TresEnLinea);
+            juego.EnJuego(() =>
+            {
+                Juego.PonCampo(panel, "totalColores", 1);
+                panel.casillas[0, 11].tipoPieza = Pieza.tiposDePieza.Verde;
+                return 0;
+            });
+            Assert.True(System.Threading.Tasks.Task.Run(() => Invoca(panel, "RellenaNextCasillas")).Wait(TimeSpan.FromSeconds(10)), "the new row never came");
+        }
+
+        [Fact]
+        public void SubirElPanelSeAplicaUnaVezPorFotogramaHayaOrdenesONo()
+        {
+            PanelDePiezas panel = PanelVacio(Game1.tiposDeJuego.TresEnLinea);
+            juego.EnJuego(() =>
+            {
+                panel.sistemaControl.EncolaOrden(global::Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes.SubirPanel);
+                panel.sistemaControl.EncolaOrden(global::Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes.MoverAbajo);
+                panel.sistemaControl.EncolaOrden(global::Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes.MoverArriba);
+                panel.sistemaControl.Update();
+                Assert.Equal(0.1f, panel.incrementoVelocidadEscrolVertical, 4);
+                panel.sistemaControl.Update();
+                Assert.Equal(0.1f + 0.1f * 1.01f, panel.incrementoVelocidadEscrolVertical, 4);
+                return 0;
+            });
+        }
+
+        [Fact]
+        public void LaIAEncuentraLaJugadaDeDosPiezasTrasUnaBusquedaQueAgotoSuTiempo()
+        {
+            juego.Espera(() => Game1.profileManager != null, "the loading");
+            PanelDePiezas_AI ia = juego.EnJuego(() => new PanelDePiezas_AI(
+                new GestorPartidaArcade.PersonalidadAI(0, GestorPartidaArcade.PersonalidadAI.Dificultad.Facil),
+                6, 12, Cursor.tiposDeCursor.UnBloque, Game1.tiposDeAtaque.Rocas, Game1.tiposDeJuego.TresEnLinea, 5, 1, 1,
+                new Marcadores(Marcadores.Justificacion.Derecha, Game1.texturaPersonajeEnMarcadores[0], Game1.tiposDeJuego.TresEnLinea, Game1.tiposDeAtaque.Rocas, 0),
+                new Estadisticas()));
+            juego.EnJuego(() =>
+            {
+                foreach (Pieza pieza in ia.casillas) pieza.Vacia();
+                // The carried green can make no line; the red at (4,10) carried to the green at
+                // (1,11) makes three reds on the bottom row.
+                Pieza.tiposDePieza[] fondo = { Pieza.tiposDePieza.Roja, Pieza.tiposDePieza.Verde, Pieza.tiposDePieza.Roja,
+                    Pieza.tiposDePieza.Amarilla, Pieza.tiposDePieza.Azul, Pieza.tiposDePieza.Amarilla };
+                for (int x = 0; x < 6; x++) ia.casillas[x, 11].tipoPieza = fondo[x];
+                ia.casillas[4, 10].tipoPieza = Pieza.tiposDePieza.Roja;
+                ia.cursor.piezaEnCursor.tipoPieza = Pieza.tiposDePieza.Verde;
+                ia.cursor.posicionCursor = new Vector2(2, 10);
+                ia.porcentageLibreDePanel = 90;
+                // The last search ran out of its frames.
+                Juego.PonCampo(ia, "numCiclos", 60);
+                typeof(PanelDePiezas_AI).GetMethod("BuscandoOrdenes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ia, null);
+                return 0;
+            });
+            bool terminada = System.Threading.SpinWait.SpinUntil(() => Juego.Campo<object>(ia, "estadoAI").ToString() == "NadaQueHacer", TimeSpan.FromSeconds(20));
+            ia.reiniciarAI = true;
+            Assert.True(terminada, "the search went on");
+            Assert.Equal(2, ia.listaDeOrdenes.Count(o => o == PanelDePiezas_AI.Orden.PulsarA));
+        }
+
+        [Fact]
         public void LaEscaleraArcadeSonSeisRivalesDistintosCadaVezMasRapidos()
         {
             GestorPartidaArcade arcade = new GestorPartidaArcade(GestorPartidaArcade.PersonalidadAI.Dificultad.Normal);

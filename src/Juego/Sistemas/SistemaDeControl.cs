@@ -124,16 +124,15 @@ namespace Another_Puzzle_LIVE.Juego.Sistemas
                         // Any value outside the enum stops here instead of being silently ignored.
                         throw new ArgumentOutOfRangeException("orden", orden.ToString());
                 }
-                // Raising is reapplied after every order, so the panel call repeats once per
-                // queued order; with an empty queue neither call is made.
-                if (subiendoPanel)
-                {
-                    panel.SubimosElPanel();
-                }
-                else
-                {
-                    panel.YaNoSubimosElPanel();
-                }
+            }
+            // Raising is applied once a frame, after the orders, whether or not any came.
+            if (subiendoPanel)
+            {
+                panel.SubimosElPanel();
+            }
+            else
+            {
+                panel.YaNoSubimosElPanel();
             }
         }
     }
