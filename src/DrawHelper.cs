@@ -1094,9 +1094,8 @@ namespace Another_Puzzle_LIVE
                         float ancho = -0.1f;
                         int vida = ran.Next(30, 60);
                         int angGiro = ran.Next(0, 360);
-                        // Integer division gives 0 for every result of Next(5), so the spin speed
-                        // is always 0.
-                        float velGiro = ran.Next(5) / 20;
+                        // Next(5) gives a spin speed of 0 to 0.2.
+                        float velGiro = ran.Next(5) / 20f;
                         float esc = ran.Next(10) / 15f;
                         Vector2 imp = new Vector2(1, -2);
 

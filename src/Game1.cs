@@ -406,10 +406,8 @@ namespace Another_Puzzle_LIVE
             /// <summary>
             /// The text is split on '.' and each non-empty piece becomes its own message screen, so
             /// "A.B." gives two screens. Empty pieces, from a trailing or doubled dot, are dropped.
-            /// The duplicate check compares open messages with the whole text, not each piece;
-            /// pieces already added are not matched, so a repeated multi-sentence call can stack
-            /// duplicates. Stops at the first match, so no later piece of this call is added
-            /// either.
+            /// The duplicate check compares open messages with each piece. Stops at the first
+            /// match, so no later piece of this call is added either.
             /// </summary>
             public static void MensajeEnPantalla(string mensaje, Color color, int tiempo)
             {
@@ -422,7 +420,7 @@ namespace Another_Puzzle_LIVE
                     {
                         PantallaMensaje msg = pantalla as PantallaMensaje;
 
-                        if (msg != null) if (msg.mensaje == mensaje) { return; }
+                        if (msg != null) if (msg.mensaje == elemento) { return; }
                     }
 
                     if (elemento != "") gestorPantallas.AñadePantalla(new PantallaMensaje(tiempo, elemento, color, gestorPantallas));

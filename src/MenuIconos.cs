@@ -194,14 +194,13 @@ namespace Another_Puzzle_LIVE
             }
         }
         /// <summary>
-        /// Values below zero wrap only once: with 3 icons, -1 gives 2 but -4 gives -1. Every call
-        /// in this class stays within one turn as long as the list holds at least two icons.
+        /// Values below zero wrap as many turns as they need: with 1 icon, -2 gives 0.
         /// </summary>
         private int SeleccionEnvuelta(int numero)
         {
             if (numero < 0)
             {
-                numero += listadoIconos.Count;
+                numero = (numero % listadoIconos.Count + listadoIconos.Count) % listadoIconos.Count;
             }
             else
             {

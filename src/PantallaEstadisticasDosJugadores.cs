@@ -73,13 +73,13 @@ namespace Another_Puzzle_LIVE
             {
                 if (entrada.A(profileJugador.gamer.PlayerIndex) || entrada.B(profileJugador.gamer.PlayerIndex))
                 {
-                    // Both checks can fire in one frame, and the second CambiaPantalla would then
-                    // add the next screen twice.
+                    // Both checks can fire in one frame; the second one only runs while this
+                    // screen is still active, so the next screen is added once.
                     this.gestorPantallas.CambiaPantalla(this.pantallaSiguiente, this);
                 }
             }
 
-            if (profileEnemigo != null)
+            if (profileEnemigo != null && estadoPantalla == EstadosPantalla.Activo)
             {
                 if (entrada.A(profileEnemigo.gamer.PlayerIndex) || entrada.B(profileEnemigo.gamer.PlayerIndex))
                 {

@@ -128,6 +128,7 @@ namespace Another_Puzzle_LIVE
                         if (entrada.A((jugador[i] as SignedInGamer).PlayerIndex))
                         {
                             JugadorGameOver();
+                            return;
                         }
                     }
                 }

@@ -188,9 +188,8 @@ namespace Another_Puzzle_LIVE
                 float particulaDeceleration = -0.2f;
                 int particulaLimitTime = (int)numeroAleatorio.Next(30, 60);
                 int particulaLimitRun = (int)numeroAleatorio.Next(0, 360);
-                // Integer division: Next(5) gives 0 to 4, and dividing by 20 always yields 0, so
-                // this value is 0.
-                float particulaRotationVariation = (float)(numeroAleatorio.Next(5) / 20);
+                // Next(5) gives 0 to 4, so this value is 0 to 0.2.
+                float particulaRotationVariation = numeroAleatorio.Next(5) / 20f;
                 // Gives one of ten scales from 0 to 3 in steps of one third.
                 float particulaMinEscala = (float)(numeroAleatorio.Next(10)) / 3.0f;
                 Vector2 particulaDibujoPropio = Vector2.Zero;

@@ -41,9 +41,8 @@ namespace Another_Puzzle_LIVE
                 // Entries are rebuilt before the effects are applied, so the effects work on a
                 // fresh copy of each entry.
                 TexTemp = new Another_Puzzle_LIVE.Menu.EntradaMenu(TexTemp.Texto, TexTemp.Color, TexTemp.Posicion, TexTemp.Centro, TexTemp.Escala, TexTemp.Rotacion);
-                // The returned value is discarded, so effects only take hold if EntradaMenu is a
-                // reference type.
-                AplicaEfectosAEntrada(TexTemp, transicionNormalizadaEntrada);
+                // The entry the effects return is the one stored.
+                TexTemp = AplicaEfectosAEntrada(TexTemp, transicionNormalizadaEntrada);
 
                 entradasMenu[i] = TexTemp;
             }

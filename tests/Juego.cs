@@ -151,11 +151,17 @@ namespace Another_Puzzle_LIVE.Tests
         /// <summary>Presses a button of a virtual pad and lets it go.</summary>
         public void Pulsa(PlayerIndex mando, Buttons boton)
         {
+            PulsaALaVez(boton, mando);
+        }
+
+        /// <summary>Presses a button of several virtual pads in the same frame and lets it go.</summary>
+        public void PulsaALaVez(Buttons boton, params PlayerIndex[] mandos)
+        {
             // The pad is read once a tick: each change is waited for until a frame has read it.
-            EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, true); return 0; });
-            Espera(() => GamePad.GetState(mando).IsButtonDown(boton), boton + " down");
-            EnJuego(() => { MandosVirtuales.Pulsa(mando, boton, false); return 0; });
-            Espera(() => GamePad.GetState(mando).IsButtonUp(boton), boton + " up");
+            EnJuego(() => { foreach (PlayerIndex mando in mandos) MandosVirtuales.Pulsa(mando, boton, true); return 0; });
+            Espera(() => mandos.All(mando => GamePad.GetState(mando).IsButtonDown(boton)), boton + " down");
+            EnJuego(() => { foreach (PlayerIndex mando in mandos) MandosVirtuales.Pulsa(mando, boton, false); return 0; });
+            Espera(() => mandos.All(mando => GamePad.GetState(mando).IsButtonUp(boton)), boton + " up");
         }
 
         /// <summary>A private field of one of the game's objects.</summary>

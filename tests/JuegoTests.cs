@@ -44,6 +44,9 @@ namespace Another_Puzzle_LIVE.Tests
                 Assert.Equal("musicaMenus", musica.Name);
                 Assert.True(musica.IsPlaying);
                 Assert.DoesNotContain(Game1.gestorPantallas.ListaPantallas, p => p is PantallaMensaje);
+                // Every phrase of the announcer has its cue.
+                foreach (VozRobot.FrasesRobot frase in System.Enum.GetValues(typeof(VozRobot.FrasesRobot)))
+                    Game1.vozRobot.ReproduceFrase(frase);
                 return 0;
             });
         }
@@ -70,6 +73,22 @@ namespace Another_Puzzle_LIVE.Tests
             Color[] pixeles = juego.Captura(zona);
             int claros = pixeles.Count(c => c.R > 200 && c.G > 200 && c.B > 200);
             Assert.InRange(claros, 1, pixeles.Length / 3);
+        }
+
+        [Fact]
+        public void UnMensajeQueSeVaAntesNoBajaLosQueTieneDebajo()
+        {
+            juego.AlMenuPrincipal();
+            PantallaMensaje[] mensajes = juego.EnJuego(() =>
+            {
+                Game1.MensajeEnPantalla("Abajo", Color.White, 60);
+                Game1.MensajeEnPantalla("Arriba", Color.White, 10);
+                return new[] { "Abajo", "Arriba" }.Select(texto => Game1.gestorPantallas.ListaPantallas.OfType<PantallaMensaje>().Single(m => m.mensaje == texto)).ToArray();
+            });
+            System.Func<int> fila = () => Juego.Campo<int>(Juego.Campo<object>(mensajes[0], "renglon"), "renglon");
+            int antes = juego.EnJuego(fila);
+            juego.Espera(() => !Game1.gestorPantallas.ListaPantallas.Contains(mensajes[1]), "the upper message to go");
+            Assert.Equal(antes, juego.EnJuego(fila));
         }
     }
 }

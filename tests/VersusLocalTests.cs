@@ -1,3 +1,4 @@
+using System.Linq;
 using Another_Puzzle_LIVE.MenusSeleccionPorFases;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionPorFases;
 using Microsoft.Xna.Framework;
@@ -22,21 +23,21 @@ namespace Another_Puzzle_LIVE.Tests
             return juego.Activa<PantallaSeleccionMultiBASE>();
         }
 
-        /// <summary>Presses A on the pad until its half of the selection moves to the next phase.</summary>
-        void SiguienteFase(DatosSeleccion datos, PlayerIndex mando)
+        /// <summary>Presses A (or B) on the pad until its half of the selection moves to the next (or last) phase.</summary>
+        void SiguienteFase(DatosSeleccion datos, PlayerIndex mando, Buttons boton = Buttons.A)
         {
             int fase = juego.EnJuego(() => datos.FaseActual);
             for (int intento = 0; intento < 5 && juego.EnJuego(() => datos.FaseActual) == fase && !datos.hemosTerminado; intento++)
             {
                 juego.SinMensajes();
-                juego.Pulsa(mando, Buttons.A);
+                juego.Pulsa(mando, boton);
                 juego.Fotogramas(20);
             }
             Assert.True(juego.EnJuego(() => datos.FaseActual != fase || datos.hemosTerminado), "phase " + fase + " did not move on");
         }
 
         /// <summary>Both pads go through their phases to the game; the left one loses it.</summary>
-        void JuegaHastaElFinal(PantallaSeleccionMultiBASE seleccion, System.Action<DatosSeleccion> faseDelJuego = null)
+        PantallaJuegoMultiBASE JuegaHastaElFinal(PantallaSeleccionMultiBASE seleccion, System.Action<DatosSeleccion> faseDelJuego = null)
         {
             DatosSeleccion izquierda = Juego.Campo<DatosSeleccion>(seleccion, "datosSeleccionIzquierda");
             DatosSeleccion derecha = Juego.Campo<DatosSeleccion>(seleccion, "datosSeleccionDerecha");
@@ -63,14 +64,41 @@ namespace Another_Puzzle_LIVE.Tests
             juego.Pulsa(PlayerIndex.One, Buttons.A);
             juego.Activa<PantallaEstadisticasDosJugadores>();
             Assert.True(juego.EnJuego(() => Game1.profileManager.GetProfile(PlayerIndex.Two).Estadisticas.juegosEmpezados) > partidasDerecha);
-            juego.Pulsa(PlayerIndex.Two, Buttons.A);
+            // Both leave the statistics in the same frame: the next selection comes once.
+            juego.PulsaALaVez(Buttons.A, PlayerIndex.One, PlayerIndex.Two);
             Assert.Equal(seleccion.GetType(), juego.Activa<PantallaSeleccionMultiBASE>().GetType());
+            Assert.Equal(1, juego.EnJuego(() => Game1.gestorPantallas.ListaPantallas.Count(p => p is PantallaSeleccionMultiBASE)));
+            return partida;
         }
 
         [Fact]
         public void VersusLocalNormalEntreDosMandosVuelveALaSeleccion()
         {
-            JuegaHastaElFinal(AlVersusLocal(versusNormal));
+            PantallaSeleccionMultiBASE seleccion = AlVersusLocal(versusNormal);
+            DatosSeleccion derecha = Juego.Campo<DatosSeleccion>(seleccion, "datosSeleccionDerecha");
+            bool vuelto = false;
+            PantallaJuegoMultiBASE partida = JuegaHastaElFinal(seleccion, izquierda =>
+            {
+                if (!vuelto)
+                {
+                    // Back to the join phase, which waits for a new press.
+                    SiguienteFase(derecha, PlayerIndex.Two, Buttons.B);
+                    juego.Fotogramas(30);
+                    Assert.Equal(0, juego.EnJuego(() => derecha.FaseActual));
+                    SiguienteFase(derecha, PlayerIndex.Two);
+                    vuelto = true;
+                }
+                // The right side's character phase: down to another character than the left's.
+                for (int i = 0; i < 12 && juego.EnJuego(() => derecha.FaseActual == 1 && derecha.datosPersonaje.personaje == izquierda.datosPersonaje.personaje); i++)
+                {
+                    juego.SinMensajes();
+                    juego.Pulsa(PlayerIndex.Two, Buttons.DPadDown);
+                    juego.Fotogramas(12);
+                }
+            });
+            GestorDatosDePersonajes.DatosDePersonaje[] datos = Juego.Campo<GestorDatosDePersonajes.DatosDePersonaje[]>(partida, "datosJugador");
+            Assert.Equal(derecha.datosPersonaje.personaje, datos[1].personaje);
+            Assert.NotEqual(datos[0].personaje, datos[1].personaje);
         }
 
         [Fact]

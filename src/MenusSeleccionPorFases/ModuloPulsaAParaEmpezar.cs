@@ -27,6 +27,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
         private int playerIndex = -1; //el jugador que pulsa para empezar y gobierna el menu.
         private DatosSeleccion faseSeleccion;
         private bool inciado = false;
+        private bool guiaMostrada = false;
 
         public ModuloPulsaAParaEmpezar(DatosSeleccion datosSeleccion)
             : base(datosSeleccion)
@@ -50,11 +51,12 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
                 return;
 
             // On the first active update after a successful join (for example after returning here
-            // with FaseAnterior), the pad is released so it can join again.
+            // with FaseAnterior), the pad is released so it can join again with a new press.
             if (inciado)
             {
                 listaPlayersIniciados.Remove((int)faseSeleccion.jugador.gamer.PlayerIndex);
                 inciado = false;
+                playerIndex = -1;
                 return;
             }
 
@@ -76,14 +78,20 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
 
                 Profile jugador = Game1.profileManager.GetProfile((PlayerIndex)playerIndex);
                 // No signed-in profile: the sign-in guide is shown and playerIndex stays set, so
-                // the same pad is tried again once Guide closes.
+                // the same pad is tried again once Guide closes; if it closed with no profile for
+                // that pad, the pad is released and must press A again.
                 if (jugador == null)
                 {
-                    Game1.profileManager.MuestraIniciarSesion();
+                    if (guiaMostrada)
+                        playerIndex = -1;
+                    else
+                        Game1.profileManager.MuestraIniciarSesion();
+                    guiaMostrada = !guiaMostrada;
                     return;
                 }
                 else
                 {
+                    guiaMostrada = false;
                     if (!jugador.inicializado)
                         jugador.Inicializa();
 

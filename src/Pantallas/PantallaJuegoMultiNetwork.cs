@@ -211,7 +211,7 @@ namespace Another_Puzzle_LIVE.Pantallas
             {
                 JuegoEnRed juegoEnRed = gamer.Tag as JuegoEnRed;
                 if (juegoEnRed == null)
-                    return;
+                    continue;
                 bool local = gamer.IsLocal;
                 if (local)
                     juegoEnRed.Draw(OrigenPanel0, OrigenMarcadores0, origenBarra[0]);

@@ -77,11 +77,12 @@ namespace Another_Puzzle_LIVE.Pantallas
 			if (contador == totalFotogramasVisible)
 			{
 				estadoPantalla = EstadosPantalla.TransicionOFF;
-				// Each remaining message drops one row so the stack closes the gap.
+				// Each remaining message above it drops one row so the stack closes the gap.
 				listaMensajes.Remove(renglon);
 				for (int i = 0; i < listaMensajes.Count; i++)
 				{
-					listaMensajes[i].renglon--;
+					if (listaMensajes[i].renglon > renglon.renglon)
+						listaMensajes[i].renglon--;
 				}
 			}
 			// The target is recomputed every frame because the row can change when other messages

@@ -194,7 +194,7 @@ namespace Another_Puzzle_LIVE.Utils
                 // Abrimos el contenedor.
                 try
                 {
-                    StorageContainer container =
+                    using StorageContainer container =
                         storageDevice.OpenContainer(this.nombreJuego);
 
                     // Get the path of the save game.
@@ -213,9 +213,9 @@ namespace Another_Puzzle_LIVE.Utils
                     
                     // Open the file.
                     Game1.MensajeEnPantalla(Strings.cargando + " "+ this.gamer.Gamertag);
-                    // If reading or deserialising fails, the catch only shows a message, and the
-                    // stream and container are not closed on that path.
-                    FileStream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
+                    // If reading or deserialising fails, the catch only shows a message; the
+                    // stream and container are closed on that path too, as the block is left.
+                    using FileStream stream = File.Open(filename, FileMode.Open, FileAccess.Read);
                     XmlSerializer serializer = new XmlSerializer(typeof(Estadisticas));
                     // Leemos las estadísticas
                     this.estadisticas = (Estadisticas)serializer.Deserialize(stream);
@@ -249,7 +249,7 @@ namespace Another_Puzzle_LIVE.Utils
                 // Abrimos el contenedor.
                 try
                 {
-                    StorageContainer container =
+                    using StorageContainer container =
                         storageDevice.OpenContainer(this.nombreJuego);
 
                     Game1.MensajeEnPantalla(Strings.guardando + " " + this.gamer.Gamertag);
@@ -257,8 +257,9 @@ namespace Another_Puzzle_LIVE.Utils
                     String filename =
                         Path.Combine(container.Path, this.ficheroEstadisticas);
 
-                    // Open the file, creating it if necessary.
-                    FileStream stream = File.Open(filename, FileMode.Create);
+                    // Open the file, creating it if necessary; it and the container are closed
+                    // when the block is left, also when saving fails.
+                    using FileStream stream = File.Open(filename, FileMode.Create);
 
                     // Convert the object to XML data and put it in the stream.
                     XmlSerializer serializer = new XmlSerializer(typeof(Estadisticas));

@@ -63,6 +63,7 @@ namespace Another_Puzzle_LIVE.Utils
             dicRobot.Add(FrasesRobot.sweet, "robot_sweet");
             dicRobot.Add(FrasesRobot.youWon, "robot_youWon");
             dicRobot.Add(FrasesRobot.youLose, "robot_youLose");
+            dicRobot.Add(FrasesRobot.thankYouForPlaying, "robot_thankYouForPlaying");
 
             dicCadenas.Add(4, FrasesRobot.nice);
             dicCadenas.Add(6, FrasesRobot.sweet);

@@ -23,6 +23,7 @@ namespace Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionP
             listaModulosIzquierda.Add(new ModuloPreparado(datosSeleccionIzquierda));
 
             listaModulosDerecha.Add(new ModuloPulsaAParaEmpezar(datosSeleccionDerecha));
+            listaModulosDerecha.Add(new ModuloSeleccionarPersonaje(datosSeleccionDerecha));
             listaModulosDerecha.Add(new ModuloSeleccionarVelocidad(datosSeleccionDerecha));
             listaModulosDerecha.Add(new ModuloPreparado(datosSeleccionDerecha));
         }
@@ -38,7 +39,7 @@ namespace Another_Puzzle_LIVE.Pantallas.PantallasDeSeleccionPersonaje.seleccionP
                 datosSeleccionIzquierda.FaseSiguiente();
                 datosSeleccionDerecha.FaseSiguiente();
 
-                PantallaJuegoMultiNormal pantallaJuegoMultiNormal = new PantallaJuegoMultiNormal(datosSeleccionIzquierda.jugador.gamer, datosSeleccionDerecha.jugador.gamer, gestorPantallas, datosSeleccionIzquierda.datosPersonaje, datosSeleccionIzquierda.datosPersonaje, datosSeleccionIzquierda.multiplicadorVelocidad, datosSeleccionDerecha.multiplicadorVelocidad);
+                PantallaJuegoMultiNormal pantallaJuegoMultiNormal = new PantallaJuegoMultiNormal(datosSeleccionIzquierda.jugador.gamer, datosSeleccionDerecha.jugador.gamer, gestorPantallas, datosSeleccionIzquierda.datosPersonaje, datosSeleccionDerecha.datosPersonaje, datosSeleccionIzquierda.multiplicadorVelocidad, datosSeleccionDerecha.multiplicadorVelocidad);
                 gestorPantallas.CambiaPantalla(new PantallaPresentacionVersus(gestorPantallas, datosSeleccionIzquierda.jugador.GamerPicture, datosSeleccionDerecha.jugador.GamerPicture, pantallaJuegoMultiNormal), this);
             }
         }
