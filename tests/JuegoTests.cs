@@ -78,7 +78,9 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void UnMensajeQueSeVaAntesNoBajaLosQueTieneDebajo()
         {
-            juego.AlMenuPrincipal();
+            // Away from the main menu, which starts the demonstration when left idle.
+            AAyudaYOpciones();
+            juego.SinMensajes();
             PantallaMensaje[] mensajes = juego.EnJuego(() =>
             {
                 Game1.MensajeEnPantalla("Abajo", Color.White, 60);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Xunit;
+using Ordenes = Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes;
 
 namespace Another_Puzzle_LIVE.Tests
 {
@@ -153,12 +154,14 @@ namespace Another_Puzzle_LIVE.Tests
         [Fact]
         public void SubirElPanelSeAplicaUnaVezPorFotogramaHayaOrdenesONo()
         {
+            // The cursor's moves sound at the signed-in menu player's volume.
+            juego.AlMenuPrincipal();
             PanelDePiezas panel = PanelVacio(Game1.tiposDeJuego.TresEnLinea);
             juego.EnJuego(() =>
             {
-                panel.sistemaControl.EncolaOrden(global::Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes.SubirPanel);
-                panel.sistemaControl.EncolaOrden(global::Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes.MoverAbajo);
-                panel.sistemaControl.EncolaOrden(global::Another_Puzzle_LIVE.Juego.Sistemas.SistemaDeControl.Ordenes.MoverArriba);
+                panel.sistemaControl.EncolaOrden(Ordenes.SubirPanel);
+                panel.sistemaControl.EncolaOrden(Ordenes.MoverAbajo);
+                panel.sistemaControl.EncolaOrden(Ordenes.MoverArriba);
                 panel.sistemaControl.Update();
                 Assert.Equal(0.1f, panel.incrementoVelocidadEscrolVertical, 4);
                 panel.sistemaControl.Update();
