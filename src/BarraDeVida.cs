@@ -50,7 +50,7 @@ namespace Another_Puzzle_LIVE
 
             // The missing percent mapped to pixels of the 576-high bar, e.g. 75% left gives 144;
             // that many rows are cut from the top.
-            int verticalMask = (int)((100f - posicionBarraDeVida) / 100f * (float)alto);
+            int verticalMask = (int)((100f - posicionBarraDeVida) / 100f * alto);
 
             Rectangle srcBarraEnergia = new Rectangle(0, verticalMask, ancho, alto - verticalMask);
 

@@ -78,7 +78,7 @@ namespace Another_Puzzle_LIVE
             // para interpolar entre estados usamos lerp
 
             // cuanto lleva vivo
-            float factor = (float)fotogramasDesdeElPrincipio / (float)tiempoDeVida;
+            float factor = (float)fotogramasDesdeElPrincipio / tiempoDeVida;
             // de que tamaño esta en ese momento
             float escala = MathHelper.Lerp(escalaInicial, escalaFinal, Game1.aceleracionRapida.Evaluate(factor));
             // y cual es su opacidad

@@ -96,8 +96,8 @@ namespace Another_Puzzle_LIVE
 
             // Seeds the eased position at the start cell so the first frame does not slide in from
             // the origin. The panel coordinate is still zero here until Draw first sets it.
-            coordenadaGraficaRetrasada.X = coordenadaGraficaDelPanel.X - 48 + (48 * posicionCursor.X);
-            coordenadaGraficaRetrasada.Y = (coordenadaGraficaDelPanel.Y - 48 + (48 * posicionCursor.Y) - panel.escrolVertical);
+            coordenadaGraficaRetrasada.X = coordenadaGraficaDelPanel.X - Game1.ANCHO_CASILLA + (Game1.ANCHO_CASILLA * posicionCursor.X);
+            coordenadaGraficaRetrasada.Y = (coordenadaGraficaDelPanel.Y - Game1.ANCHO_CASILLA + (Game1.ANCHO_CASILLA * posicionCursor.Y) - panel.escrolVertical);
         }
 
         #endregion
@@ -221,12 +221,12 @@ namespace Another_Puzzle_LIVE
         {
             // Blink speed shrinks from 0.5 on a full panel to 0 on an empty one, so the aura
             // pulses faster as free space runs out.
-            velocidadParpadeo = (float)MathHelper.SmoothStep(0.5f, 0.0f, (panel.porcentageLibreDePanel / 100f));
+            velocidadParpadeo = MathHelper.SmoothStep(0.5f, 0.0f, (panel.porcentageLibreDePanel / 100f));
 
             // Cells are 48 px. Column 1 lands at the panel X, and row 1 at the panel Y minus the
             // scroll.
-            coordenadaGraficaReal.X = coordenadaGraficaDelPanel.X - 48 + (48 * posicionCursor.X);
-            coordenadaGraficaReal.Y = (coordenadaGraficaDelPanel.Y - 48 + (48 * posicionCursor.Y) - panel.escrolVertical);
+            coordenadaGraficaReal.X = coordenadaGraficaDelPanel.X - Game1.ANCHO_CASILLA + (Game1.ANCHO_CASILLA * posicionCursor.X);
+            coordenadaGraficaReal.Y = (coordenadaGraficaDelPanel.Y - Game1.ANCHO_CASILLA + (Game1.ANCHO_CASILLA * posicionCursor.Y) - panel.escrolVertical);
 
             //Lerp con aceleración para el cursor
             if (Vector2.Distance(coordenadaGraficaReal, coordenadaGraficaRetrasada) < 1f)
@@ -292,8 +292,8 @@ namespace Another_Puzzle_LIVE
             SpriteBatch sb = Game1.spriteBatch;
             DrawHelper drawHelper = Game1.drawHelper;
             opacidadAura += velocidadParpadeo;
-            // Wraps the phase at about 2π, one full sine cycle.
-            if (opacidadAura > 6.28318548f)
+            // Wraps the phase at 2π, one full sine cycle.
+            if (opacidadAura > MathHelper.TwoPi)
             {
                 opacidadAura = 0;
             }
@@ -318,7 +318,7 @@ namespace Another_Puzzle_LIVE
             }
 
             // Maps the sine from -1..1 to an alpha of 0..255, so the aura fades fully in and out.
-            auraColor.A = (byte)(((Math.Sin((double)opacidadAura) + 1) / 2) * 255);
+            auraColor.A = (byte)(((Math.Sin(opacidadAura) + 1) / 2) * 255);
 
             switch (tipoCursor)
             {

@@ -43,8 +43,8 @@ namespace Another_Puzzle_LIVE
         public void Update()
         {
             // Both fades reach full opacity after 120 frames (2 s at 60 fps).
-            opacidad = MathHelper.Clamp(opacidad + (float)(1f / 120f), 0f, 1f);
-            opacidadParrafo = MathHelper.Clamp(opacidadParrafo + (float)(1f / 120f), 0f, 1f);
+            opacidad = MathHelper.Clamp(opacidad + 1f / 120f, 0f, 1f);
+            opacidadParrafo = MathHelper.Clamp(opacidadParrafo + 1f / 120f, 0f, 1f);
             switch (fotogramasDesdeElPrincipio)
             {
                 // Everything in this block happens only on the first frame of game over.

@@ -15,7 +15,6 @@ namespace Another_Puzzle_LIVE
     {
         // Estado del panel
         private const int filasCasillasDeArriba = 24;
-        private const int reordenadFilasDeArriba = filasCasillasDeArriba;
         private const int pausaPorBloque = 30;
         private const int pausaPorCadena = 30;
         public const float aceleracionDeCaida = 0.5f;
@@ -1067,7 +1066,7 @@ namespace Another_Puzzle_LIVE
                 this.UpdatePiezasGrises();
 
                 // Casillas
-                this.UpdateCasillas(this.casillas, 0.5f, 8, 1);
+                this.UpdateCasillas(this.casillas, aceleracionDeCaida, velocidadMovimientoCasillas, velocidadDesaparicionPieza);
                 this.ActivaCandidatasACadena(this.casillas);
 
                 // Partículas de las piezas
@@ -1246,7 +1245,7 @@ namespace Another_Puzzle_LIVE
         public void CartelDeCombo(int x, int y, int combo)
         {
             // Cells are 48 px, and +24 centres the label on the cell.
-            sistemaDeCartelicos.creaCartel(new Vector2(coordenadaGraficaDelPanel.X + x * 48 + 24, coordenadaGraficaDelPanel.Y + y * 48 + 24), new Vector2(0, -1), 0.98f, fotogramaAlQueMuero, 0.25f, 0.75f, Game1.cartelicoAzul, System.Convert.ToString(combo));
+            sistemaDeCartelicos.creaCartel(new Vector2(coordenadaGraficaDelPanel.X + x * Game1.ANCHO_CASILLA + 24, coordenadaGraficaDelPanel.Y + y * Game1.ANCHO_CASILLA + 24), new Vector2(0, -1), 0.98f, fotogramaAlQueMuero, 0.25f, 0.75f, Game1.cartelicoAzul, System.Convert.ToString(combo));
         }
 
         private void CartelDeCadena(int cadena)
@@ -1269,7 +1268,7 @@ namespace Another_Puzzle_LIVE
         public void CartelDeCadena(int x, int y, int cadena)
         {
             sistemaDeCartelicos.creaCartel(
-                new Vector2(coordenadaGraficaDelPanel.X + x * 48 + 24, coordenadaGraficaDelPanel.Y + y * 48 + 24), 
+                new Vector2(coordenadaGraficaDelPanel.X + x * Game1.ANCHO_CASILLA + 24, coordenadaGraficaDelPanel.Y + y * Game1.ANCHO_CASILLA + 24), 
                 new Vector2(0, -2.25f), 0.98f, fotogramaAlQueMuero, 0.25f, 0.75f, Game1.cartelicoRojo, 
                 "X" + Convert.ToString(cadena));
         }
@@ -1732,7 +1731,7 @@ namespace Another_Puzzle_LIVE
                     return;
 
                 // The rise speeds up a little every frame the panel is not paused.
-                if (escrolVertical < 48)
+                if (escrolVertical < Game1.ANCHO_CASILLA)
                 {
                     this.escrolVertical += (this.velocidadEscrolVertical + this.incrementoVelocidadEscrolVertical);
                     this.velocidadEscrolVertical += this.incrementoVelocidadEscrolHaciaArribaPorFotograma;
@@ -1743,7 +1742,7 @@ namespace Another_Puzzle_LIVE
                 if (!PanelEstaEstable(casillas)) 
                     return; 
 
-                if (this.escrolVertical >= 48)
+                if (this.escrolVertical >= Game1.ANCHO_CASILLA)
                 {
                     this.EscrolVerticalHaciaArribaUnCuadroEntero();
                     this.sistemaPaquetesRed.EncolaMensajeRed(SistemaPaquetesRed.TiposDeMensaje.EscrollUnCuadroEntero);
@@ -1755,7 +1754,7 @@ namespace Another_Puzzle_LIVE
         internal virtual void EscrolVerticalHaciaArribaUnCuadroEntero()
         {
             // 48 is subtracted instead of resetting to 0, so the scroll already past 48 is kept.
-            this.escrolVertical = this.escrolVertical - 48;
+            this.escrolVertical = this.escrolVertical - Game1.ANCHO_CASILLA;
             this.CorreLasPiezasParaArriba();
             this.cursor.MueveCursor(Cursor.movimientosDelCursor.Arriba, false);
         }
@@ -1836,7 +1835,7 @@ namespace Another_Puzzle_LIVE
         private void ReordenaCasillasDeArriba()
         {
             // Fila de arriba de todo
-            int fila = reordenadFilasDeArriba - 1;
+            int fila = filasCasillasDeArriba - 1;
             for (int x = 0; x < columnas; x++)
             {
                 // Si detecta una pieza en la casilla
@@ -1844,7 +1843,7 @@ namespace Another_Puzzle_LIVE
                 {
                     // This searches the lower half of the rows for a cell that is empty both in
                     // the panel and above it, and swaps the top piece into that cell.
-                    for (int i = (reordenadFilasDeArriba / 2) - 1; i >= 0; i--)
+                    for (int i = (filasCasillasDeArriba / 2) - 1; i >= 0; i--)
                     {
                         for (int j = 0; j < columnas; j++)
                         {
@@ -1866,9 +1865,8 @@ namespace Another_Puzzle_LIVE
         /// </summary>
         private void PasaDeCasillasDeArribaACasillas()
         {
-            // sup is the lowest row of casillasDeArriba (filasCasillasDeArriba - 1 = 23), the row
-            // right above row 0 of the panel.
-            int fila = 0, sup = 23;
+            // sup is the lowest row of casillasDeArriba, the row right above row 0 of the panel.
+            int fila = 0, sup = filasCasillasDeArriba - 1;
 
             for (int x = 0; x < columnas; x++)
             {
@@ -1996,8 +1994,8 @@ namespace Another_Puzzle_LIVE
                             casillas[x, y].velocidadDeCaida = casillas[x, y].velocidadDeCaida + aceleracionDeCaida;
 
                             // Velocidad máxima de caida es 48 px por ciclo
-                            if (casillas[x, y].velocidadDeCaida > 48)
-                                casillas[x, y].velocidadDeCaida = 48;
+                            if (casillas[x, y].velocidadDeCaida > Game1.ANCHO_CASILLA)
+                                casillas[x, y].velocidadDeCaida = Game1.ANCHO_CASILLA;
 
                             // The speed is truncated to int, so slow pieces advance in whole
                             // pixels only. At 0.5 acceleration the first frame adds 0 px and the
@@ -2005,12 +2003,12 @@ namespace Another_Puzzle_LIVE
                             casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza + (int)casillas[x, y].velocidadDeCaida;
 
                             if ((this.tipoJugador == TipoJugador.NetworkRemoto) ||
-                                casillas[x, y].contadorEstadoDePieza < 48)
+                                casillas[x, y].contadorEstadoDePieza < Game1.ANCHO_CASILLA)
                                 continue;
                             // The overshoot carries over into the next cell instead of being
                             // dropped. For example, a counter of 50 leaves 2 px of progress after
                             // moving down one row.
-                            casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza - 48;
+                            casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza - Game1.ANCHO_CASILLA;
                             casillas[x, y].estadoPieza = Pieza.estadosDePieza.Reposo;
                             // A finished move is written to casillasCopy and flagged there, not
                             // straight into casillas. This keeps a piece moving down or right from
@@ -2022,7 +2020,7 @@ namespace Another_Puzzle_LIVE
                         // Movimiento hacia abajo
                         case Pieza.estadosDePieza.MoviendoAbajo:
                             casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza + velocidadMovimientoCasillas;
-                            if ((casillas[x, y].contadorEstadoDePieza < 48) ||
+                            if ((casillas[x, y].contadorEstadoDePieza < Game1.ANCHO_CASILLA) ||
                                 (this.tipoJugador == TipoJugador.NetworkRemoto))
                                 continue;
                             casillas[x, y].contadorEstadoDePieza = 0;
@@ -2034,7 +2032,7 @@ namespace Another_Puzzle_LIVE
                         // Movimiento hacia la izquierda
                         case Pieza.estadosDePieza.MoviendoIzquierda:
                             casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza + velocidadMovimientoCasillas;
-                            if ((casillas[x, y].contadorEstadoDePieza < 48) ||
+                            if ((casillas[x, y].contadorEstadoDePieza < Game1.ANCHO_CASILLA) ||
                                 (this.tipoJugador == TipoJugador.NetworkRemoto))
                                 continue;
                             casillas[x, y].contadorEstadoDePieza = 0;
@@ -2051,7 +2049,7 @@ namespace Another_Puzzle_LIVE
                         // Movimiento hacia la derecha
                         case Pieza.estadosDePieza.MoviendoDerecha:
                             casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza + velocidadMovimientoCasillas;
-                            if ((casillas[x, y].contadorEstadoDePieza < 48) ||
+                            if ((casillas[x, y].contadorEstadoDePieza < Game1.ANCHO_CASILLA) ||
                                 (this.tipoJugador == TipoJugador.NetworkRemoto))
                                 continue;
                             casillas[x, y].contadorEstadoDePieza = 0;
@@ -2067,7 +2065,7 @@ namespace Another_Puzzle_LIVE
                         // Casilla desaparecida
                         case Pieza.estadosDePieza.Desapareciendo:
                             casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza + velocidadDesaparicionPieza;
-                            if (casillas[x, y].contadorEstadoDePieza < 64 ||
+                            if (casillas[x, y].contadorEstadoDePieza < Pieza.tiempoFaseDesaparecimiento ||
                                 (this.tipoJugador == TipoJugador.NetworkRemoto))
                                 continue;
                             casillas[x, y].contadorEstadoDePieza = 0;
@@ -2105,7 +2103,7 @@ namespace Another_Puzzle_LIVE
                         // Hacia arriba
                         case Pieza.estadosDePieza.MoviendoseArriba:
                             casillas[x, y].contadorEstadoDePieza = casillas[x, y].contadorEstadoDePieza + velocidadMovimientoCasillas;
-                            if ((casillas[x, y].contadorEstadoDePieza >= 48) &&
+                            if ((casillas[x, y].contadorEstadoDePieza >= Game1.ANCHO_CASILLA) &&
                                 (this.tipoJugador != TipoJugador.NetworkRemoto))
                             {
                                 casillas[x, y].contadorEstadoDePieza = 0;
@@ -2149,7 +2147,7 @@ namespace Another_Puzzle_LIVE
                         // Caida de casillas
                         case Pieza.estadosDePieza.CaidaLibre:
                             casillas[x, y].velocidadDeCaida += aceleracionDeCaida;
-                            casillas[x, y].velocidadDeCaida = MathHelper.Clamp(casillas[x, y].velocidadDeCaida, 0, 48);
+                            casillas[x, y].velocidadDeCaida = MathHelper.Clamp(casillas[x, y].velocidadDeCaida, 0, Game1.ANCHO_CASILLA);
                             casillas[x, y].contadorEstadoDePieza += (int)casillas[x, y].velocidadDeCaida;
                             // The remote copy clamps the counter below the 48 (or 64) threshold,
                             // so it only animates. It never completes a move or changes cells on
@@ -2228,7 +2226,7 @@ namespace Another_Puzzle_LIVE
                         casillas[x, y].contadorRelojBomba++;
 
                         // The bomb's counter goes up one step every 39 frames and stops at 9.
-                        if (casillas[x, y].contadorRelojBomba > 38 && casillas[x, y].tiempoRelojBomba < 9)
+                        if (casillas[x, y].contadorRelojBomba > Pieza.tiempoParaAvanzarReloj && casillas[x, y].tiempoRelojBomba < 9)
                         {
                             casillas[x, y].contadorRelojBomba = 0;
                             casillas[x, y].tiempoRelojBomba++;
@@ -2278,8 +2276,6 @@ namespace Another_Puzzle_LIVE
         /// </summary>
         protected void UpdatePiezasGrises()
         {
-            Random ran = new Random();
-
             for (int x = 0; x < columnas; x++)
             {
                 for (int y = 0; y < filas; y++)
@@ -2528,7 +2524,7 @@ namespace Another_Puzzle_LIVE
                                 // The shock wave grows with the number of pieces that vanished
                                 // this frame: half a unit per piece.
                                 sistemaDeEfectosDeCasillas.creaEfecto(x, y, SistemaDeEfectosDeCasillas.TiposDeEfectosDeCasillas.OndaExpansiva, piezasQueHanExplotado / 2f, 60);
-                                sistemaPaquetesRed.EncolaMensajeRed(SistemaPaquetesRed.TiposDeMensaje.EfectoOndaExpansiva, x, y, (float) (piezasQueHanExplotado / 2f), 60);
+                                sistemaPaquetesRed.EncolaMensajeRed(SistemaPaquetesRed.TiposDeMensaje.EfectoOndaExpansiva, x, y, piezasQueHanExplotado / 2f, 60);
                                 break;
                             case Pieza.tiposDePieza.RocaNormal:
                                 CreaExplosionHelper(x, y, SistemaPaquetesRed.TipoExplosion.Humo);
@@ -2554,27 +2550,27 @@ namespace Another_Puzzle_LIVE
                         for (int i = 0; i < numParticulasPorCuadro; i++)
                         {
                             // 8x8 particles spaced 6 px apart cover the 48 px cell.
-                            Vector2 posicionParticulas = new Vector2(coordenadaGraficaDelPanel.X + 48 * x + i * 6, coordenadaGraficaDelPanel.Y + 48 * y - escrolVertical + (j * 6));
+                            Vector2 posicionParticulas = new Vector2(coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + i * 6, coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - escrolVertical + (j * 6));
 
                             float dir = ran.Next(0, 360);
                             float vel = (float)ran.NextDouble() * 5;
                             float gravedad = -0.1f;
                             int fotoAlQueMuero = ran.Next(0, 90);
-                            int Rotacion = ran.Next(0, 360);
-                            float velRotacion = (float)(ran.Next(5)) / 20 - 0.1f;
-                            float escala = (float)(ran.Next(15)) / 10;
+                            int rotacion = ran.Next(0, 360);
+                            float velRotacion = ran.Next(5) / 20f - 0.1f;
+                            float escala = ran.Next(15) / 10f;
 
-                            Vector2 pesodiminusiones = new Vector2(0, 5);
+                            Vector2 pesoDisminuciones = new Vector2(0, 5);
                             sistemaDeParticulas.creaParticulas(
                                 posicionParticulas,
                                 gravedad,
                                 vel,
                                 dir,
                                 fotoAlQueMuero,
-                                Rotacion,
+                                rotacion,
                                 velRotacion,
                                 escala,
-                                pesodiminusiones,
+                                pesoDisminuciones,
                                 Game1.tecturaEstrellita,
                                 Color.White,
                                 true,
@@ -2588,54 +2584,54 @@ namespace Another_Puzzle_LIVE
                     break;
 
                 case SistemaPaquetesRed.TipoExplosion.Diamantes:
-                    Vector2 posicionDiamante = new Vector2(coordenadaGraficaDelPanel.X + 48 * x + 24, coordenadaGraficaDelPanel.Y + 48 * y - escrolVertical + 24);
+                    Vector2 posicionDiamante = new Vector2(coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + 24, coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - escrolVertical + 24);
 
                     float direccionDiamante = 0f;
                     float velocidadDiamante = 0f;
                     float gravedadDiamante = 0f;
                     int fotogramaAlQueMueroDiamante = 30;
-                    int Rotaciodiamante = 0;
+                    int rotacionDiamante = 0;
                     float velRotaciondiamante = 0f;
                     float escaladiamante = 1f;
 
-                    Vector2 posicionPesoDiminucionesDiamante = new Vector2(0, 0);
+                    Vector2 posicionPesoDisminucionesDiamante = new Vector2(0, 0);
                     sistemaDeParticulas.creaParticulas(posicionDiamante, 
                             gravedadDiamante, 
                             velocidadDiamante, 
                             direccionDiamante, 
                             fotogramaAlQueMueroDiamante, 
-                            Rotaciodiamante, 
+                            rotacionDiamante, 
                             velRotaciondiamante, 
                             escaladiamante, 
-                            posicionPesoDiminucionesDiamante, 
+                            posicionPesoDisminucionesDiamante, 
                             Game1.texturaPiezaDiamante, 
                             Color.White, false, false);
                     break;
                 case SistemaPaquetesRed.TipoExplosion.PiezaGris:
-                    Vector2 posicionPiezaGris = new Vector2(coordenadaGraficaDelPanel.X + 48 * x + 24, coordenadaGraficaDelPanel.Y + 48 * y - escrolVertical + 24);
+                    Vector2 posicionPiezaGris = new Vector2(coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + 24, coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - escrolVertical + 24);
 
                     float direccionPiezaGris = 0f;
                     float velocidadPiezaGris = 0f;
                     float gravedadPiezaGris = 0f;
                     int fotogramaAlQueMueroPiezaGris = 30;
-                    int RotaciodPiezaGris = 0;
+                    int rotacionPiezaGris = 0;
                     float velRotacionPiezaGris = 0f;
                     float escalaPiezaGris = 1f;
 
-                    Vector2 posicionPesoDiminucionesPiezaGris = new Vector2(0, 0);
+                    Vector2 posicionPesoDisminucionesPiezaGris = new Vector2(0, 0);
                     // The grey-piece particle is created only when the cell centre lies inside the
                     // panel.
-                    if ((posicionPiezaGris.X > coordenadaGraficaDelPanel.X) && (posicionPiezaGris.Y > coordenadaGraficaDelPanel.Y) && (posicionPiezaGris.X < (coordenadaGraficaDelPanel.X + (48*columnas))) && (posicionPiezaGris.Y < (coordenadaGraficaDelPanel.Y + (48*filas))))
+                    if ((posicionPiezaGris.X > coordenadaGraficaDelPanel.X) && (posicionPiezaGris.Y > coordenadaGraficaDelPanel.Y) && (posicionPiezaGris.X < (coordenadaGraficaDelPanel.X + (Game1.ANCHO_CASILLA*columnas))) && (posicionPiezaGris.Y < (coordenadaGraficaDelPanel.Y + (Game1.ANCHO_CASILLA*filas))))
                     {
                         sistemaDeParticulas.creaParticulas(posicionPiezaGris, 
                             gravedadPiezaGris, 
                             velocidadPiezaGris, 
                             direccionPiezaGris, 
                             fotogramaAlQueMueroPiezaGris, 
-                            RotaciodPiezaGris, 
+                            rotacionPiezaGris, 
                             velRotacionPiezaGris, 
                             escalaPiezaGris, 
-                            posicionPesoDiminucionesPiezaGris, 
+                            posicionPesoDisminucionesPiezaGris, 
                             Game1.texturaPiezaGris, 
                             Color.White, false, false);
                     }
@@ -2729,8 +2725,8 @@ namespace Another_Puzzle_LIVE
                     // En caso de que la primera pieza generada sea exactamente igual a la inmediatamente anterior o superior, la 'regeneramos' unas cuantas veces
                     int regeneraciones = 0;
                     // This retries up to 10 times to avoid the same colour as the left neighbour
-                    // or the piece in row 11 of that column. After 10 tries a repeat is accepted.
-                    while (nextCasillas[x - 1].tipoPieza == nextCasillas[x].tipoPieza || casillas[x, 11].tipoPieza == nextCasillas[x].tipoPieza)
+                    // or the piece in the bottom row of that column. After 10 tries a repeat is accepted.
+                    while (nextCasillas[x - 1].tipoPieza == nextCasillas[x].tipoPieza || casillas[x, filas - 1].tipoPieza == nextCasillas[x].tipoPieza)
                     {
                         nextCasillas[x].tipoPieza = (Pieza.tiposDePieza)(this.randomDePiezas.Next(totalColores) + 1);
                         regeneraciones++;
@@ -2740,7 +2736,7 @@ namespace Another_Puzzle_LIVE
                 else
                 {
                     int regeneraciones = 0;
-                    while (casillas[x, 11].tipoPieza == nextCasillas[x].tipoPieza)
+                    while (casillas[x, filas - 1].tipoPieza == nextCasillas[x].tipoPieza)
                     {
                         nextCasillas[x].tipoPieza = (Pieza.tiposDePieza)(this.randomDePiezas.Next(totalColores) + 1);
                         regeneraciones++;
@@ -2767,7 +2763,7 @@ namespace Another_Puzzle_LIVE
             // When a full row was pushed, the real scroll dropped by 48. The smoothed value is
             // shifted by the same amount so it does not sweep back across the panel.
             if (difEscrols < 0) 
-                escrolVerticalInterpolado -= 48;
+                escrolVerticalInterpolado -= Game1.ANCHO_CASILLA;
             // The smoothed scroll closes a fifth of the remaining gap each frame.
             escrolVerticalInterpolado += (escrolVertical - escrolVerticalInterpolado) / 5;
 
@@ -2782,8 +2778,8 @@ namespace Another_Puzzle_LIVE
             // Sprite Batch
             coordenadaGraficaDelPanel = coordenadaGrafica;
             SpriteBatch spriteBatch = Game1.spriteBatch;
-            drawHelper.CambiaTamañoViewport((int)coordenadaGraficaDelPanel.X, (int)coordenadaGraficaDelPanel.Y, columnas * 48, filas * 48);
-            drawHelper.DibujaFondoDeMuerteEnElPanel(new Rectangle(0, 0, columnas * 48, filas * 48), this.cercaniaALaMuerte/ (float)(fotogramaAlQueMuero * relacionMuerte));
+            drawHelper.CambiaTamañoViewport((int)coordenadaGraficaDelPanel.X, (int)coordenadaGraficaDelPanel.Y, columnas * Game1.ANCHO_CASILLA, filas * Game1.ANCHO_CASILLA);
+            drawHelper.DibujaFondoDeMuerteEnElPanel(new Rectangle(0, 0, columnas * Game1.ANCHO_CASILLA, filas * Game1.ANCHO_CASILLA), this.cercaniaALaMuerte/ (float)(fotogramaAlQueMuero * relacionMuerte));
 
             //Piezas
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
@@ -2805,8 +2801,8 @@ namespace Another_Puzzle_LIVE
                             if (casilla.estadoPieza != Pieza.estadosDePieza.MoviendoIzquierda && casilla.estadoPieza != Pieza.estadosDePieza.MoviendoDerecha)
                                 continue;
                         }
-                        coordenadasPieza.X = 48 * x;
-                        coordenadasPieza.Y = 48 * y - escrolARepresentar; // Empiezan por arriba
+                        coordenadasPieza.X = Game1.ANCHO_CASILLA * x;
+                        coordenadasPieza.Y = Game1.ANCHO_CASILLA * y - escrolARepresentar; // Empiezan por arriba
 
                         Color colorPieza = Color.White;
 
@@ -2826,9 +2822,9 @@ namespace Another_Puzzle_LIVE
             // Dibujado next
             for (int x = 0; x < columnas; x++)
             {
-                coordenadasPieza.X = 48 * x;
-                coordenadasPieza.Y = 48 * filas - escrolARepresentar; // Empiezan por arriba
-                coordenadasPieza = sistemaDeEfectosDeCasillas.aplicaEfectos(x, 12, coordenadasPieza, SistemaDeEfectosDeCasillas.TiposDeEfectosDeCasillas.InerciaDeCaida);
+                coordenadasPieza.X = Game1.ANCHO_CASILLA * x;
+                coordenadasPieza.Y = Game1.ANCHO_CASILLA * filas - escrolARepresentar; // Empiezan por arriba
+                coordenadasPieza = sistemaDeEfectosDeCasillas.aplicaEfectos(x, filas, coordenadasPieza, SistemaDeEfectosDeCasillas.TiposDeEfectosDeCasillas.InerciaDeCaida);
                 drawHelper.DibujaPieza(coordenadasPieza, nextCasillas[x], Color.Gray);
             }
 
@@ -2837,12 +2833,12 @@ namespace Another_Puzzle_LIVE
             {
                 for (int x = 0; x < columnas; x++)
                 {
-                    coordenadasPieza.X = 48 * x;
+                    coordenadasPieza.X = Game1.ANCHO_CASILLA * x;
                     // This shows the lowest row of the area above the panel one cell above the
                     // top, offset in the same way as row 0.
-                    coordenadasPieza.Y = -48 - escrolARepresentar; // Empiezan
+                    coordenadasPieza.Y = -Game1.ANCHO_CASILLA - escrolARepresentar; // Empiezan
                     coordenadasPieza = this.drawHelper.ModificaCoordenadasPieza(coordenadasPieza, this.casillas[x, 0]);
-                    this.drawHelper.DibujaPieza(coordenadasPieza, casillasDeArriba[x, reordenadFilasDeArriba - 1], Color.White);
+                    this.drawHelper.DibujaPieza(coordenadasPieza, casillasDeArriba[x, filasCasillasDeArriba - 1], Color.White);
                 }
             }
            
@@ -2923,8 +2919,8 @@ namespace Another_Puzzle_LIVE
                     break;
             }
 
-            coordenadasPieza.X = 48 * x;
-            coordenadasPieza.Y = 48 * y - escrolVertical; // Empiezan por arriba
+            coordenadasPieza.X = Game1.ANCHO_CASILLA * x;
+            coordenadasPieza.Y = Game1.ANCHO_CASILLA * y - escrolVertical; // Empiezan por arriba
 
             spriteBatch.DrawString(Game1.fuenteDebug, s, coordenadasPieza, Color.White);
 
@@ -2948,7 +2944,7 @@ namespace Another_Puzzle_LIVE
 
             // The part of the bottom row that has scrolled into view counts as occupied. For
             // example, a scroll of 24 with 6 columns removes 3 free cells.
-            cantidadEspacioLibre -= (escrolVertical / 48f) * columnas;
+            cantidadEspacioLibre -= (escrolVertical / Game1.ANCHO_CASILLA) * columnas;
             if (cantidadEspacioLibre < 0) cantidadEspacioLibre = 0;
             return (int)((cantidadEspacioLibre / (columnas * filas)) * 100);
         }

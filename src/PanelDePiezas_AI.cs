@@ -198,7 +198,7 @@ namespace Another_Puzzle_LIVE {
 
             UpdatePiezasGrises();
 
-            UpdateCasillas(casillas, 0.5f, 8, 1);
+            UpdateCasillas(casillas, aceleracionDeCaida, velocidadMovimientoCasillas, velocidadDesaparicionPieza);
 
             ActivaCandidatasACadena(casillas);
 
@@ -900,7 +900,7 @@ namespace Another_Puzzle_LIVE {
             listaVector2.Sort( new Comparison<Vector2Distancia>( this.ComparadorNodosDistanciaCursor ) );
 
             for ( int i = 0; i < listaVector2.Count; i++ ) {
-                ExpandeNodoHelper2(
+                ExpandeNodoEnCasilla(
                                     (int)listaVector2[i].vector2.X,
                                     (int)listaVector2[i].vector2.Y,
                                     piezaEnCursor,
@@ -925,21 +925,21 @@ namespace Another_Puzzle_LIVE {
         /// leftward swaps repeat the same pairs from the other cell, so they would only duplicate
         /// nodes.
         /// </summary>
-        private void ExpandeNodoHelper2(int x, int y, Pieza piezaEnCursor, Nodo nodoPadre ,
+        private void ExpandeNodoEnCasilla(int x, int y, Pieza piezaEnCursor, Nodo nodoPadre ,
                                         Pieza.tiposDePieza? tipoDePiezaABuscar ) {
             switch ( tipoCursor ) {
                 case Cursor.tiposDeCursor.UnBloqueMovil:
                     
-                    if ( ValidaMoviento( x, y, aiHelper.casillasAI, piezaEnCursor, Cursor.direccionesDeGiro.ArribaY, tipoDePiezaABuscar ) ) {
-                        ExpandeNodoHelper1( x, y, nodoPadre, Cursor.direccionesDeGiro.ArribaY );
+                    if ( ValidaMovimiento( x, y, aiHelper.casillasAI, piezaEnCursor, Cursor.direccionesDeGiro.ArribaY, tipoDePiezaABuscar ) ) {
+                        CreaNodosHijos( x, y, nodoPadre, Cursor.direccionesDeGiro.ArribaY );
                     }
-                    if ( ValidaMoviento( x, y, aiHelper.casillasAI, piezaEnCursor, Cursor.direccionesDeGiro.DerechaAntihorarioB, tipoDePiezaABuscar ) ) {
-                        ExpandeNodoHelper1( x, y, nodoPadre, Cursor.direccionesDeGiro.DerechaAntihorarioB );
+                    if ( ValidaMovimiento( x, y, aiHelper.casillasAI, piezaEnCursor, Cursor.direccionesDeGiro.DerechaAntihorarioB, tipoDePiezaABuscar ) ) {
+                        CreaNodosHijos( x, y, nodoPadre, Cursor.direccionesDeGiro.DerechaAntihorarioB );
                     }
                     break;
                 default:
-                    if ( ValidaMoviento( x, y, aiHelper.casillasAI, piezaEnCursor, null, tipoDePiezaABuscar ) ) {
-                        ExpandeNodoHelper1( x, y, nodoPadre, null );
+                    if ( ValidaMovimiento( x, y, aiHelper.casillasAI, piezaEnCursor, null, tipoDePiezaABuscar ) ) {
+                        CreaNodosHijos( x, y, nodoPadre, null );
                     }
                     break;
 
@@ -951,7 +951,7 @@ namespace Another_Puzzle_LIVE {
         /// directions get a node. A moving-cursor node gets the order matching the given direction,
         /// and a null direction throws.
         /// </summary>
-        private void ExpandeNodoHelper1(int x, int y, Nodo nodoPadre , Cursor.direccionesDeGiro? direccionCursor ) {
+        private void CreaNodosHijos(int x, int y, Nodo nodoPadre , Cursor.direccionesDeGiro? direccionCursor ) {
             switch (tipoCursor) {
                 case Cursor.tiposDeCursor.UnBloque:
                 case Cursor.tiposDeCursor.DosBloques:
@@ -1060,7 +1060,7 @@ namespace Another_Puzzle_LIVE {
         /// or touch a blocked cell. For the four-block and moving cursors, when a piece type is
         /// given, at least one affected cell must hold that type.
         /// </summary>
-        private bool ValidaMoviento(int x, int y, Pieza[,] casillas, Pieza piezaEnCursor,
+        private bool ValidaMovimiento(int x, int y, Pieza[,] casillas, Pieza piezaEnCursor,
                                     Cursor.direccionesDeGiro? direccionCursor,
                                     Pieza.tiposDePieza? tipoDePiezaABuscar
                                     ) {
@@ -1358,7 +1358,7 @@ namespace Another_Puzzle_LIVE {
                 case Game1.tiposDeJuego.DosPorDos:
                     // The square's side is the square root of the target, rounded up. Example: a
                     // target of 4 gives a 2x2 search, and so does a target lowered to 3 or 2.
-                    BuscaBloques((int)Math.Ceiling(Math.Sqrt((double)numBloquesJuego)), (int)Math.Ceiling(Math.Sqrt((double)numBloquesJuego)), casillas);
+                    BuscaBloques((int)Math.Ceiling(Math.Sqrt(numBloquesJuego)), (int)Math.Ceiling(Math.Sqrt(numBloquesJuego)), casillas);
                     break;
             }
         }
@@ -1398,18 +1398,18 @@ namespace Another_Puzzle_LIVE {
                 }
             }
 
+            int indiceMayoritario = 0;
             int contadorMayoritario = 0;
-            int mayoritario = 0;
 
             for ( int i = 0; i < contadoresTipos.Count ; i++ ) {
-                if ( contadoresTipos[i] > mayoritario ) {
-                    mayoritario = contadoresTipos[i];
-                    contadorMayoritario = i;
+                if ( contadoresTipos[i] > contadorMayoritario ) {
+                    contadorMayoritario = contadoresTipos[i];
+                    indiceMayoritario = i;
                 }
             }
 
             // With no line-forming piece counted, tipos has no element 0 to return.
-            return tipos[contadorMayoritario];
+            return tipos[indiceMayoritario];
         }
 
         #region Métodos de draw

@@ -207,14 +207,14 @@ namespace Another_Puzzle_LIVE
                             case Game1.tiposDeAtaque.PiezasEncapsuladas:
                                 casillasDeArriba[x, y].Vacia();
                                 //las piezas encapsuladas empiezan en el tipo 8
-                                casillasDeArriba[x, y].tipoPieza = (Pieza.tiposDePieza)(y % totalColores + 8);
+                                casillasDeArriba[x, y].tipoPieza = (Pieza.tiposDePieza)(y % totalColores + (int)Pieza.tiposDePieza.VerdeEncapsulada);
                                 miAtaque.totalBloques--;
                                 break;
                             case Game1.tiposDeAtaque.PiezasTemporizadas:
                                 int contador = miAtaque.numCadenas - 1;
                                 casillasDeArriba[x, y].Vacia();
                                 //las piezas temporizadas empiezan en el tipo 14
-                                casillasDeArriba[x, y].tipoPieza = (Pieza.tiposDePieza)(y % totalColores + 14);
+                                casillasDeArriba[x, y].tipoPieza = (Pieza.tiposDePieza)(y % totalColores + (int)Pieza.tiposDePieza.VerdeTemporizada);
                                 casillasDeArriba[x, y].numeroDePiezaTemporizada = contador;
                                 // The counter is at least 1 even for single-chain attacks.
                                 if (casillasDeArriba[x, y].numeroDePiezaTemporizada < 1)
@@ -225,12 +225,12 @@ namespace Another_Puzzle_LIVE
                                 miAtaque.totalBloques--;
                                 break;
                             case Game1.tiposDeAtaque.RelojBomba:
-                                int x2 = ran.Next(0, columnas);
-                                if (casillas[x2, y].tipoPieza == Pieza.tiposDePieza.Vacio &&
-                                    casillasDeArriba[x2, y].tipoPieza == Pieza.tiposDePieza.Vacio)
+                                int columnaReloj = ran.Next(0, columnas);
+                                if (casillas[columnaReloj, y].tipoPieza == Pieza.tiposDePieza.Vacio &&
+                                    casillasDeArriba[columnaReloj, y].tipoPieza == Pieza.tiposDePieza.Vacio)
                                 {
-                                    casillasDeArriba[x2, y].Vacia();
-                                    casillasDeArriba[x2, y].tipoPieza =Pieza.tiposDePieza.RelojBomba;
+                                    casillasDeArriba[columnaReloj, y].Vacia();
+                                    casillasDeArriba[columnaReloj, y].tipoPieza =Pieza.tiposDePieza.RelojBomba;
                                     miAtaque.totalBloques--;
                                 }
                                 break;
@@ -297,8 +297,8 @@ namespace Another_Puzzle_LIVE
                 // Colours are 1..totalColores; after 10 failed tries the last pick is used even if
                 // it matches a neighbour.
                 piezaEncontrada = (Pieza.tiposDePieza)(ran.Next(totalColores)+1);
-                if (!PiezaSinRepetir(piezaEncontrada, x, y, filas, columnas, Casillas)
-                    && !PiezaSinRepetir(piezaEncontrada, x, y, filas, columnas, CasillasDeArriba))
+                if (!PiezaSeRepite(piezaEncontrada, x, y, filas, columnas, Casillas)
+                    && !PiezaSeRepite(piezaEncontrada, x, y, filas, columnas, CasillasDeArriba))
                 {
                     break;
                 }
@@ -307,7 +307,7 @@ namespace Another_Puzzle_LIVE
         }
 
         /// <summary>
-        /// Función para saber si una pieza no se repite en la caída
+        /// Función para saber si una pieza se repite en la caída
         /// </summary>
         /// <param name="tipoPieza"></param>
         /// <param name="x"></param>
@@ -316,7 +316,7 @@ namespace Another_Puzzle_LIVE
         /// <param name="columnas"></param>
         /// <param name="Casillas"></param>
         /// <returns></returns>
-        private bool PiezaSinRepetir(Pieza.tiposDePieza tipoPieza, int x, int y, int filas, int columnas,
+        private bool PiezaSeRepite(Pieza.tiposDePieza tipoPieza, int x, int y, int filas, int columnas,
             Pieza[,] Casillas)
         {
             //comprobamos el lado izquierdo

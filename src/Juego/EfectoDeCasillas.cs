@@ -51,7 +51,7 @@ namespace Another_Puzzle_LIVE.Juego
             #region Modificar el tiempo normalizado
             // Goes from 0 to 1 over the lifetime; a tiempoDeVida of 0 makes it divide by zero,
             // giving infinity or NaN.
-            tiempoDeVidaNormalizado = (float)fotogramasDesdeElPrincipio / (float)tiempoDeVida;
+            tiempoDeVidaNormalizado = (float)fotogramasDesdeElPrincipio / tiempoDeVida;
             #endregion
         }
 
@@ -92,8 +92,8 @@ namespace Another_Puzzle_LIVE.Juego
                     {
                         // 0 on the ring and near 1 at its edge; the cosine then gives a push of
                         // intensidad on the ring, falling to about 0.54 of that at the edge.
-                        double valorConvencionado = distanciaOnda / grosor;
-                        var resultado = Math.Cos(valorConvencionado / grosor);
+                        double valorNormalizado = distanciaOnda / grosor;
+                        var resultado = Math.Cos(valorNormalizado / grosor);
                         coordenadasPieza = new Vector2(coordenadasPieza.X + (float)Math.Cos(angulo) * intensidad * (float)resultado,
                             coordenadasPieza.Y + (float)Math.Sin(angulo) * intensidad * (float)resultado);
 

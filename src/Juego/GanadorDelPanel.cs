@@ -49,8 +49,8 @@ namespace Another_Puzzle_LIVE.Juego
 
             // Adding 1/120 each frame reaches full opacity after 120 frames, two seconds at 60
             // fps; the clamp keeps it from passing 1.
-            opacidad = MathHelper.Clamp((opacidad + 0.008333334f), 0f, 1f);
-            opacidadParrafo = MathHelper.Clamp((opacidadParrafo + 0.008333334f), 0f, 1f);
+            opacidad = MathHelper.Clamp((opacidad + 1f / 120f), 0f, 1f);
+            opacidadParrafo = MathHelper.Clamp((opacidadParrafo + 1f / 120f), 0f, 1f);
 
             #endregion
 
@@ -98,30 +98,30 @@ namespace Another_Puzzle_LIVE.Juego
                                     // Cell centre: 48-pixel tiles plus 24 for half a tile, minus
                                     // the current vertical scroll; for example x=2, y=3 with no
                                     // scroll gives an offset of (120, 168).
-                                    Vector2 coordenadasPartE = new Vector2(panel.coordenadaGraficaDelPanel.X + 48 * x + 24,
-                                    panel.coordenadaGraficaDelPanel.Y + 48 * y - panel.escrolVertical + 24);
+                                    Vector2 coordenadasCentro = new Vector2(panel.coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + 24,
+                                    panel.coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - panel.escrolVertical + 24);
 
                                     // Applies any active tile effect, so particles start where the
                                     // piece was last drawn.
-                                    Vector2 coordenadasPart = drawHelper.ModificaCoordenadasPieza(coordenadasPartE, panel.casillas[x, y]);
+                                    Vector2 coordenadasPart = drawHelper.ModificaCoordenadasPieza(coordenadasCentro, panel.casillas[x, y]);
 
-                                    float anguloOriginal = 0,
-                                    distanciaOriginal = 0,
-                                    velocidadAnguloOriginal = 0,
-                                    tiempoVidaOriginal = 60,
-                                    pesoOriginal = 0,
-                                    escalaOriginal = 1;
+                                    float aceleracion = 0,
+                                    velocidad = 0,
+                                    angulo = 0,
+                                    velocidadRotacion = 0,
+                                    escala = 1;
 
-                                    int delayEnviar = 0;
+                                    int tiempoDeVida = 60,
+                                    rotacion = 0;
                                     Vector2 gravedad = new Vector2(0, 0);
                                 #endregion
    
                                  //No hago nada si está vacía, claro
                             
                                 if (panel.casillas[x,y].tipoPieza != Pieza.tiposDePieza.Vacio)
-                                    panel.sistemaDeParticulas.creaParticulas(coordenadasPart, anguloOriginal,
-                                            distanciaOriginal, velocidadAnguloOriginal, (int)tiempoVidaOriginal,
-                                    delayEnviar, pesoOriginal, escalaOriginal, gravedad, 
+                                    panel.sistemaDeParticulas.creaParticulas(coordenadasPart, aceleracion,
+                                            velocidad, angulo, tiempoDeVida,
+                                    rotacion, velocidadRotacion, escala, gravedad, 
                                             drawHelper.TexturaSegunPieza(panel.casillas[x, y]), Color.White, false, false);
 
 

@@ -17,15 +17,15 @@ namespace Another_Puzzle_LIVE.Juego
         /// passed in.
         /// </summary>
         public PanelDePiezas_script(Marcadores marcador)
-            : base(6, //numero bloques del panel de largo
-                    12, //numero bloques panel de ancho               
+            : base(6, //numero de columnas del panel
+                    12, //numero de filas del panel
                     Cursor.tiposDeCursor.DosBloques, //tipo cursor
                     Game1.tiposDeAtaque.PiezasGrises, //tipo ataque quitar lineas
                     Game1.tiposDeJuego.TresEnLinea, //tipo juego
-                    null, //Dimensiones iniciales de panel
-                    4,//Ataque minimos top en listado para empezar a recibir 
-                    0,//lineas para bonificar
-                    4,//Piezas minimas para obtquitar lineas
+                    null, //jugador (ninguno)
+                    4, //total de colores
+                    0, //semilla de las piezas
+                    4, //multiplicador de ataque
 
                     marcador, //marcador a mostrar
                     new Estadisticas() //estadisticas de partida (si se quiere usar, en ese caso habria que pasarlas como parámetro, por ejemplo creando un gestor de estadisticas global)

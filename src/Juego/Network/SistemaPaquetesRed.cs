@@ -356,7 +356,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
         }
         private void AutoSincro()
         {
-            panel.UpdateCasillasRemoto(casillasRed, 0.5f, 8, 1);
+            panel.UpdateCasillasRemoto(casillasRed, PanelDePiezas.aceleracionDeCaida, PanelDePiezas.velocidadMovimientoCasillas, PanelDePiezas.velocidadDesaparicionPieza);
             if (panel.cursor.posicionCursor != ultimaPosicionCursor)
             {
                 EncolaMensajeRed(TiposDeMensaje.PosicionCursor);
@@ -532,7 +532,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
             //Tipo
             //Estado
             int encoded = packetReader.ReadByte();
-            Pieza.estadosDePieza estadoPieza = (Pieza.estadosDePieza)ArithmeticDecode(ref encoded, 7);
+            Pieza.estadosDePieza estadoPieza = (Pieza.estadosDePieza)ArithmeticDecode(ref encoded, TotalEstadosPiezas);
             Pieza.tiposDePieza tipoPieza = (Pieza.tiposDePieza)ArithmeticDecode(ref encoded, TotalTiposPiezas);
             panel.casillas[x, y].ActualizaAnteriores();
             panel.casillas[x, y].tipoPieza = tipoPieza;
@@ -565,7 +565,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
                     //Estado
                     int encoded = 0;
                     ArithmeticEncode(ref encoded, TotalTiposPiezas, (int)pieza.tipoPieza);
-                    ArithmeticEncode(ref encoded, 7, (int)pieza.estadoPieza);
+                    ArithmeticEncode(ref encoded, TotalEstadosPiezas, (int)pieza.estadoPieza);
                     if (encoded > 255) throw new OverflowException();
                     packetWriter.Write((byte)encoded);
                     packetWriter.Write((byte)pieza.contadorEstadoDePieza);
@@ -590,7 +590,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
                 for (int iFilas = 0; iFilas < panel.filas; iFilas++)
                 {
                     int encoded = packetReader.ReadByte();
-                    Pieza.estadosDePieza estadoPieza = (Pieza.estadosDePieza)ArithmeticDecode(ref encoded, 7);
+                    Pieza.estadosDePieza estadoPieza = (Pieza.estadosDePieza)ArithmeticDecode(ref encoded, TotalEstadosPiezas);
                     Pieza.tiposDePieza tipoPieza = (Pieza.tiposDePieza)ArithmeticDecode(ref encoded, TotalTiposPiezas);
                     panel.casillas[iColumnas, iFilas].ActualizaAnteriores();
                     panel.casillas[iColumnas, iFilas].tipoPieza = tipoPieza;
@@ -623,7 +623,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
                 //Estado
                 int encoded = 0;
                 ArithmeticEncode(ref encoded, TotalTiposPiezas, (int)pieza.tipoPieza);
-                ArithmeticEncode(ref encoded, 7, (int)pieza.estadoPieza);
+                ArithmeticEncode(ref encoded, TotalEstadosPiezas, (int)pieza.estadoPieza);
                 if (encoded > 255) throw new OverflowException();
                 packetWriter.Write((byte)encoded);
             }
@@ -656,7 +656,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
             //Estado
             int encoded = 0;
             ArithmeticEncode(ref encoded, TotalTiposPiezas, (int)pieza.tipoPieza);
-            ArithmeticEncode(ref encoded, 7, (int)pieza.estadoPieza);
+            ArithmeticEncode(ref encoded, TotalEstadosPiezas, (int)pieza.estadoPieza);
             if (encoded > 255) throw new OverflowException();
             packetWriter.Write((byte)encoded);
             encoded = 0;
@@ -675,7 +675,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
         private void RecibePiezaEnCursor(PacketReader packetReader)
         {
             int encoded = packetReader.ReadByte();
-            panel.cursor.piezaEnCursor.estadoPieza = (Pieza.estadosDePieza)(ArithmeticDecode(ref encoded, 7));
+            panel.cursor.piezaEnCursor.estadoPieza = (Pieza.estadosDePieza)ArithmeticDecode(ref encoded, TotalEstadosPiezas);
             panel.cursor.piezaEnCursor.tipoPieza = (Pieza.tiposDePieza)ArithmeticDecode(ref encoded, TotalTiposPiezas);
             encoded = packetReader.ReadByte();
             panel.cursor.piezaEnCursor.tiempoRelojBomba = ArithmeticDecode(ref encoded, 10);
@@ -715,7 +715,7 @@ namespace Another_Puzzle_LIVE.Juego.Network
         private void EnviaPuntuacion()
         {
             packetWriter.Write((byte)TiposDeMensaje.Puntuacion);
-            packetWriter.Write((int)panel.estadisticas.puntos);
+            packetWriter.Write(panel.estadisticas.puntos);
         }
         /// <summary>
         /// Recibe la Puntuación de otro jugador

@@ -57,7 +57,7 @@ namespace Another_Puzzle_LIVE.Juego.Sistemas
                 float velocidad = (float)ran.NextDouble() * 10f; //max 10f;
                 float aceleracion = -0.1f;
                 // The upper bound of Next is exclusive, so lifetimes run from 0 to 89 frames.
-                int timpoDeVida = ran.Next(0, 90); //max 90
+                int tiempoDeVida = ran.Next(0, 90); //max 90
                 int rotacion = ran.Next(0, 360);
                 // Next(5) gives 0..4, so this is -0.1, -0.05, 0, 0.05 or 0.1.
                 float velocidadRotacion = (ran.Next(5) / 20f) - 0.1f; //min -0.1f; max 0.1f
@@ -67,7 +67,7 @@ namespace Another_Puzzle_LIVE.Juego.Sistemas
 
                 Vector2 gravedad = new Vector2(0, 5f);
 
-                sistemaParticulas.creaParticulas(posicion, aceleracion, velocidad, angulo, timpoDeVida, rotacion, velocidadRotacion, escala,
+                sistemaParticulas.creaParticulas(posicion, aceleracion, velocidad, angulo, tiempoDeVida, rotacion, velocidadRotacion, escala,
                     gravedad, Game1.tecturaEstrellita, 
                     new Color((byte)ran.Next(255), (byte)ran.Next(255), (byte)ran.Next(255)), true, false);
             }

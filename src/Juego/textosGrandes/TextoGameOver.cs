@@ -26,7 +26,7 @@ namespace Another_Puzzle_LIVE.Juego.textosGrandes
             Vector2 escala = new Vector2(0.6f, 0.8f);
             game.Draw(spriteBatch, posicion, escala, opacidadNormalizada);
             // The second word goes 70 pixels below the first, at the same X.
-            over.Draw(spriteBatch, new Vector2(posicion.X, posicion.Y + (70f)), escala, opacidadNormalizada);
+            over.Draw(spriteBatch, new Vector2(posicion.X, posicion.Y + 70f), escala, opacidadNormalizada);
         }
     }
 }
