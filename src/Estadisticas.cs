@@ -65,35 +65,35 @@ namespace Another_Puzzle_LIVE
         }
 
         /// <summary>
-        /// Adds each entry of lista2 into lista1 by tipo and returns lista1 itself. Matching
+        /// Adds each entry of tablaOrigen into tablaDestino by tipo and returns tablaDestino itself. Matching
         /// entries are increased in place; entries with a new tipo are added as the same object,
         /// not copied.
         /// </summary>
-        private List<TablaCantidades> CombinaTabla(List<TablaCantidades> lista1, List<TablaCantidades> lista2)
+        private List<TablaCantidades> CombinaTabla(List<TablaCantidades> tablaDestino, List<TablaCantidades> tablaOrigen)
         {
-            for (int i = 0; i < lista2.Count; i++)
+            for (int i = 0; i < tablaOrigen.Count; i++)
             {
-                TablaCantidades temp = lista2[i];
+                TablaCantidades entradaOrigen = tablaOrigen[i];
                 bool encontrado = false;
-                for (int j = 0; j < lista1.Count; j++)
+                for (int j = 0; j < tablaDestino.Count; j++)
                 {
-                    TablaCantidades temp2 = lista1[j];
-                    if (temp2.tipo == temp.tipo)
+                    TablaCantidades entradaDestino = tablaDestino[j];
+                    if (entradaDestino.tipo == entradaOrigen.tipo)
                     {
-                        // TablaCantidades is a class, so this changes the entry stored in lista1
-                        // with no write-back.
-                        temp2.cantidad += temp.cantidad;
+                        // TablaCantidades is a class, so this changes the entry stored in
+                        // tablaDestino with no write-back.
+                        entradaDestino.cantidad += entradaOrigen.cantidad;
                         encontrado = true;
                         break;
                     }
                 }
                 if (!encontrado)
                 {
-                    lista1.Add(temp);
+                    tablaDestino.Add(entradaOrigen);
                 }
             }
 
-            return lista1;
+            return tablaDestino;
         }
 
         /// <summary>
@@ -164,10 +164,10 @@ namespace Another_Puzzle_LIVE
             }
             if (!meAñadido)
             {
-                TablaCantidades tCadenas = new TablaCantidades();
-                tCadenas.tipo = tipo;
-                tCadenas.cantidad = 1;
-                cantidadesCombos.Add(tCadenas);
+                TablaCantidades tCombos = new TablaCantidades();
+                tCombos.tipo = tipo;
+                tCombos.cantidad = 1;
+                cantidadesCombos.Add(tCombos);
             }
             OrdenaCombos();
         }

@@ -289,7 +289,7 @@ namespace Another_Puzzle_LIVE
                 
                 // The cue reads its volume from the volumenInstancia variable, which must be set
                 // before Play.
-                play.SetVariable("volumenInstancia", (float)filtroVolumenFX);
+                play.SetVariable("volumenInstancia", filtroVolumenFX);
                 play.Play();
             }
         }

@@ -212,9 +212,9 @@ namespace Another_Puzzle_LIVE
         /// <summary>
         /// Draw del menú
         /// </summary>
-        public void Draw(SpriteBatch spriteBatch, Vector2 OrigenPanel, float visibilidadNormalizada)
+        public void Draw(SpriteBatch spriteBatch, Vector2 origenPanel, float visibilidadNormalizada)
         {
-            coordenadaOrigen = OrigenPanel;
+            coordenadaOrigen = origenPanel;
             
             // Five slots from -2 to 2 are drawn; the same icon can appear in several slots when
             // there are fewer than five.

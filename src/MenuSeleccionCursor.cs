@@ -28,10 +28,10 @@ namespace Another_Puzzle_LIVE
             listaCursores.Add(Cursor.tiposDeCursor.CuatroBloques);
             listaCursores.Add(Cursor.tiposDeCursor.SeisBloques);
 
-            foreach (Cursor.tiposDeCursor currentCursores in listaCursores)
+            foreach (Cursor.tiposDeCursor tipoCursor in listaCursores)
             {
                 // Every icon is added at the size 200x200, tinted white.
-                AñadirIcono(drawHelper.TexturaSegunCursor(currentCursores), Color.White, 200, 200);
+                AñadirIcono(drawHelper.TexturaSegunCursor(tipoCursor), Color.White, 200, 200);
             }
         }
 

@@ -55,7 +55,7 @@ namespace Another_Puzzle_LIVE
         /// </summary>
         public float MultiplicadorVelocidad
         { 
-            get { return menuSeleccionVelocidad.MutiplicadorVelocidad; }
+            get { return menuSeleccionVelocidad.MultiplicadorVelocidad; }
         }
 
         Vector2 coordenada;

@@ -15,7 +15,7 @@ namespace Another_Puzzle_LIVE
         /// Velocidad, so the selection index is cast directly to it. Reordering one without the
         /// other mismatches labels and speeds.
         /// </summary>
-        public float MutiplicadorVelocidad
+        public float MultiplicadorVelocidad
         {
             get
             {

@@ -66,8 +66,8 @@ namespace Another_Puzzle_LIVE
         /// The frame textures carry a 48 px border, so they are drawn 48 px up and left of the
         /// content origin.
         /// </summary>
-        private Vector2 restar48 = new Vector2(48,48);
-        private Color newColor = Color.White;
+        private Vector2 margenMarco = new Vector2(48,48);
+        private Color colorTransicion = Color.White;
 
         public Pantalla2Paneles(GestorPantallas gestorPantallas)
             :base(false, true, gestorPantallas)
@@ -89,31 +89,31 @@ namespace Another_Puzzle_LIVE
             SpriteBatch spritebatch = Game1.spriteBatch;
             DrawHelper drawHelper = Game1.drawHelper;
             // All frame pieces fade in with the same alpha, from 0 to 255, as they slide.
-            newColor.A = (byte)(255 * TransicionNormalizada);
+            colorTransicion.A = (byte)(255 * TransicionNormalizada);
 
             spritebatch.Begin(SpriteBlendMode.AlphaBlend,
             SpriteSortMode.Deferred, SaveStateMode.None);
-            spritebatch.Draw(Game1.fondoDegradado, Vector2.Zero, newColor);
+            spritebatch.Draw(Game1.fondoDegradado, Vector2.Zero, colorTransicion);
 
-            spritebatch.Draw(Game1.panelSuelto, Vector2.Subtract(OrigenPanel0, restar48), newColor);
+            spritebatch.Draw(Game1.panelSuelto, Vector2.Subtract(OrigenPanel0, margenMarco), colorTransicion);
             // Energy bar 0 slides in from the upper left, starting 320 px left and 768 px up of
             // its drawn position.
             spritebatch.Draw(Game1.barraEnergiaSuelta, Vector2.SmoothStep(Vector2.Subtract(
                 origenBarra[0], new Vector2(320, 768)), Vector2.Subtract(
-                origenBarra[0], restar48), TransicionNormalizada), newColor);
+                origenBarra[0], margenMarco), TransicionNormalizada), colorTransicion);
 
             spritebatch.Draw(Game1.marcadorSuelto, Vector2.Subtract(
-                OrigenMarcadores0, restar48), newColor);
+                OrigenMarcadores0, margenMarco), colorTransicion);
             spritebatch.Draw(Game1.marcadorSuelto, Vector2.Subtract(
-                OrigenMarcadores1, restar48), newColor);
+                OrigenMarcadores1, margenMarco), colorTransicion);
 
-            // Energy bar 1 rises from below; the 48 px x offset matches restar48, so it only moves
+            // Energy bar 1 rises from below; the 48 px x offset matches margenMarco, so it only moves
             // vertically.
             spritebatch.Draw(Game1.barraEnergiaSuelta, Vector2.SmoothStep(Vector2.Subtract(
                 origenBarra[1], new Vector2(48, -768)), Vector2.Subtract(
-                origenBarra[1], restar48), TransicionNormalizada), newColor);
+                origenBarra[1], margenMarco), TransicionNormalizada), colorTransicion);
 
-            spritebatch.Draw(Game1.panelSuelto, Vector2.Subtract(OrigenPanel1, restar48), newColor);
+            spritebatch.Draw(Game1.panelSuelto, Vector2.Subtract(OrigenPanel1, margenMarco), colorTransicion);
 
             // logoPresentacion
             spritebatch.Draw(Game1.texturaLogoPresentacion, new Vector2(640, 360),

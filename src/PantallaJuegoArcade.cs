@@ -215,12 +215,12 @@ namespace Another_Puzzle_LIVE
             Profile p = Game1.profileManager.GetProfile(gamer);
             p.Estadisticas.CombinaOtraEstadistica(panelJugador.estadisticas);
             p.DoSaveGame();
-            PantallaMenuPopUP del_JugadorHaGanado = new PantallaMenuPopUP(true, p, Strings.intentarOtraVez, gestorPantallas);
+            PantallaMenuPopUP popUpReintentar = new PantallaMenuPopUP(true, p, Strings.intentarOtraVez, gestorPantallas);
 
-            del_JugadorHaGanado.EventoAceptar += new EventHandler<EventArgs>(ReintentarJuego);
-            del_JugadorHaGanado.EventoCancelar += new EventHandler<EventArgs>(MostrarEstadisticasYMenuPrincipal);//Si no quiere reintentar verá las estadisticas y se irá al menú principal
+            popUpReintentar.EventoAceptar += new EventHandler<EventArgs>(ReintentarJuego);
+            popUpReintentar.EventoCancelar += new EventHandler<EventArgs>(MostrarEstadisticasYMenuPrincipal);//Si no quiere reintentar verá las estadisticas y se irá al menú principal
 
-            gestorPantallas.AñadePantalla(del_JugadorHaGanado);
+            gestorPantallas.AñadePantalla(popUpReintentar);
         }
         /// <summary>
         /// The arcade score is reset to zero and both panels released; subclasses then build the

@@ -14,11 +14,8 @@ namespace Another_Puzzle_LIVE
 
         protected override void RelacionaDatosPersonajesSegunJuego()
         {
-            // Only the enemy data is set; the two local values are read but never used.
+            // Only the enemy data is set.
             datosEnemigo = gestorArcade.DatosPersonajeActual();
-            Game1.Personajes tuPersonaje = datosTuPersonaje.personaje;
-            Game1.Personajes personajeVersus = datosEnemigo.personaje;
-
         }
 
         /// <summary>
@@ -40,7 +37,7 @@ namespace Another_Puzzle_LIVE
                 // The chain runs backwards: statistics, then the versus presentation, then the
                 // next match, each built before the screen that leads into it.
                 PantallaJuegoArcadeKAOS pantallaJuego = new PantallaJuegoArcadeKAOS(gamer, gestorArcade, gestorPantallas, datosTuPersonaje);
-                PantallaPresentacionVersus pantallaPantallaPresentacion = new PantallaPresentacionVersus
+                PantallaPresentacionVersus pantallaPresentacion = new PantallaPresentacionVersus
                     (gestorPantallas,
                     Game1.drawHelper.TexturaSegunPersonaje(datosTuPersonaje.personaje),
                     Game1.drawHelper.TexturaSegunPersonaje((gestorArcade.DatosPersonajeActual().personaje)),
@@ -49,7 +46,7 @@ namespace Another_Puzzle_LIVE
                     PantallaEstadisticasUnJugador.TipoEstadistica.ultimoJuego,
                     gestorPantallas,
                     panelJugador.estadisticas,
-                    pantallaPantallaPresentacion);
+                    pantallaPresentacion);
                 gestorPantallas.CambiaPantalla(pantallaEstadisticas, this);
             }
             else
@@ -65,11 +62,11 @@ namespace Another_Puzzle_LIVE
             // presentation uses the gamer picture, not the character texture that is used after a
             // win.
             PantallaJuegoArcadeKAOS pantallaJuego = new PantallaJuegoArcadeKAOS(gamer, gestorArcade, gestorPantallas, datosTuPersonaje);
-            PantallaPresentacionVersus pantallaPantallaPresentacion = new PantallaPresentacionVersus(gestorPantallas,
+            PantallaPresentacionVersus pantallaPresentacion = new PantallaPresentacionVersus(gestorPantallas,
                 Game1.profileManager.GetProfile(gamer).GamerPicture,
                 Game1.drawHelper.TexturaSegunPersonaje((gestorArcade.DatosPersonajeActual().personaje)),
                 pantallaJuego);
-            gestorPantallas.CambiaPantalla(pantallaPantallaPresentacion, this);
+            gestorPantallas.CambiaPantalla(pantallaPresentacion, this);
 
         }
     }

@@ -45,11 +45,11 @@ namespace Another_Puzzle_LIVE
             // the game ends.
             if (gestorArcade.AvanzaAlPersonajeSiguiente())
             {
-                PantallaJuegoArcadeNORMAL pantallaJOCOarcadeNORMAL = new PantallaJuegoArcadeNORMAL(gamer, gestorArcade, gestorPantallas, datosTuPersonaje);
+                PantallaJuegoArcadeNORMAL pantallaJuego = new PantallaJuegoArcadeNORMAL(gamer, gestorArcade, gestorPantallas, datosTuPersonaje);
                 // Both icons use the player's own character texture.
                 PantallaPresentacionVersus pantallaPresentacionVersus = new PantallaPresentacionVersus(gestorPantallas,
                     Game1.drawHelper.TexturaSegunPersonaje(datosTuPersonaje.personaje), Game1.drawHelper.TexturaSegunPersonaje(datosTuPersonaje.personaje),
-                    pantallaJOCOarcadeNORMAL);   
+                    pantallaJuego);   
                 // Chain: statistics, then the versus intro, then the new round.
                 PantallaEstadisticasUnJugador pantallaEstadisticas =
                         new PantallaEstadisticasUnJugador(
@@ -68,12 +68,12 @@ namespace Another_Puzzle_LIVE
         protected override void ReintentarJuego(object sender, System.EventArgs e)
         {
             base.ReintentarJuego(sender, e);
-            PantallaJuegoArcadeNORMAL pantallaJOCOarcadeNORMAL = new PantallaJuegoArcadeNORMAL(gamer, gestorArcade, gestorPantallas, datosTuPersonaje);
+            PantallaJuegoArcadeNORMAL pantallaJuego = new PantallaJuegoArcadeNORMAL(gamer, gestorArcade, gestorPantallas, datosTuPersonaje);
             // On retry the left icon is the profile's gamer picture and the right one is the
             // current arcade opponent.
             PantallaPresentacionVersus pantallaPresentacionVersus = new PantallaPresentacionVersus(gestorPantallas,
                 Game1.profileManager.GetProfile(gamer).GamerPicture, Game1.drawHelper.TexturaSegunPersonaje(gestorArcade.DatosPersonajeActual().personaje),
-                pantallaJOCOarcadeNORMAL);  
+                pantallaJuego);  
                 gestorPantallas.CambiaPantalla(pantallaPresentacionVersus, this);
         }
 

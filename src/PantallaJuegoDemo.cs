@@ -72,7 +72,7 @@ namespace Another_Puzzle_LIVE
         BarraDeVida[] barraDeVida = new BarraDeVida[2];
 
         //Los paneles que utiliza esta pantalla
-        protected PanelDePiezas_AI panelIquierda, panelDerecha;
+        protected PanelDePiezas_AI panelIzquierda, panelDerecha;
 
         // ¿He añadido un fundido?
         bool fundidoCreado;
@@ -119,7 +119,7 @@ namespace Another_Puzzle_LIVE
             // de los mismos dígitos. (Al ser el mismo generador
             // aleatorio y también la misma semilla, los dos panales serán iguales,
             // pero de todas formas independientes.
-            int generadorAleatorio = new Random().Next();
+            int semillaAleatoria = new Random().Next();
 
             marcador[0] = new Marcadores(Marcadores.Justificacion.Izquierda, drawHelper.TexturaSegunPersonaje(datosIzquierda.personaje),
                 datosIzquierda.tipoJuego, datosIzquierda.tipoAtaque, 0);
@@ -129,19 +129,19 @@ namespace Another_Puzzle_LIVE
             barraDeVida[1] = new BarraDeVida();
             // Both panels get the same seed, so they receive the same piece sequence, and each is
             // 6 by 12.
-            panelIquierda = new PanelDePiezas_AI(personalidadAI, 6, 12,
+            panelIzquierda = new PanelDePiezas_AI(personalidadAI, 6, 12,
                datosIzquierda.tipoCursor, datosIzquierda.tipoAtaque, datosIzquierda.tipoJuego, datosIzquierda.numeroColores,
-                generadorAleatorio, datosIzquierda.bloquesPorCadena, marcador[0], new Estadisticas());
+                semillaAleatoria, datosIzquierda.bloquesPorCadena, marcador[0], new Estadisticas());
             panelDerecha = new PanelDePiezas_AI(personalidadAI, 6, 12,
                 datosDerecha.tipoCursor, datosDerecha.tipoAtaque, datosDerecha.tipoJuego, datosDerecha.numeroColores,
-                 generadorAleatorio, datosDerecha.bloquesPorCadena, marcador[1], new Estadisticas());
+                 semillaAleatoria, datosDerecha.bloquesPorCadena, marcador[1], new Estadisticas());
 
             // Applies the difficulty tuning to both panels before they are added to the list;
             // PantallaActiva depends on the list holding exactly two entries.
             GestorPartidaArcade g = new GestorPartidaArcade(personalidadAI.DificultadAI);
-            g.ModificaPanelSegunDificultad(panelIquierda);
+            g.ModificaPanelSegunDificultad(panelIzquierda);
             g.ModificaPanelSegunDificultad(panelDerecha);
-            paneles.Add(panelIquierda);
+            paneles.Add(panelIzquierda);
             paneles.Add(panelDerecha);
         }
 
@@ -228,7 +228,7 @@ namespace Another_Puzzle_LIVE
         /// <param name="e"></param>
         private void VolverMenuPrincipal(Object sender, EventArgs e)
         {
-            panelIquierda.Dispose();
+            panelIzquierda.Dispose();
             panelDerecha.Dispose();
             gestorPantallas.CambiaPantalla(
                 new PantallaMenuPrincipal(gestorPantallas)

@@ -56,15 +56,12 @@ namespace Another_Puzzle_LIVE
         {
             Random r = new Random();
             // Both panels get the same seed, so the two players get matching block sequences.
-            int inteligenciaArtificial = r.Next();
+            int semillaCompartida = r.Next();
 
             for (int i = 0; i < 2; i++)
             {
                 marcador[i] = new Marcadores(
-                    #region (i == 0 ? Marcadores.Justificacion.Izquierda : Marcadores.Justificacion.Derecha)
-                
                    (i == 0 ? Marcadores.Justificacion.Izquierda : Marcadores.Justificacion.Derecha),
-#endregion
                     Game1.profileManager.GetProfile(jugador[i]).GamerPicture, 
                     datosJugador[i].tipoJuego,
                     datosJugador[i].tipoAtaque,
@@ -73,17 +70,15 @@ namespace Another_Puzzle_LIVE
                 barraDeVida[i] = new BarraDeVida();
 
                    panel[i] = new PanelDePiezas(
-                    6, 12,// filas, Columnas,
+                    6, 12,// columnas, filas,
 
                     datosJugador[i].tipoCursor,
                     datosJugador[i].tipoAtaque,
                     datosJugador[i].tipoJuego,
-                    #region jugador[i]
                     jugador[i],
-#endregion
                     datosJugador[i].numeroColores,
 
-                    inteligenciaArtificial,
+                    semillaCompartida,
 
                     datosJugador[i].bloquesPorCadena,
                     marcador[i],//Marcador
@@ -132,7 +127,7 @@ namespace Another_Puzzle_LIVE
                         }
                     }
                 }
-            } //Fon fori
+            } //Fin for i
 
             if (!gestorPantallas.juegoPausado)
             {
@@ -160,7 +155,7 @@ namespace Another_Puzzle_LIVE
                 }
             }
         }
-        void VolverMenuPrincipal(object sernder, EventArgs e)
+        void VolverMenuPrincipal(object sender, EventArgs e)
         {
             // The panels are disposed before leaving, on both the pause-exit path and the
             // game-over path.
@@ -177,9 +172,9 @@ namespace Another_Puzzle_LIVE
             {
                 // Each player's match statistics are merged into their profile and saved before
                 // the panel is disposed.
-                Profile gamer = Game1.profileManager.GetProfile(jugador[i]);
-                gamer.Estadisticas.CombinaOtraEstadistica(panel[i].estadisticas);
-                gamer.DoSaveGame();
+                Profile perfil = Game1.profileManager.GetProfile(jugador[i]);
+                perfil.Estadisticas.CombinaOtraEstadistica(panel[i].estadisticas);
+                perfil.DoSaveGame();
 
                 panel[i].Dispose(); 
             }

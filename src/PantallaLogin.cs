@@ -29,8 +29,8 @@ namespace Another_Puzzle_LIVE
 
         #endregion
 
-        public PantallaLogin(GestorPantallas gestorPantllas)
-            : base(false, true, gestorPantllas)
+        public PantallaLogin(GestorPantallas gestorPantallas)
+            : base(false, true, gestorPantallas)
         {
             pulsaStart = new Menu(Game1.fuenteCartelicos,
                 new Vector2(640, 520),

@@ -13,10 +13,10 @@ namespace Another_Puzzle_LIVE
     class PantallaMenuAyudaOpciones:PantallaRetornable
     {
         Menu menu;
-        Parrafo[] parrafoSinglePlayer;
+        Parrafo[] parrafosAyuda;
         /// <summary>
         /// The order here fixes both the menu positions and the paragraph shown for each, so it
-        /// must match textoSingle below.
+        /// must match textosParrafos below.
         /// </summary>
         List<string> textosMenu;
         public PantallaMenuAyudaOpciones(GestorPantallas gestorPantallas, Pantalla pantallaAnterior)
@@ -52,33 +52,33 @@ namespace Another_Puzzle_LIVE
                                             new Color(Color.Black, 0.4f));
 
 
-            List<string> textoSingle = new List<string>();
-            textoSingle.Add(Strings.parrafoEstadisticas);
-            textoSingle.Add(Strings.parrafoComoJugar);
-            textoSingle.Add(Strings.parrafoDemostracion);
-            textoSingle.Add(Strings.parrafoOpciones);
-            textoSingle.Add(Strings.parrafoCambiarAlmacenamiento);
-            textoSingle.Add(Strings.parrafoCreditos);
+            List<string> textosParrafos = new List<string>();
+            textosParrafos.Add(Strings.parrafoEstadisticas);
+            textosParrafos.Add(Strings.parrafoComoJugar);
+            textosParrafos.Add(Strings.parrafoDemostracion);
+            textosParrafos.Add(Strings.parrafoOpciones);
+            textosParrafos.Add(Strings.parrafoCambiarAlmacenamiento);
+            textosParrafos.Add(Strings.parrafoCreditos);
             
-            parrafoSinglePlayer = new Parrafo[textoSingle.Count];
+            parrafosAyuda = new Parrafo[textosParrafos.Count];
             int contador = 0;
 
-            foreach (string texto in textoSingle)
+            foreach (string texto in textosParrafos)
             {
-                parrafoSinglePlayer[contador] = new Parrafo(
+                parrafosAyuda[contador] = new Parrafo(
                     Game1.fuenteCartelicos,
                     new Vector2(580, 240),
                     Menu.JustificacionTexto.Izquierda,
                     new TransicionParrafos());
 
                 elColor = Color.Bisque;
-                parrafoSinglePlayer[contador].AñadeEntrada(Game1.fuenteCartelicos, texto, elColor);
+                parrafosAyuda[contador].AñadeEntrada(Game1.fuenteCartelicos, texto, elColor);
                 contador++;
             }
 
-            int a1 = 200;
-            int a2 = 240;
-            menu.AñadirMarco(new Rectangle(520, a2 - a1 / 2, 760, a1), new Color(Color.Black, 0.4f));
+            int altura = 200;
+            int posY = 240;
+            menu.AñadirMarco(new Rectangle(520, posY - altura / 2, 760, altura), new Color(Color.Black, 0.4f));
         }
         public override void Draw()
         {
@@ -89,9 +89,9 @@ namespace Another_Puzzle_LIVE
 
             menu.Draw(TransicionNormalizada, estadoPantalla);
             
-            // Indexed by the menu selection, so parrafoSinglePlayer needs as many entries as the
+            // Indexed by the menu selection, so parrafosAyuda needs as many entries as the
             // menu.
-            parrafoSinglePlayer[menu.SeleccionMenu].Draw(TransicionNormalizada, estadoPantalla);
+            parrafosAyuda[menu.SeleccionMenu].Draw(TransicionNormalizada, estadoPantalla);
         }
 
         public override void PantallaActiva()
@@ -157,13 +157,13 @@ namespace Another_Puzzle_LIVE
             }
             if (textoActual == Strings.creditos)
             {
-                PantallaCreditos pantallaTemp = new PantallaCreditos (false,this);
-                PantallaTransicionNegro transicionATemp = new PantallaTransicionNegro(pantallaTemp, gestorPantallas);
+                PantallaCreditos pantallaCreditos = new PantallaCreditos (false,this);
+                PantallaTransicionNegro transicionACreditos = new PantallaTransicionNegro(pantallaCreditos, gestorPantallas);
 
-                PantallaCalralia temp = new PantallaCalralia(gestorPantallas.game1, false, transicionATemp, gestorPantallas);
+                PantallaCalralia pantallaCalralia = new PantallaCalralia(gestorPantallas.game1, false, transicionACreditos, gestorPantallas);
                 // Credits are reached through two black transitions with the PantallaCalralia screen
                 // between them.
-                PantallaTransicionNegro transicionA = new PantallaTransicionNegro(temp, gestorPantallas); ;
+                PantallaTransicionNegro transicionA = new PantallaTransicionNegro(pantallaCalralia, gestorPantallas);
                 gestorPantallas.CambiaPantalla(transicionA, this);
             }
         }

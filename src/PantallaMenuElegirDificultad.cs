@@ -141,12 +141,12 @@ namespace Another_Puzzle_LIVE
                 // versus presentation, which shows the current opponent's texture on both sides.
                 case Game1.juegosArcade.ModoMix:
                     Game1.reproductorMusica.Stop();
-                    PantallaJuegoArcadeMIX pantallaArcadeSF = new PantallaJuegoArcadeMIX(Game1.profileManager.ProfileMenus.gamer, gestorArcade, gestorPantallas);
+                    PantallaJuegoArcadeMIX pantallaArcadeMix = new PantallaJuegoArcadeMIX(Game1.profileManager.ProfileMenus.gamer, gestorArcade, gestorPantallas);
                     gestorPantallas.CambiaPantalla(new PantallaPresentacionVersus(
                         gestorPantallas,
                         Game1.drawHelper.TexturaSegunPersonaje(gestorArcade.DatosPersonajeActual().personaje),
                         Game1.drawHelper.TexturaSegunPersonaje(gestorArcade.DatosPersonajeActual().personaje),
-                        pantallaArcadeSF), this);
+                        pantallaArcadeMix), this);
                     break;
                 case Game1.juegosArcade.ModoChaos:              gestorPantallas.CambiaPantalla(new PantallaSeleccionJuegoKAOS(jugador, gestorPantallas, gestorArcade), this); break;
                 case Game1.juegosArcade.ModoCustom:             gestorPantallas.CambiaPantalla(new PantallaSeleccionSingleCustom(gestorPantallas, gestorArcade), this); break; 

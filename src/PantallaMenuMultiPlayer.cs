@@ -20,7 +20,7 @@ namespace Another_Puzzle_LIVE
 
         List<string> textosMenu;
         
-        Parrafo[] parrafoSinglePlayer;
+        Parrafo[] parrafoMultiPlayer;
         #endregion
 
         #region Constructor
@@ -62,14 +62,14 @@ namespace Another_Puzzle_LIVE
 
                 // There is one paragraph per entry, in the same order as textosMenu. Draw indexes
                 // it by the menu selection, so both lists must stay the same length.
-                parrafoSinglePlayer = new Parrafo[textosParrafo.Count];
+                parrafoMultiPlayer = new Parrafo[textosParrafo.Count];
                 int iEntrada = 0;
 
                 foreach (string cadena in textosParrafo)
                 {
-                    parrafoSinglePlayer[iEntrada] = new Parrafo(Game1.fuenteCartelicos,
+                    parrafoMultiPlayer[iEntrada] = new Parrafo(Game1.fuenteCartelicos,
                         new Vector2(580, 240), Menu.JustificacionTexto.Izquierda, new TransicionParrafos());
-                    parrafoSinglePlayer[iEntrada].AñadeEntrada(Game1.fuenteCartelicos, cadena, Color.Bisque);
+                    parrafoMultiPlayer[iEntrada].AñadeEntrada(Game1.fuenteCartelicos, cadena, Color.Bisque);
                     iEntrada++;
                 }
 
@@ -93,10 +93,10 @@ namespace Another_Puzzle_LIVE
             DrawHelper drawHelper = Game1.drawHelper;
             drawHelper.DibujaFondoMulticolor(TransicionNormalizada);
             menu.Draw(TransicionNormalizada, estadoPantalla);
-            parrafoSinglePlayer[menu.SeleccionMenu].Draw(TransicionNormalizada, estadoPantalla);
+            parrafoMultiPlayer[menu.SeleccionMenu].Draw(TransicionNormalizada, estadoPantalla);
         }
         #endregion
-        #region CActualizaciones
+        #region Actualizaciones
 
         ///
         /// Gestiona la entrada del jugador mientras la pantalla está activa:

@@ -18,7 +18,7 @@ namespace Another_Puzzle_LIVE
     class PantallaMenuMultiPlayerXboxLive : PantallaRetornable
     {
         private Menu menu;
-		private Parrafo[] parrafoSystemLink;
+		private Parrafo[] parrafoXboxLive;
         private List<String> textosMenu;
 
         public PantallaMenuMultiPlayerXboxLive(GestorPantallas gestorPantallas, Pantalla pantallaAnterior)
@@ -40,19 +40,19 @@ namespace Another_Puzzle_LIVE
             }
 			menu.AñadirMarco(new Rectangle(0, (int)(posicion.Y - Game1.fuenteCartelicos.LineSpacing / 2), 1280, Game1.fuenteCartelicos.LineSpacing * textosMenu.Count), new Color(Color.Black, 0.4f));
 
-			List<String> textosParrafosSystemLink = new List<String>();
-			textosParrafosSystemLink.Add(Strings.parrafoCrearSesion);
-			textosParrafosSystemLink.Add(Strings.parrafoUnirseSesion);
-			textosParrafosSystemLink.Add(Strings.parrafoInvitarAmigo);
+			List<String> textosParrafosXboxLive = new List<String>();
+			textosParrafosXboxLive.Add(Strings.parrafoCrearSesion);
+			textosParrafosXboxLive.Add(Strings.parrafoUnirseSesion);
+			textosParrafosXboxLive.Add(Strings.parrafoInvitarAmigo);
 			// One paragraph per menu entry in the same order, as Draw indexes this array with the
 			// menu selection.
-			this.parrafoSystemLink = new Parrafo[textosParrafosSystemLink.Count];
+			this.parrafoXboxLive = new Parrafo[textosParrafosXboxLive.Count];
 			int cont = 0;
-			foreach (String textoParrafoSystemLink in textosParrafosSystemLink)
+			foreach (String textoParrafoXboxLive in textosParrafosXboxLive)
 			{
-				parrafoSystemLink[cont] = new Parrafo(Game1.fuenteCartelicos, new Vector2(580, 240), Menu.JustificacionTexto.Izquierda, new TransicionParrafos());
+				parrafoXboxLive[cont] = new Parrafo(Game1.fuenteCartelicos, new Vector2(580, 240), Menu.JustificacionTexto.Izquierda, new TransicionParrafos());
 				colorTexto = Color.Bisque;
-			    parrafoSystemLink[cont].AñadeEntrada(Game1.fuenteCartelicos, textoParrafoSystemLink, colorTexto); 
+			    parrafoXboxLive[cont].AñadeEntrada(Game1.fuenteCartelicos, textoParrafoXboxLive, colorTexto); 
 				cont++;
 			}
 			int alturaMarcoParrafo = 200;
@@ -67,7 +67,7 @@ namespace Another_Puzzle_LIVE
             menu.Draw(TransicionNormalizada, estadoPantalla);
 			// Only the paragraph for the highlighted entry is drawn; menu and paragraph lists must
 			// keep equal length and order.
-			parrafoSystemLink[menu.SeleccionMenu].Draw(TransicionNormalizada, estadoPantalla);
+			parrafoXboxLive[menu.SeleccionMenu].Draw(TransicionNormalizada, estadoPantalla);
         }
 
 		public override void PantallaActiva()

@@ -96,7 +96,7 @@ namespace Another_Puzzle_LIVE
             DrawHelper dHelper = Game1.drawHelper;
             // fotogramaTransicion reaches totalFotogramas before resetting, so t goes from 0 to 1
             // inclusive.
-            float fotogramaActualNormalizado = (float)fotogramaTransicion / (float)totalFotogramas;
+            float fotogramaActualNormalizado = (float)fotogramaTransicion / totalFotogramas;
             iconoIzquierda.Update(
                 Vector2.SmoothStep(new Vector2(311, 241), new Vector2(516, 126), fotogramaActualNormalizado),
                 MathHelper.ToRadians(MathHelper.SmoothStep(0, 360, fotogramaActualNormalizado)),
@@ -127,11 +127,11 @@ namespace Another_Puzzle_LIVE
             {
                 CreaExplosion(new Vector2(640, 360));
                 Cue explosion = Game1.soundBank.GetCue("golpeConRever");
-                explosion.SetVariable("volumenInstancia", (float)Game1.profileManager.ProfileMenus.Estadisticas.volumenFX);
+                explosion.SetVariable("volumenInstancia", Game1.profileManager.ProfileMenus.Estadisticas.volumenFX);
                 explosion.Play();
             }
 
-            float fotogramaActualNormalizado = (float)fotogramaTransicion / (float)totalFotogramas;
+            float fotogramaActualNormalizado = (float)fotogramaTransicion / totalFotogramas;
 
             iconoIzquierda.Update(Vector2.Lerp(new Vector2(488, 360), new Vector2(311, 241),
                 Game1.aceleracionRapida.Evaluate(fotogramaActualNormalizado)), 0.0f,
@@ -151,7 +151,7 @@ namespace Another_Puzzle_LIVE
         {
             DrawHelper dHelper = Game1.drawHelper;
             const int totalFotogramas = 30;
-            float fotogramaActualNormalizado = (float)fotogramaTransicion / (float)totalFotogramas;
+            float fotogramaActualNormalizado = (float)fotogramaTransicion / totalFotogramas;
             // Icons start off screen (x = -300 and x = 1580) and meet at 488 and 788, 300 pixels
             // apart around the centre at 640.
             iconoIzquierda.Update(Vector2.Lerp(new Vector2(-300, 360), new Vector2(488, 360),
@@ -173,11 +173,11 @@ namespace Another_Puzzle_LIVE
             {
                 // Goes from 0 to almost 1 with the particle index, so later particles get a lower
                 // speed range and a colour closer to Wheat.
-                float velocidadNormalizada = (float)i / (float)numParticulas;
+                float velocidadNormalizada = (float)i / numParticulas;
 
                 Vector2 particulaCentro = centroExplosion;
-                float particulaRelativeHeading = (float)(numeroAleatorio.Next(0, 360));
-                float particulaSpeed = (float)
+                float particulaAngulo = numeroAleatorio.Next(0, 360);
+                float particulaVelocidad =
                     MathHelper.Lerp
                     (
                        (float)numeroAleatorio.NextDouble() * 20.0f,
@@ -185,26 +185,26 @@ namespace Another_Puzzle_LIVE
                        velocidadNormalizada
                     );
 
-                float particulaDeceleration = -0.2f;
-                int particulaLimitTime = (int)numeroAleatorio.Next(30, 60);
-                int particulaLimitRun = (int)numeroAleatorio.Next(0, 360);
+                float particulaAceleracion = -0.2f;
+                int particulaTiempoDeVida = numeroAleatorio.Next(30, 60);
+                int particulaRotacion = numeroAleatorio.Next(0, 360);
                 // Next(5) gives 0 to 4, so this value is 0 to 0.2.
-                float particulaRotationVariation = numeroAleatorio.Next(5) / 20f;
+                float particulaVelocidadRotacion = numeroAleatorio.Next(5) / 20f;
                 // Gives one of ten scales from 0 to 3 in steps of one third.
-                float particulaMinEscala = (float)(numeroAleatorio.Next(10)) / 3.0f;
-                Vector2 particulaDibujoPropio = Vector2.Zero;
+                float particulaEscala = numeroAleatorio.Next(10) / 3.0f;
+                Vector2 particulaGravedad = Vector2.Zero;
 
 
                 sistemaParticulas.creaParticulas(
                 particulaCentro,
-                particulaDeceleration,
-                particulaSpeed,
-                particulaRelativeHeading,
-                particulaLimitTime,
-                particulaLimitRun,
-                particulaRotationVariation,
-                particulaMinEscala,
-                particulaDibujoPropio,
+                particulaAceleracion,
+                particulaVelocidad,
+                particulaAngulo,
+                particulaTiempoDeVida,
+                particulaRotacion,
+                particulaVelocidadRotacion,
+                particulaEscala,
+                particulaGravedad,
                 Game1.tecturaEstrellita,
                 Color.Lerp(Color.White, Color.Wheat, velocidadNormalizada),
                 true,
@@ -344,13 +344,13 @@ namespace Another_Puzzle_LIVE
                 // quarter of the text opacity.
                 for (int angulo = 0; angulo < 360; angulo += 45)
                 {
-                    float angulo_radianes = MathHelper.ToRadians(angulo);
+                    float anguloRadianes = MathHelper.ToRadians(angulo);
                     spriteBatch.DrawString(
                         fuente,
                         texto,
                         new Vector2(
-                            640 + desplazamientoSombra * (float)Math.Cos(angulo_radianes),
-                            360 + desplazamientoSombra * (float)Math.Sin(angulo_radianes)),
+                            640 + desplazamientoSombra * (float)Math.Cos(anguloRadianes),
+                            360 + desplazamientoSombra * (float)Math.Sin(anguloRadianes)),
                         new Color(Color.Black, opacidad / 4),
                         0,
                         centro,
@@ -389,7 +389,7 @@ namespace Another_Puzzle_LIVE
                 {
                     fotogramaActual++;
                 }
-                opacidadFondo = MathHelper.Lerp(0, 1, (float)fotogramaActual / (float)totalFotogramas);
+                opacidadFondo = MathHelper.Lerp(0, 1, (float)fotogramaActual / totalFotogramas);
             }
         }
     }

@@ -25,10 +25,10 @@ namespace Another_Puzzle_LIVE
 
             for (int i = 0; i < entradasMenu.Count; i++)
             {
-                Another_Puzzle_LIVE.Menu.EntradaMenu TexTemp = entradasMenu[i];
+                Another_Puzzle_LIVE.Menu.EntradaMenu entrada = entradasMenu[i];
 
                 /* posición del renglon */
-                int renglon = (int)estadoPantalla == (int)Pantalla.EstadosPantalla.Activo ? i : entradasMenu.Count - i;
+                int renglon = estadoPantalla == Pantalla.EstadosPantalla.Activo ? i : entradasMenu.Count - i;
 
                 // The delay of each row shifts its own start; clamping to 0..1 keeps rows that
                 // have not started or have finished still.
@@ -40,11 +40,11 @@ namespace Another_Puzzle_LIVE
 
                 // Entries are rebuilt before the effects are applied, so the effects work on a
                 // fresh copy of each entry.
-                TexTemp = new Another_Puzzle_LIVE.Menu.EntradaMenu(TexTemp.Texto, TexTemp.Color, TexTemp.Posicion, TexTemp.Centro, TexTemp.Escala, TexTemp.Rotacion);
+                entrada = new Another_Puzzle_LIVE.Menu.EntradaMenu(entrada.Texto, entrada.Color, entrada.Posicion, entrada.Centro, entrada.Escala, entrada.Rotacion);
                 // The entry the effects return is the one stored.
-                TexTemp = AplicaEfectosAEntrada(TexTemp, transicionNormalizadaEntrada);
+                entrada = AplicaEfectosAEntrada(entrada, transicionNormalizadaEntrada);
 
-                entradasMenu[i] = TexTemp;
+                entradasMenu[i] = entrada;
             }
 
             return entradasMenu;

@@ -14,7 +14,7 @@ namespace Another_Puzzle_LIVE
             // Entries come in from the left while the screen is active and leave to the right
             // otherwise. The offset shrinks to 0 as the entry's transition reaches 1.
             miEntradaMenu.Posicion = new Vector2(miEntradaMenu.Posicion.X + 
-                ((int)estadoPantalla == (int)Pantalla.EstadosPantalla.Activo ? 
+                (estadoPantalla == Pantalla.EstadosPantalla.Activo ? 
                     -100 * (1f - transicionNormalizadaEntrada) : 100 * (1f - transicionNormalizadaEntrada)), 
                 miEntradaMenu.Posicion.Y);
             

@@ -25,15 +25,15 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
         static List<int> listaPlayersIniciados = new List<int>();
 
         private int playerIndex = -1; //el jugador que pulsa para empezar y gobierna el menu.
-        private DatosSeleccion faseSeleccion;
-        private bool inciado = false;
+        private DatosSeleccion datosSeleccion;
+        private bool iniciado = false;
         private bool guiaMostrada = false;
 
         public ModuloPulsaAParaEmpezar(DatosSeleccion datosSeleccion)
             : base(datosSeleccion)
         {
             listaPlayersIniciados.Clear();
-            faseSeleccion = datosSeleccion;
+            this.datosSeleccion = datosSeleccion;
 
             List<string> lineas = new List<string>();
             lineas.Add(Strings.pulsaAParaUnirte1);
@@ -52,10 +52,10 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
 
             // On the first active update after a successful join (for example after returning here
             // with FaseAnterior), the pad is released so it can join again with a new press.
-            if (inciado)
+            if (iniciado)
             {
-                listaPlayersIniciados.Remove((int)faseSeleccion.jugador.gamer.PlayerIndex);
-                inciado = false;
+                listaPlayersIniciados.Remove((int)datosSeleccion.jugador.gamer.PlayerIndex);
+                iniciado = false;
                 playerIndex = -1;
                 return;
             }
@@ -95,11 +95,11 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
                     if (!jugador.inicializado)
                         jugador.Inicializa();
 
-                    faseSeleccion.jugador = Game1.profileManager.GetProfile((PlayerIndex)playerIndex);
+                    datosSeleccion.jugador = Game1.profileManager.GetProfile((PlayerIndex)playerIndex);
                     listaPlayersIniciados.Add(playerIndex);
-                    inciado = true;
+                    iniciado = true;
 
-                    faseSeleccion.FaseSiguiente();
+                    datosSeleccion.FaseSiguiente();
                 }
             }
         }

@@ -138,12 +138,12 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             menuCursor.Draw(spriteBatch, Vector2.Add(datosSeleccion.coordenadaOrigenPanel, new Vector2(48 * 3, 48 * 8)), visibilidadNormalizada);
             spriteBatch.End();
 
-            string nameCursor;
-            // A cursor type missing from diccionarioNombres leaves nameCursor null, so the marker
+            string nombreCursor;
+            // A cursor type missing from diccionarioNombres leaves nombreCursor null, so the marker
             // shows no name.
-            diccionarioNombres.TryGetValue(menuCursor.listaCursores[menuCursor.Seleccion], out nameCursor);
+            diccionarioNombres.TryGetValue(menuCursor.listaCursores[menuCursor.Seleccion], out nombreCursor);
 
-            marcador.textoEnLugarDePuntos = nameCursor;
+            marcador.textoEnLugarDePuntos = nombreCursor;
 
             // The marker is refreshed from the selection data every frame, so changes made in
             // other phases show at once.

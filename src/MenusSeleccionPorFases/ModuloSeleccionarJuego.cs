@@ -28,11 +28,11 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             : base(datosSeleccion)
         {
             this.datosSeleccion = datosSeleccion;
-            List<string> datos = new List<string>();
-            datos.Add(Strings.elegir01_selecciona);
-            datos.Add(Strings.elegir02_tu);
-            datos.Add(Strings.tipoDeJuego);
-            foreach (String s in datos)
+            List<string> textos = new List<string>();
+            textos.Add(Strings.elegir01_selecciona);
+            textos.Add(Strings.elegir02_tu);
+            textos.Add(Strings.tipoDeJuego);
+            foreach (String s in textos)
             {
                 parrafo.AñadeEntrada(Game1.fuenteCartelicos, s, Color.Bisque);
             }
@@ -94,10 +94,10 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             menuJuego.Draw(spriteBatch, datosSeleccion.coordenadaOrigenPanel + new Vector2(144f, 384f), visibilidadNormalizada);
             spriteBatch.End();
-            String miNombreSegunCat;
+            String nombreTipoJuego;
             // If the type is missing from the dictionary, TryGetValue leaves the caption null.
-            diccionarioNombres.TryGetValue(menuJuego.listaTiposJuego[menuJuego.Seleccion], out miNombreSegunCat);
-            marcador.textoEnLugarDePuntos = miNombreSegunCat;
+            diccionarioNombres.TryGetValue(menuJuego.listaTiposJuego[menuJuego.Seleccion], out nombreTipoJuego);
+            marcador.textoEnLugarDePuntos = nombreTipoJuego;
             marcador.tipoDeAtaque = datosSeleccion.datosPersonaje.tipoAtaque;
             marcador.tipoDeJuego = datosSeleccion.datosPersonaje.tipoJuego;
             marcador.texturaPersonaje = drawHelper.TexturaSegunCursor(datosSeleccion.datosPersonaje.tipoCursor);

@@ -74,7 +74,7 @@ namespace Another_Puzzle_LIVE.MenusSeleccionPorFases
                 Menu.ReproduceSonido(Menu.Sonidos.A);
                 // The multiplier must be stored before FaseSiguiente so the next phase reads the
                 // chosen value.
-                datosSeleccion.multiplicadorVelocidad = menuVelocidad.MutiplicadorVelocidad;
+                datosSeleccion.multiplicadorVelocidad = menuVelocidad.MultiplicadorVelocidad;
                 datosSeleccion.FaseSiguiente();
                 return;
             }

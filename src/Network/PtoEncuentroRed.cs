@@ -89,7 +89,7 @@ namespace Another_Puzzle_LIVE.Network
 
         public float MultiplicadorVelocidad
         {
-            get { return menuSeleccionVelocidad.MutiplicadorVelocidad; }
+            get { return menuSeleccionVelocidad.MultiplicadorVelocidad; }
         }
 
         public int Seed

@@ -32,7 +32,7 @@ namespace Another_Puzzle_LIVE.Pantallas
             marco.AñadeMarco(dimensionesPanel, new Color(Color.Black, 0.4f));
             // Picture frame is a 100x100 square centred horizontally, with its centre 75 pixels
             // below the panel top, matching where Draw places the picture.
-            marco.AñadeMarco(new Rectangle((int)(dimensionesPanel.X + dimensionesPanel.Width / 2) - 50, (int)(dimensionesPanel.Y + 75) - 50, 100, 100), new Color(Color.Black, 0.4f));
+            marco.AñadeMarco(new Rectangle(dimensionesPanel.X + dimensionesPanel.Width / 2 - 50, dimensionesPanel.Y + 75 - 50, 100, 100), new Color(Color.Black, 0.4f));
             SpriteFont fuenteCartelicos = Game1.fuenteCartelicos;
             Color colorTextoBlanco = Color.White;
             Color colorTextoCartelico = Color.Bisque;
@@ -110,18 +110,18 @@ namespace Another_Puzzle_LIVE.Pantallas
         {
 			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             marco.Draw(spriteBatch, TransicionNormalizada);
-            Vector2 posicionTextura = drawHelper.CentroDeTextura(texturaJugador);
+            Vector2 centroTextura = drawHelper.CentroDeTextura(texturaJugador);
             Vector2 escala;
             // Picture is scaled to fit 120x100, then grown from zero as the transition advances.
             escala = drawHelper.ajustaEscalaDeTextura(texturaJugador, 120, 100, true);
             escala = Vector2.SmoothStep(Vector2.Zero, escala, TransicionNormalizada);
             // Origin is the texture centre, so the picture is centred on the same point as the
             // small frame.
-            spriteBatch.Draw(texturaJugador, new Vector2((int)(dimensionesPanel.X + dimensionesPanel.Width / 2), (int)(dimensionesPanel.Y + 75)), null, new Color(Color.White, TransicionNormalizada), 0, posicionTextura, escala, SpriteEffects.None, 0f);
+            spriteBatch.Draw(texturaJugador, new Vector2(dimensionesPanel.X + dimensionesPanel.Width / 2, dimensionesPanel.Y + 75), null, new Color(Color.White, TransicionNormalizada), 0, centroTextura, escala, SpriteEffects.None, 0f);
             spriteBatch.End();
             // Viewport is narrowed so paragraph coordinates are relative to the panel; it must be
             // restored afterwards or later drawing is clipped.
-            drawHelper.CambiaTamañoViewport((int)dimensionesPanel.X, (int)dimensionesPanel.Y, dimensionesPanel.Width, dimensionesPanel.Height);
+            drawHelper.CambiaTamañoViewport(dimensionesPanel.X, dimensionesPanel.Y, dimensionesPanel.Width, dimensionesPanel.Height);
             parrafoIzquierda.Draw(TransicionNormalizada, estadoPantalla);
             parrafoDerecha.Draw(TransicionNormalizada, estadoPantalla);
             drawHelper.RestauraTamañoViewport();

@@ -25,7 +25,7 @@ namespace Another_Puzzle_LIVE.Pantallas
         /// </summary>
         public float TransicionNormalizada { 
             get {
-                return ((float)fotogramaTransicion / (float)totalFotogramasTransicion);
+                return ((float)fotogramaTransicion / totalFotogramasTransicion);
             }
         }
 

@@ -162,7 +162,6 @@ namespace Another_Puzzle_LIVE.Pantallas
         /// </summary>
         private void JugadorGameOver()
         {
-            EntradaHelper entradaGlobal = Game1.entrada;
             contadorFotogramas++;
             if (contadorFotogramas > tiempoEspera)
             {
@@ -189,7 +188,7 @@ namespace Another_Puzzle_LIVE.Pantallas
             gestorPantallas.CambiaPantalla(pantallaEstadisticasDosJugadores, this);
         }
 
-        private void VolverMenuPrincipal(object sernder, EventArgs e)
+        private void VolverMenuPrincipal(object sender, EventArgs e)
         {
             juegoEnRedJugador.Dispose();
             juegoEnRedEnemigo.Dispose();

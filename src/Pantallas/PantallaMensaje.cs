@@ -50,11 +50,11 @@ namespace Another_Puzzle_LIVE.Pantallas
 				listaMensajes = new List<Renglon>();
 			}
 			// Row numbers start at 1; with two messages on screen the new one gets row 3.
-			renglon = new Renglon(Enumerable.Count(listaMensajes) + 1);
+			renglon = new Renglon(listaMensajes.Count + 1);
 			listaMensajes.Add(renglon);
 			// Later messages stay longer: with 120 frames and two already showing, the new one
 			// lasts 360 frames.
-			totalFotogramasVisible = fotogramasVisible * Enumerable.Count(listaMensajes);
+			totalFotogramasVisible = fotogramasVisible * listaMensajes.Count;
 			this.color = color;
 			this.mensaje = mensaje;
 			// Horizontal scale shrinks by 5% per step until the text fits 972 pixels wide.
@@ -63,7 +63,7 @@ namespace Another_Puzzle_LIVE.Pantallas
 				escala.X *= 0.95f;
 			}
 			// Right-aligned to x 1126 and raised one text height per row above y 622.
-			coordenada = new Vector2(1126f - fuente.MeasureString(mensaje).X * escala.X, 622f - fuente.MeasureString(mensaje).Y * (float)renglon.renglon);
+			coordenada = new Vector2(1126f - fuente.MeasureString(mensaje).X * escala.X, 622f - fuente.MeasureString(mensaje).Y * renglon.renglon);
 			// Off-screen start point below the 720-pixel bottom edge, used for sliding in and out.
 			coordenadaFuera = new Vector2(coordenada.X, 720f + fuente.MeasureString(mensaje).Y);
 			coordenadaGrafica = coordenada;
@@ -87,17 +87,17 @@ namespace Another_Puzzle_LIVE.Pantallas
 			}
 			// The target is recomputed every frame because the row can change when other messages
 			// leave.
-			coordenada = new Vector2(1126f - fuente.MeasureString(mensaje).X * escala.X, 622f - fuente.MeasureString(mensaje).Y * (float)renglon.renglon);
+			coordenada = new Vector2(1126f - fuente.MeasureString(mensaje).X * escala.X, 622f - fuente.MeasureString(mensaje).Y * renglon.renglon);
 		}
 
 		public override void Draw()
 		{
 			// The drawn position moves 1/8 of the remaining distance each frame, easing toward its
 			// row.
-			float num = coordenada.X - coordenadaGrafica.X;
-			float num2 = coordenada.Y - coordenadaGrafica.Y;
-			coordenadaGrafica.X += num / velocidad;
-			coordenadaGrafica.Y += num2 / velocidad;
+			float distanciaX = coordenada.X - coordenadaGrafica.X;
+			float distanciaY = coordenada.Y - coordenadaGrafica.Y;
+			coordenadaGrafica.X += distanciaX / velocidad;
+			coordenadaGrafica.Y += distanciaY / velocidad;
 			base.Draw();
 			SpriteBatch spriteBatch = Game1.spriteBatch;
 			spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
@@ -109,9 +109,9 @@ namespace Another_Puzzle_LIVE.Pantallas
 		{
 			public int renglon;
 
-			public Renglon(int ren)
+			public Renglon(int renglon)
 			{
-				renglon = ren;
+				this.renglon = renglon;
 			}
 		}
 	}

@@ -90,9 +90,9 @@ namespace Another_Puzzle_LIVE.Pantallas.PantallasDeMenu
 
             for (int i = 0; i < 4; i++)
             {
-                PlayerIndex miIndce = (PlayerIndex)i;
+                PlayerIndex miIndice = (PlayerIndex)i;
                 // A or B on any controller returns.
-                if (entrada.A(miIndce) || entrada.B(miIndce))
+                if (entrada.A(miIndice) || entrada.B(miIndice))
                 {
                     RetornaALaPantallaAnterior();
                 }
@@ -113,8 +113,8 @@ namespace Another_Puzzle_LIVE.Pantallas.PantallasDeMenu
             spriteBatch.End();
 
             // The logo sits 402 pixels above the text and scrolls with the same offset.
-            drawHelper.DibujaLogo(TransicionNormalizada, 1.0f, new Vector2(640f, 870f - (float)desplazamiento));
-            creditos.Draw(new Vector2(640, 1272 - (float)desplazamiento), TransicionNormalizada, estadoPantalla);
+            drawHelper.DibujaLogo(TransicionNormalizada, 1.0f, new Vector2(640f, 870f - desplazamiento));
+            creditos.Draw(new Vector2(640, 1272 - desplazamiento), TransicionNormalizada, estadoPantalla);
 
         }
     }

@@ -32,8 +32,8 @@ namespace Another_Puzzle_LIVE.Pantallas.pantallasAyuda
             base.PantallaActiva();
 
             EntradaHelper eHelper = Game1.entrada;
-            var profileManger = Game1.profileManager;
-            var playerIndex = profileManger.PlayerIndexMenu;
+            var profileManager = Game1.profileManager;
+            var playerIndex = profileManager.PlayerIndexMenu;
             if (eHelper.A(playerIndex))
             {
                 // A advances to the next page, with this page as the return target; on the last
