@@ -162,10 +162,10 @@ namespace Another_Puzzle_LIVE
 
                 // Origin and size are clamped independently, so origin plus size can still go past
                 // 1280 by 720.
-                origenX = (int)MathHelper.Clamp((float)origenX, 0, 1280); //normalizamos parámetros
-                origenY = (int)MathHelper.Clamp((float)origenY, 0, 720);
-                ancho = (int)MathHelper.Clamp((float)ancho, 0, 1280);
-                alto = (int)MathHelper.Clamp((float)alto, 0, 720);
+                origenX = MathHelper.Clamp(origenX, 0, 1280); //normalizamos parámetros
+                origenY = MathHelper.Clamp(origenY, 0, 720);
+                ancho = MathHelper.Clamp(ancho, 0, 1280);
+                alto = MathHelper.Clamp(alto, 0, 720);
 
 
                 GraphicsDevice graphicsDevice = Game1.graphicsDevManager.GraphicsDevice;
@@ -316,7 +316,7 @@ namespace Another_Puzzle_LIVE
 
                 // Timer values outside 0..8 are clamped, so a timer of 9, as set in
                 // PiezaSegunAtaque, shows frame 8.
-                return Game1.texturaRelojBomba[(int)MathHelper.Clamp((float)pieza.tiempoRelojBomba, 0, 8)];
+                return Game1.texturaRelojBomba[MathHelper.Clamp(pieza.tiempoRelojBomba, 0, 8)];
             }
 
             /// <summary>
@@ -545,9 +545,9 @@ namespace Another_Puzzle_LIVE
                     case Pieza.estadosDePieza.CaidaLibre:
 
                         //creamos un tinte más transparente
-                        tinte = new Color(tinte.R, tinte.G, tinte.B, (byte)(tinte.A * 0.4f));
+                        tinte = new Color(tinte.R, tinte.G, tinte.B, (byte)(tinte.A * Game1.visibilidadMuestra));
 
-                        for (int i = 0; i < 5; i++) { //hacemos 5 sombras
+                        for (int i = 0; i < Game1.numMuestrasMotionBlur; i++) { //hacemos 5 sombras
 
                             spriteBatch.Draw(textura, this.CalculaCoordenadaParaMotionBlur(pieza, coordenadaPieza, i), tinte);
 
@@ -573,9 +573,9 @@ namespace Another_Puzzle_LIVE
                     case Pieza.estadosDePieza.CaidaLibre:
 
                         //creamos un tinte más transparente
-                        tinte = new Color(tinte.R, tinte.G, tinte.B, (byte)(tinte.A * 0.4f));
+                        tinte = new Color(tinte.R, tinte.G, tinte.B, (byte)(tinte.A * Game1.visibilidadMuestra));
 
-                        for (int i = 0; i < 5; i++) { //hacemos 5 sombras
+                        for (int i = 0; i < Game1.numMuestrasMotionBlur; i++) { //hacemos 5 sombras
 
                             // Unlike the three-argument overload, this always uses
                             // TexturaSegunPieza, so a bomb clock drawn through it shows the fixed
@@ -598,9 +598,9 @@ namespace Another_Puzzle_LIVE
             private void DibujaTextoConMotionBlur(Pieza pieza, SpriteBatch spriteBatch, SpriteFont fuente, string texto, Vector2 coordenada, float rotacion, Color tinte, Vector2 centro, Vector2 escala, SpriteEffects spriteEffects, float layer) {
 
                  //creamos un tinte más transparente
-                tinte = new Color(tinte.R, tinte.G, tinte.B, (byte)(tinte.A * 0.4f));
+                tinte = new Color(tinte.R, tinte.G, tinte.B, (byte)(tinte.A * Game1.visibilidadMuestra));
 
-                for (int i = 0; i < 5; i++) { //hacemos 5 sombras
+                for (int i = 0; i < Game1.numMuestrasMotionBlur; i++) { //hacemos 5 sombras
 
                     spriteBatch.DrawString(fuente, texto, this.CalculaCoordenadaParaMotionBlur(pieza, coordenada, i), tinte, rotacion, centro, escala, spriteEffects, layer);
 
@@ -618,7 +618,7 @@ namespace Another_Puzzle_LIVE
                         // For a falling piece, copy n is moved up by n fifths of the fall speed,
                         // so the trail stretches behind the piece by about 4/5 of one frame's
                         // fall.
-                        coordenadaPieza = new Vector2(coordenadaPieza.X, coordenadaPieza.Y - pieza.velocidadDeCaida / 5f * numMuestra);
+                        coordenadaPieza = new Vector2(coordenadaPieza.X, coordenadaPieza.Y - pieza.velocidadDeCaida / Game1.numMuestrasMotionBlur * numMuestra);
                         break;
 
                     case Pieza.estadosDePieza.MoviendoAbajo:
@@ -698,11 +698,11 @@ namespace Another_Puzzle_LIVE
 
 
 
-                for (int i = 0; i < 5; i++) {
+                for (int i = 0; i < Game1.numMuestrasMotionBlur; i++) {
 
                     // Five copies are spread from the displaced position toward the resting one,
                     // at t = 0, 0.2, ... 0.8, each at alpha 32.
-                    Vector2 posicion = new Vector2(MathHelper.Lerp(coordenadaPiezaEfecto.X, coordenadaPieza.X, (float)i / 5), MathHelper.Lerp(coordenadaPiezaEfecto.Y, coordenadaPieza.Y, (float)i / 5));
+                    Vector2 posicion = new Vector2(MathHelper.Lerp(coordenadaPiezaEfecto.X, coordenadaPieza.X, i / Game1.numMuestrasMotionBlur), MathHelper.Lerp(coordenadaPiezaEfecto.Y, coordenadaPieza.Y, i / Game1.numMuestrasMotionBlur));
                     spriteBatch.Draw(textura, posicion, new Color(255, 255, 255, 32));
 
                     switch (pieza.tipoPieza) {
@@ -1052,18 +1052,18 @@ namespace Another_Puzzle_LIVE
 
             public void LanzaPiezaFueraDelPanel(int x, int y, PanelDePiezas panel) {
                 //creamos las variables para las partículas generadas por la explosión
-                Vector2 pos = new Vector2((float)panel.coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + ((float)Game1.ANCHO_CASILLA / 2), panel.coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - panel.escrolVertical + ((float)Game1.ANCHO_CASILLA / 2));
+                Vector2 pos = new Vector2(panel.coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + ((float)Game1.ANCHO_CASILLA / 2), panel.coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - panel.escrolVertical + ((float)Game1.ANCHO_CASILLA / 2));
                 // Upward launch angle between -135 and -46 degrees. Random.Next excludes its upper
                 // bound.
                 float ang = ran.Next(-135, -45);
-                float ancho = 10;
-                float vel = 0;
+                float vel = 10;
+                float acel = 0;
 
                 int vida = 240;
 
                 int angGiro = 0;
                 // Spin speed is one of -0.1, -0.05, 0, 0.05 or 0.1.
-                float velGiro = (float)ran.Next(5) / 20 - ((float)0.05 * 2);
+                float velGiro = ran.Next(5) / 20f - 0.1f;
 
                 float esc = 1;
 
@@ -1079,7 +1079,7 @@ namespace Another_Puzzle_LIVE
 
                 //lanzamos partícula
                 if (panel.casillas[x, y].tipoPieza != Pieza.tiposDePieza.Vacio) {
-                    panel.sistemaDeParticulas.creaParticulas(pos, vel, ancho, ang, vida, angGiro, velGiro, esc, imp, textura, Color.White, false, true);
+                    panel.sistemaDeParticulas.creaParticulas(pos, acel, vel, ang, vida, angGiro, velGiro, esc, imp, textura, Color.White, false, true);
                 }
             }
 
@@ -1088,10 +1088,10 @@ namespace Another_Puzzle_LIVE
                     for (int j = 0; j < 8; j++) {
                         // Creates 64 puffs on an 8 by 8 grid spaced 6 pixels apart, about 42
                         // pixels across, starting at the cell's top-left corner.
-                        Vector2 pos = new Vector2((float)panel.coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * (x) + j * 6, panel.coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - panel.escrolVertical + i * 6);
+                        Vector2 pos = new Vector2(panel.coordenadaGraficaDelPanel.X + Game1.ANCHO_CASILLA * x + j * 6, panel.coordenadaGraficaDelPanel.Y + Game1.ANCHO_CASILLA * y - panel.escrolVertical + i * 6);
                         float ang = ran.Next(0, 360);
                         float vel = (float)ran.NextDouble() * 5;
-                        float ancho = -0.1f;
+                        float acel = -0.1f;
                         int vida = ran.Next(30, 60);
                         int angGiro = ran.Next(0, 360);
                         // Next(5) gives a spin speed of 0 to 0.2.
@@ -1099,9 +1099,7 @@ namespace Another_Puzzle_LIVE
                         float esc = ran.Next(10) / 15f;
                         Vector2 imp = new Vector2(1, -2);
 
-                        // Argument order differs from LanzaPiezaFueraDelPanel: here the width
-                        // comes before the speed.
-                        sistemaDeParticulas.creaParticulas(pos, ancho, vel, ang, vida, angGiro, velGiro, esc, imp, Game1.bolaDeHumo, new Color(80, 80, 80), false, false);
+                        sistemaDeParticulas.creaParticulas(pos, acel, vel, ang, vida, angGiro, velGiro, esc, imp, Game1.bolaDeHumo, new Color(80, 80, 80), false, false);
 
                     }
 

@@ -25,9 +25,9 @@ namespace Another_Puzzle_LIVE
         int maxNumPlayers = 4;
         GamePadState[] estadoMandos;
         GamePadState[] estadoMandosAnterior;
-        List<Buttons> BotonesConRepeticion;
+        List<Buttons> botonesConRepeticion;
         /// <summary>
-        /// Indexed as [button position in BotonesConRepeticion, player index].
+        /// Indexed as [button position in botonesConRepeticion, player index].
         /// </summary>
         int[,] retardo;
         GamePadDeadZone tipoDeZonaMuerta;
@@ -54,19 +54,19 @@ namespace Another_Puzzle_LIVE
                 estadoMandos[i] = GamePad.GetState((PlayerIndex)i, tipoDeZonaMuerta);
                 estadoMandosAnterior[i] = estadoMandos[i];
             }
-            BotonesConRepeticion = new List<Buttons>();
-            BotonesConRepeticion.Add(Buttons.LeftThumbstickDown);
-            BotonesConRepeticion.Add(Buttons.LeftThumbstickLeft);
-            BotonesConRepeticion.Add(Buttons.LeftThumbstickRight);
-            BotonesConRepeticion.Add(Buttons.LeftThumbstickUp);
-            BotonesConRepeticion.Add(Buttons.RightThumbstickDown);
-            BotonesConRepeticion.Add(Buttons.RightThumbstickLeft);
-            BotonesConRepeticion.Add(Buttons.RightThumbstickRight);
-            BotonesConRepeticion.Add(Buttons.RightThumbstickUp);
-            // Any button added to BotonesConRepeticion must be added before this line, because the
+            botonesConRepeticion = new List<Buttons>();
+            botonesConRepeticion.Add(Buttons.LeftThumbstickDown);
+            botonesConRepeticion.Add(Buttons.LeftThumbstickLeft);
+            botonesConRepeticion.Add(Buttons.LeftThumbstickRight);
+            botonesConRepeticion.Add(Buttons.LeftThumbstickUp);
+            botonesConRepeticion.Add(Buttons.RightThumbstickDown);
+            botonesConRepeticion.Add(Buttons.RightThumbstickLeft);
+            botonesConRepeticion.Add(Buttons.RightThumbstickRight);
+            botonesConRepeticion.Add(Buttons.RightThumbstickUp);
+            // Any button added to botonesConRepeticion must be added before this line, because the
             // array size is taken from the list count here.
-            retardo = new int[BotonesConRepeticion.Count, maxNumPlayers];
-            tiempoInactividad = new int[4];
+            retardo = new int[botonesConRepeticion.Count, maxNumPlayers];
+            tiempoInactividad = new int[maxNumPlayers];
 
             mandoATeclasJPrincipal.Add(Buttons.Start, Keys.Enter);
             mandoATeclasJPrincipal.Add(Buttons.Back, Keys.Back);
@@ -111,12 +111,12 @@ namespace Another_Puzzle_LIVE
                 {
                     estadoMandos[i] = GamePad.GetState((PlayerIndex)i, tipoDeZonaMuerta);
                 }
-                for (int j = 0; j < BotonesConRepeticion.Count; j++)
+                for (int j = 0; j < botonesConRepeticion.Count; j++)
                 {
                     // The repeat delay counts down by one each frame. Releasing the direction
                     // clears it, so the next push fires at once.
                     if (retardo[j, i] > 0) retardo[j, i]--;
-                    if (estadoMandos[i].IsButtonUp(BotonesConRepeticion[j]))
+                    if (estadoMandos[i].IsButtonUp(botonesConRepeticion[j]))
                     {
                         retardo[j, i] = 0;
                     }
@@ -126,7 +126,7 @@ namespace Another_Puzzle_LIVE
 
         private void UpdateVibracion()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < maxNumPlayers; i++)
             {
                 // Each frame the level drops by 0.05, so a full 1.0 fades to zero in 20 frames.
                 leftMotor[i] = MathHelper.Clamp(leftMotor[i] - velocidadDescensoVibracion, 0f, 1f);
@@ -135,10 +135,10 @@ namespace Another_Puzzle_LIVE
                 // vibracion enabled. The fade still runs in every case.
                 if (Game1.profileManager != null) //En los test se ejecuta esta condición por no existir el profile
                 {
-                    Profile temp = Game1.profileManager.ProfileMenus;
-                    if (temp != null && temp.Estadisticas != null)
+                    Profile perfil = Game1.profileManager.ProfileMenus;
+                    if (perfil != null && perfil.Estadisticas != null)
                     {
-                        if (temp.Estadisticas.vibracion)
+                        if (perfil.Estadisticas.vibracion)
                         {
                             GamePad.SetVibration((PlayerIndex)i, leftMotor[i], rightMotor[i]);
                         }
@@ -249,7 +249,7 @@ namespace Another_Puzzle_LIVE
 
         bool MandosHelper(GamePadState estadoMandos, GamePadState estadoMandosAnterior, Buttons boton, PlayerIndex jugador)
         {
-            int indiceBoton = BotonesConRepeticion.IndexOf(boton);
+            int indiceBoton = botonesConRepeticion.IndexOf(boton);
             if (indiceBoton == -1)
             {
                 // Buttons without repeat only fire on the frame they change from up to down.

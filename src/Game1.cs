@@ -62,7 +62,7 @@ namespace Another_Puzzle_LIVE
             public static Texture2D texturaFondoMenuPrincipal;
             public static Texture2D texturaLogoPresentacion;
             public static Texture2D barraEnergia;
-            public static Texture2D[] pantallaAyda;
+            public static Texture2D[] texturasAyuda;
             public static Texture2D fondoDegradado;
             public static Texture2D logoTransparente;
             public static Texture2D texturaLogoK;
@@ -95,7 +95,7 @@ namespace Another_Puzzle_LIVE
             public static Texture2D[] texturaRelojBomba;
             public static Texture2D[,] texturaEstadisticas;
             public static Texture2D[] texturaPersonajeEnMarcadores;
-            public static Texture2D tecturaEstrellita;
+            public static Texture2D texturaEstrellita;
             public static Texture2D bolaDeHumo;
 
             public static Texture2D cartelicoAzul;
@@ -297,7 +297,7 @@ namespace Another_Puzzle_LIVE
             #region inicialización de arrays y listas
 
             // Arrays are allocated here but filled elsewhere; until then every slot is null.
-            pantallaAyda = new Texture2D[5];
+            texturasAyuda = new Texture2D[5];
             texturaPiezas = new Texture2D[6];
             texturaPiezasEncapsuladas = new Texture2D[personajesTotal];
             texturaPiezasTemporizadas = new Texture2D[personajesTotal];

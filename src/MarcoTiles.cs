@@ -31,11 +31,11 @@ namespace Another_Puzzle_LIVE
             listaDeMarcos[indice].ModificaMarco(dimensiones, color);
         }
 
-        public void Draw(SpriteBatch spriteBatch, float opacidadNormailzada)
+        public void Draw(SpriteBatch spriteBatch, float opacidadNormalizada)
         {
             foreach (Marco marco in listaDeMarcos)
             {
-                marco.Draw(spriteBatch, opacidadNormailzada);
+                marco.Draw(spriteBatch, opacidadNormalizada);
             }
         }
 

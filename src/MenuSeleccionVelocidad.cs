@@ -50,7 +50,7 @@ namespace Another_Puzzle_LIVE
         public MenuSeleccionVelocidad(SpriteFont fuente, Vector2 coordenada, JustificacionTexto justificacion, TransicionBase transicion)
             : base(fuente, coordenada, justificacion, transicion)
         {
-            AñadeEntrada(Game1.fuenteCartelicos, Strings.vel_muyRapdo, Color.Bisque);
+            AñadeEntrada(Game1.fuenteCartelicos, Strings.vel_muyRapido, Color.Bisque);
             AñadeEntrada(Game1.fuenteCartelicos, Strings.vel_rapido, Color.Bisque);
             AñadeEntrada(Game1.fuenteCartelicos, Strings.vel_normal, Color.Bisque);
             AñadeEntrada(Game1.fuenteCartelicos, Strings.vel_lento, Color.Bisque);

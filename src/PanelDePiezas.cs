@@ -2571,7 +2571,7 @@ namespace Another_Puzzle_LIVE
                                 velRotacion,
                                 escala,
                                 pesoDisminuciones,
-                                Game1.tecturaEstrellita,
+                                Game1.texturaEstrellita,
                                 Color.White,
                                 true,
                                 false);

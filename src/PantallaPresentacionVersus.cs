@@ -205,7 +205,7 @@ namespace Another_Puzzle_LIVE
                 particulaVelocidadRotacion,
                 particulaEscala,
                 particulaGravedad,
-                Game1.tecturaEstrellita,
+                Game1.texturaEstrellita,
                 Color.Lerp(Color.White, Color.Wheat, velocidadNormalizada),
                 true,
                 false);

@@ -87,7 +87,7 @@ namespace Another_Puzzle_LIVE
             posicionOld = posicion;
             rotacionOld = rotacion;
             // Life goes from 0 toward 1; a lifetime of 0 makes this a float division by zero.
-            float vidaNormalizada = (float)fotogramasDesdeElPrincipio / (float)tiempoDeVida;
+            float vidaNormalizada = (float)fotogramasDesdeElPrincipio / tiempoDeVida;
             // Speed scales by 1 + aceleracion*life each frame: with aceleracion -0.5 at half life
             // it shrinks by 25%.
             velocidad *= aceleracion * vidaNormalizada + 1f;
@@ -106,24 +106,22 @@ namespace Another_Puzzle_LIVE
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            bool caso1 = true;
-
-            float vidaNormalizada = (float)fotogramasDesdeElPrincipio / (float)tiempoDeVida;
+            float vidaNormalizada = (float)fotogramasDesdeElPrincipio / tiempoDeVida;
             // Alpha fades linearly from 255 at birth toward 0 at the end.
             float opacidad = 255f - (vidaNormalizada * 255f);
             Color colorT = new Color(color.R,color.G,color.B, (byte)opacidad);
-            float mi = MathHelper.Lerp(escalaInicial, escalaFinal, vidaNormalizada);
+            float escala = MathHelper.Lerp(escalaInicial, escalaFinal, vidaNormalizada);
             if (!motionBlur)
             {
-                spriteBatch.Draw(textura, posicion, null, colorT, rotacion, centro, mi, SpriteEffects.None, 0f);
+                spriteBatch.Draw(textura, posicion, null, colorT, rotacion, centro, escala, SpriteEffects.None, 0f);
             }
-            else if (motionBlur == caso1)
+            else
             {
                 // Five copies from the previous position up to, but not including, the current
                 // one, each at 40% alpha, make the trail.
-                for (int n = 0; n < 5; n++)
+                for (int n = 0; n < Game1.numMuestrasMotionBlur; n++)
                 {
-                    spriteBatch.Draw(textura, new Vector2(MathHelper.Lerp(posicionOld.X, posicion.X, n / 5f), MathHelper.Lerp(posicionOld.Y, posicion.Y, n / 5f)), null, new Color(colorT.R, colorT.G, colorT.B, (byte)(colorT.A * 0.4f)), MathHelper.Lerp(rotacionOld, rotacion, n / 5f), centro, mi, SpriteEffects.None, 0f);
+                    spriteBatch.Draw(textura, new Vector2(MathHelper.Lerp(posicionOld.X, posicion.X, n / Game1.numMuestrasMotionBlur), MathHelper.Lerp(posicionOld.Y, posicion.Y, n / Game1.numMuestrasMotionBlur)), null, new Color(colorT.R, colorT.G, colorT.B, (byte)(colorT.A * Game1.visibilidadMuestra)), MathHelper.Lerp(rotacionOld, rotacion, n / Game1.numMuestrasMotionBlur), centro, escala, SpriteEffects.None, 0f);
                 }
             }
         }

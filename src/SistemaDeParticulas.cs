@@ -12,38 +12,38 @@ namespace Another_Puzzle_LIVE
         /// </summary>
         const int particulasIniciales = 1024; //capacidad inicial de la lista de particulas
 
-        List<Particula> Particulas;
+        List<Particula> particulas;
 
         public SistemaDeParticulas()
         {
-            Particulas = new List<Particula>(particulasIniciales);
+            particulas = new List<Particula>(particulasIniciales);
         }
 
-        public void creaParticulas(Vector2 posicion, float aceleracion, float velocidad, float angulo, int timpoDeVida, int rotacion,
+        public void creaParticulas(Vector2 posicion, float aceleracion, float velocidad, float angulo, int tiempoDeVida, int rotacion,
             float velocidadRotacion, float escala, Vector2 gravedad, Texture2D textura, Color color, bool aditiva, bool motionBlur)
         {
             angulo = MathHelper.ToRadians(angulo);
             Vector2 direccion = new Vector2((float)Math.Cos(angulo), (float)Math.Sin(angulo));
 
-            Particula miParticula = new Particula(posicion, aceleracion, velocidad * direccion, timpoDeVida, rotacion, velocidadRotacion, escala,
+            Particula miParticula = new Particula(posicion, aceleracion, velocidad * direccion, tiempoDeVida, rotacion, velocidadRotacion, escala,
                 gravedad, textura, color, aditiva, motionBlur);
-            Particulas.Add(miParticula);
+            particulas.Add(miParticula);
         }
 
         public void Update()
         {
-            for (int i = 0; i < Particulas.Count; i++)
+            for (int i = 0; i < particulas.Count; i++)
             {
-                if (Particulas[i].activa)
-                    Particulas[i].Update();
+                if (particulas[i].activa)
+                    particulas[i].Update();
             }
 
-            for (int i = 0; i < Particulas.Count; i++)
+            for (int i = 0; i < particulas.Count; i++)
             {
-                if (!Particulas[i].activa)
+                if (!particulas[i].activa)
                 {
                     // Step back after RemoveAt so the element shifted into i is not skipped.
-                    Particulas.RemoveAt(i);
+                    particulas.RemoveAt(i);
                     i--;
                 }
             }
@@ -60,7 +60,7 @@ namespace Another_Puzzle_LIVE
             spriteBatch.End();
             spriteBatch.Begin(SpriteBlendMode.Additive);
 
-            foreach (Particula miParticula in Particulas)
+            foreach (Particula miParticula in particulas)
             {
                 if (miParticula.transparenciaAditiva)
                     miParticula.Draw(spriteBatch);
@@ -69,7 +69,7 @@ namespace Another_Puzzle_LIVE
             spriteBatch.End();
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
-            foreach (Particula miParticula in Particulas)
+            foreach (Particula miParticula in particulas)
             {
                 if (!miParticula.transparenciaAditiva)
                     miParticula.Draw(spriteBatch);

@@ -294,12 +294,12 @@ namespace Another_Puzzle_LIVE
         {
             if (PuedeSonar(sonido))
             {
-                string soundName;
-                if (dicSonidosString.TryGetValue(sonido, out soundName))
+                string nombreSonido;
+                if (dicSonidosString.TryGetValue(sonido, out nombreSonido))
                 {
                     // Each play takes a new cue from the bank, so overlapping sounds do not cut
                     // each other off.
-                    Cue cue = soundBank.GetCue(soundName);
+                    Cue cue = soundBank.GetCue(nombreSonido);
                     cue.Apply3D(audioListener, audioEmitter);
                     // The cue's volumenInstancia variable takes the profile's effects volume read
                     // at play time, so a change in options applies to the next sound.

@@ -1185,9 +1185,9 @@ namespace Another_Puzzle_LIVE {
         /// <summary>
         ///   Looks up a localized string similar to Very fast.
         /// </summary>
-        internal static string vel_muyRapdo {
+        internal static string vel_muyRapido {
             get {
-                return ResourceManager.GetString("vel_muyRapdo", resourceCulture);
+                return ResourceManager.GetString("vel_muyRapido", resourceCulture);
             }
         }
         

@@ -134,7 +134,7 @@ namespace Another_Puzzle_LIVE.Network
 
             // IsReady is what the session checks before starting the match, so it must track the
             // local phase every frame, including when B steps back out of Listo.
-            networkGamer.IsReady = (faseSeleccion == FaseSeleccion.Listo) ? true : false;
+            networkGamer.IsReady = faseSeleccion == FaseSeleccion.Listo;
 
             // Envío de datos cada envioDatosCada fotogramas
             contadorEnvioDatos++;
@@ -352,11 +352,11 @@ namespace Another_Puzzle_LIVE.Network
         #endregion
 
         #region Dibujado en pantalla
-        public void Draw(Vector2 OrigenPanel0, Vector2 OrigenPanel1, Vector2 origenMarcador0, Vector2 origenMarcador1, float visibilidadNormalizada, Pantalla.EstadosPantalla estadoPantalla)
+        public void Draw(Vector2 origenPanel0, Vector2 origenPanel1, Vector2 origenMarcador0, Vector2 origenMarcador1, float visibilidadNormalizada, Pantalla.EstadosPantalla estadoPantalla)
         {
             //Calcula la coordenada del origen del menu de seleccion
-            Vector2 MitadPanel0 = Vector2.Add(OrigenPanel0, new Vector2(144, 9 * 32));
-            Vector2 MitadPanel1 = Vector2.Add(OrigenPanel1, new Vector2(144, 9 * 32));
+            Vector2 mitadPanel0 = Vector2.Add(origenPanel0, new Vector2(144, 9 * 32));
+            Vector2 mitadPanel1 = Vector2.Add(origenPanel1, new Vector2(144, 9 * 32));
             Vector2 mitadOffset = new Vector2(0, 3 * 32);
 
             // Coordenadas del menu y marcador asociados a cada jugador
@@ -367,15 +367,15 @@ namespace Another_Puzzle_LIVE.Network
 
             if (networkGamer.IsLocal)
             {
-                origenMenu = OrigenPanel0;
-                mitadDePanel = Vector2.Add(MitadPanel0, mitadOffset);
+                origenMenu = origenPanel0;
+                mitadDePanel = Vector2.Add(mitadPanel0, mitadOffset);
                 origenMarcador = origenMarcador0;
                 justificacionMarcador = Marcadores.Justificacion.Izquierda;
             }
             else
             {
-                origenMenu = OrigenPanel1;
-                mitadDePanel = Vector2.Add(MitadPanel1, mitadOffset);
+                origenMenu = origenPanel1;
+                mitadDePanel = Vector2.Add(mitadPanel1, mitadOffset);
                 origenMarcador = origenMarcador1;
                 justificacionMarcador = Marcadores.Justificacion.Derecha;
             }
@@ -448,7 +448,7 @@ namespace Another_Puzzle_LIVE.Network
             float miCambioVisibilidad = 0.05f;
             // At 0.05 per frame, a full fade in or out takes 20 frames. The active phase fades in
             // while the others fade out at the same time.
-            for (int i = 0; i < visibilidad.Count(); i++)
+            for (int i = 0; i < visibilidad.Length; i++)
             {
                 if (i == (int)faseSeleccion)
                 {

@@ -88,9 +88,9 @@ namespace Another_Puzzle_LIVE.Pantallas
                 // Names are built as Strings.pantallaAyuda plus a two-digit index, e.g. index 3
                 // gives "...03 copy". The array length sets how many help screens must exist as
                 // assets.
-                for (int i = 0; i < Game1.pantallaAyda.Length; i++)
+                for (int i = 0; i < Game1.texturasAyuda.Length; i++)
                 {
-                    Game1.pantallaAyda[i] = content.Load<Texture2D>(@"pantallasAyuda\" + Strings.pantallaAyuda +
+                    Game1.texturasAyuda[i] = content.Load<Texture2D>(@"pantallasAyuda\" + Strings.pantallaAyuda +
                         i.ToString("00") + " copy");
                 }
                 // Carga las fuentes
@@ -117,7 +117,7 @@ namespace Another_Puzzle_LIVE.Pantallas
 
                 // para explosiones
                 Game1.auraExplosion = content.Load<Texture2D>(@"auraParaExplosion96x96");
-                Game1.tecturaEstrellita = content.Load<Texture2D>(@"chispa copy");
+                Game1.texturaEstrellita = content.Load<Texture2D>(@"chispa copy");
                 Game1.bolaDeHumo = content.Load<Texture2D>(@"bolaHumo");
 
 

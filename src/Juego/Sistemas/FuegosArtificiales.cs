@@ -68,7 +68,7 @@ namespace Another_Puzzle_LIVE.Juego.Sistemas
                 Vector2 gravedad = new Vector2(0, 5f);
 
                 sistemaParticulas.creaParticulas(posicion, aceleracion, velocidad, angulo, tiempoDeVida, rotacion, velocidadRotacion, escala,
-                    gravedad, Game1.tecturaEstrellita, 
+                    gravedad, Game1.texturaEstrellita, 
                     new Color((byte)ran.Next(255), (byte)ran.Next(255), (byte)ran.Next(255)), true, false);
             }
         }

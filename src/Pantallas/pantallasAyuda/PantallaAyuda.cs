@@ -22,8 +22,8 @@ namespace Another_Puzzle_LIVE.Pantallas.pantallasAyuda
             : base(false, false, Game1.gestorPantallas, pantallaRetorno)
         {
             this.numeroPantalla = numeroPantalla;
-            // numeroPantalla must be a valid index into Game1.pantallaAyda.
-            textura = Game1.pantallaAyda[numeroPantalla];
+            // numeroPantalla must be a valid index into Game1.texturasAyuda.
+            textura = Game1.texturasAyuda[numeroPantalla];
         }
 
         /// <inheritdoc />
@@ -38,7 +38,7 @@ namespace Another_Puzzle_LIVE.Pantallas.pantallasAyuda
             {
                 // A advances to the next page, with this page as the return target; on the last
                 // page it goes back to the menu instead.
-                if (numeroPantalla < Game1.pantallaAyda.Length - 1)
+                if (numeroPantalla < Game1.texturasAyuda.Length - 1)
                     gestorPantallas.CambiaPantalla(new PantallaAyuda(numeroPantalla + 1, this), this);
                 else
                     VolverMenuPrincipal();
