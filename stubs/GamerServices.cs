@@ -1,8 +1,8 @@
 // Stand-in for XNA's Microsoft.Xna.Framework.GamerServices (the console's sign-in, profiles, Guide
 // and store). Nothing here reaches a service: a local gamer is signed in on the next free pad, the
 // store always answers trial (unpaid) and buys nothing, and the storage selector hands back the
-// one local device. The Guide's invitations go by the network stand-in (Net.cs): the friend's copy
-// asks the host's address for one and accepts it by itself.
+// device of the gamer signed in on the pad that asks. The Guide's invitations go by the network
+// stand-in (Net.cs): the friend's copy asks the host's address for one and accepts it by itself.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -67,6 +67,12 @@ namespace Microsoft.Xna.Framework.GamerServices
                 }
             }
             return false;
+        }
+
+        /// <summary>The gamer signed in on the pad, or null.</summary>
+        internal static SignedInGamer EnMando(PlayerIndex mando)
+        {
+            return porMando[(int)mando];
         }
 
         /// <summary>The gamer on the first pad that has one, or null.</summary>
@@ -193,20 +199,21 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public static IAsyncResult BeginShowStorageDeviceSelector(PlayerIndex player, AsyncCallback callback, object state)
         {
-            SeleccionAlmacenamiento resultado = new SeleccionAlmacenamiento(state);
+            SeleccionAlmacenamiento resultado = new SeleccionAlmacenamiento(state, new StorageDevice(SignedInGamer.EnMando(player).Gamertag));
             if (callback != null) callback(resultado);
             return resultado;
         }
 
         public static StorageDevice EndShowStorageDeviceSelector(IAsyncResult result)
         {
-            return StorageDevice.Local;
+            return ((SeleccionAlmacenamiento)result).Dispositivo;
         }
 
         class SeleccionAlmacenamiento : IAsyncResult
         {
-            public SeleccionAlmacenamiento(object estado) { AsyncState = estado; }
+            public SeleccionAlmacenamiento(object estado, StorageDevice dispositivo) { AsyncState = estado; Dispositivo = dispositivo; }
             public object AsyncState { get; private set; }
+            public StorageDevice Dispositivo { get; private set; }
             public System.Threading.WaitHandle AsyncWaitHandle { get { return null; } }
             public bool CompletedSynchronously { get { return true; } }
             public bool IsCompleted { get { return true; } }

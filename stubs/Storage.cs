@@ -1,6 +1,6 @@
-// Stand-in for XNA's Microsoft.Xna.Framework.Storage: the one local storage device, whose
-// containers are folders under a data folder (the PUZZLE_DATA_DIR setting, or the user's
-// application data).
+// Stand-in for XNA's Microsoft.Xna.Framework.Storage: a signed-in gamer's local storage device,
+// whose containers are folders under that gamer's folder (named by gamertag) in a data folder
+// (the PUZZLE_DATA_DIR setting, or the user's application data).
 using System;
 using System.IO;
 
@@ -8,7 +8,9 @@ namespace Microsoft.Xna.Framework.Storage
 {
     public class StorageDevice
     {
-        internal static readonly StorageDevice Local = new StorageDevice();
+        readonly string gamertag;
+
+        internal StorageDevice(string gamertag) { this.gamertag = gamertag; }
 
         public bool IsConnected { get { return true; } }
 
@@ -17,7 +19,7 @@ namespace Microsoft.Xna.Framework.Storage
             string carpeta = Environment.GetEnvironmentVariable("PUZZLE_DATA_DIR");
             if (string.IsNullOrEmpty(carpeta))
                 carpeta = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Another_Puzzle_LIVE");
-            return new StorageContainer(Directory.CreateDirectory(Path.Combine(carpeta, titleName)).FullName);
+            return new StorageContainer(Directory.CreateDirectory(Path.Combine(carpeta, gamertag, titleName)).FullName);
         }
     }
 

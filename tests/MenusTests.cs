@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using Another_Puzzle_LIVE.Pantallas;
 using Another_Puzzle_LIVE.Pantallas.pantallasAyuda;
 using Another_Puzzle_LIVE.Pantallas.PantallasDeMenu;
+using Another_Puzzle_LIVE.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -17,9 +18,14 @@ namespace Another_Puzzle_LIVE.Tests
         const int ayudaYOpciones = 2, comprar = 3, salir = 4;
         const int estadisticas = 0, comoJugar = 1, opciones = 3, almacenamiento = 4, creditos = 5;
 
-        static string Fichero
+        /// <summary>Pad One's statistics, in the folder of its gamer.</summary>
+        string Fichero
         {
-            get { return Path.Combine(Environment.GetEnvironmentVariable("PUZZLE_DATA_DIR"), "GarvaTec Puzzle", "estadisticas.sav"); }
+            get
+            {
+                string gamertag = juego.EnJuego(() => Game1.profileManager.ProfileMenus.gamer.Gamertag);
+                return Path.Combine(Environment.GetEnvironmentVariable("PUZZLE_DATA_DIR"), gamertag, "GarvaTec Puzzle", "estadisticas.sav");
+            }
         }
 
         void AAyudaYOpciones()
@@ -52,6 +58,31 @@ namespace Another_Puzzle_LIVE.Tests
             AAyudaYOpciones();
             juego.Elige(almacenamiento);
             juego.Espera(() => Game1.profileManager.ProfileMenus.Estadisticas.record == 4321, "the statistics loaded again");
+
+            // A second signed-in profile, set up as a pad that joins a game, saves and loads its
+            // own statistics, not pad One's.
+            Profile uno = juego.EnJuego(() => Game1.profileManager.GetProfile(PlayerIndex.One));
+            Profile dos = juego.EnJuego(() =>
+            {
+                if (Game1.profileManager.GetProfile(PlayerIndex.Two) == null) Guide.ShowSignIn(1, false);
+                Profile perfil = Game1.profileManager.GetProfile(PlayerIndex.Two);
+                if (!perfil.inicializado) perfil.Inicializa();
+                return perfil;
+            });
+            juego.Espera(() => dos.inicializado, "pad Two's storage");
+            int[] records = juego.EnJuego(() =>
+            {
+                uno.Estadisticas.record = 1111;
+                uno.DoSaveGame();
+                dos.Estadisticas.record = 2222;
+                dos.DoSaveGame();
+                uno.DoLoadGame();
+                dos.DoLoadGame();
+                return new[] { uno.Estadisticas.record, dos.Estadisticas.record };
+            });
+            Assert.Equal(new[] { 1111, 2222 }, records);
+            // Their saving and loading messages go before the next test changes screens.
+            juego.SinMensajes();
         }
 
         [Fact]
