@@ -62,10 +62,10 @@ namespace Another_Puzzle_LIVE.Tests
             // A second signed-in profile, set up as a pad that joins a game, saves and loads its
             // own statistics, not pad One's.
             Profile uno = juego.EnJuego(() => Game1.profileManager.GetProfile(PlayerIndex.One));
+            SignedInGamer invitado = Invitado();
             Profile dos = juego.EnJuego(() =>
             {
-                if (Game1.profileManager.GetProfile(PlayerIndex.Two) == null) Guide.ShowSignIn(1, false);
-                Profile perfil = Game1.profileManager.GetProfile(PlayerIndex.Two);
+                Profile perfil = Game1.profileManager.GetProfile(invitado);
                 if (!perfil.inicializado) perfil.Inicializa();
                 return perfil;
             });

@@ -38,7 +38,7 @@ namespace Another_Puzzle_LIVE.Tests
             return juego.Activa<PantallaSeleccionMultiNETWORK>();
         }
 
-        /// <summary>Pad Two's gamer, signed in for the client side.</summary>
+        /// <summary>Pad Two's gamer, signed in on first use: the client side, or a second profile.</summary>
         SignedInGamer Invitado()
         {
             return juego.EnJuego(() =>
